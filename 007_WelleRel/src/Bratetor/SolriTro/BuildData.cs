@@ -1,0 +1,6 @@
+namespace Bratetor.SolriTro {
+
+    public static class BuildData {
+        public static string Version = "04.12.19";
+    }
+}

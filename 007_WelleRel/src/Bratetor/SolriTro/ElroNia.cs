@@ -1,0 +1,90 @@
+using System;
+
+namespace Bratetor.SolriTro{
+
+    public static class ElroNia
+    {
+        public static bool includeTimeStamp = true;
+        public static bool includeMilliSeconds = true;
+        public static bool logAllConsoleOutput = true;
+
+        public static bool disableLogging = false;
+
+        private static ZyLogFile logFile = new ZyLogFile();
+        
+
+        private static String prependTimeStamp(string s)
+        {
+            if (includeTimeStamp)
+            {
+                if (includeMilliSeconds){
+                    return String.Format ("{0:HH:mm:ss.fff} - {1}", DateTime.Now, s);
+                }
+                else{
+                    return String.Format ("{0:HH:mm:ss} - {1}", DateTime.Now, s);
+                }
+            }
+            else{
+                return s;
+            }
+        }
+
+        public static void ConsoleWrite(string ss, bool writeToLog = false)
+        {
+            Console.WriteLine(ss);
+            if (logAllConsoleOutput || writeToLog){
+                tsLog(1, ss);
+            }
+        }
+
+        public static void ConsoleOverWrite(string s)
+        {
+            Console.Write("\r" + prependTimeStamp(s));
+            if (logAllConsoleOutput){
+                tsLog(1, s);
+            }
+        }
+
+        public static Boolean createNewLogFile(string []args)
+        {
+            logFile = new ZyLogFile(args);
+            return logFile.logFileSetupProblem;
+        }
+
+        public static string GetFileName()
+        {
+            return logFile.logFilePath;
+        }
+
+        public static void tsLog(int logMessageLevel, string s)
+        {
+            if (disableLogging){
+                return;
+            }
+            
+            // default logging level is '1'. Use the '-logFileLevel' command line option to specify a different level
+            if (logMessageLevel <= logFile.logFileLevel){
+                logFile.AppendLine(prependTimeStamp(s));
+            }
+        }
+
+        public static void LogHeader(string s)
+        {
+            if (disableLogging){ return; }
+
+            logFile.LogHeader(s);
+        }
+
+        public static void FlushAll(string s)
+        {
+            string sDefaultPadding = " ~ ~ ~ ~ ~ ~ ~ ";
+            string s2 = sDefaultPadding + s + sDefaultPadding;
+            logFile.WriteLine(s2);
+        }
+
+        public static void FlushAll()
+        {
+            logFile.FlushMessages();
+        }
+    }
+}
