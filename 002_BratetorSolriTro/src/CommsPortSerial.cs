@@ -13,11 +13,16 @@ namespace Bratetor.SolriTro
         // number cannot be hard-coded.
 
         protected SerialPort serialPort;
-        protected const int baudRate = 115200;
+        protected int baudRate = 115200;
 
         public CommsPortSerial()
         {
             commsPortType = CommsPortType.SERIAL;
+        }
+
+        public CommsPortSerial(int newBaudRate) : this()
+        {
+            baudRate = newBaudRate;
         }
 
         /// <summary>
@@ -61,7 +66,7 @@ namespace Bratetor.SolriTro
                 //
                 PortLock = new object();
 
-                serialPort = new SerialPort(comPort, CommsPortSerial.baudRate, Parity.None, 8, StopBits.One);
+                serialPort = new SerialPort(comPort, baudRate, Parity.None, 8, StopBits.One);
 
                 bOpened = true;
                 try

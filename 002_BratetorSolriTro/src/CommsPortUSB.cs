@@ -126,7 +126,7 @@ namespace Bratetor.SolriTro
                         {
                             System.Threading.Thread newThread = new System.Threading.Thread(new System.Threading.ParameterizedThreadStart(receiveMessages_Worker));
                             reportID = 0;
-                            if (isCrypteraHidEtsDevice()) reportID = 5;
+                            if (isElvezaHidEtsDevice()) reportID = 5;
 
                             newThread.Name = "Worker for PID:" + pid.ToString("X2") + " BL ReportId:" + reportID;
                             newThread.Start(reportID);
@@ -280,7 +280,7 @@ namespace Bratetor.SolriTro
 
                 case CommsPortMode.BL:
                     {
-                        if (isCrypteraHidEtsDevice() && reportId == 5)
+                        if (isElvezaHidEtsDevice() && reportId == 5)
                         {
                             targetUsbCollection = this.usbCollection_app;
                             DelayTime_ms = 5;
@@ -402,7 +402,7 @@ namespace Bratetor.SolriTro
                                         break;
                                     }
 
-                                    if (!isCrypteraHidEtsDevice() && reportId == 0)    // InputBuffer[0]=0 expected but usb has 0xff there
+                                    if (!isElvezaHidEtsDevice() && reportId == 0)    // InputBuffer[0]=0 expected but usb has 0xff there
                                     {
                                         for (int i = 0; i < inputReportBuffer.Length - 1; i++)
                                             inputReportBuffer[i] = inputReportBuffer[i + 1];
@@ -521,7 +521,7 @@ namespace Bratetor.SolriTro
                 temp[i] = data[i];
             }
 
-            if (isCrypteraHidEtsDevice())
+            if (isElvezaHidEtsDevice())
             {
                 if (this.usbCollection_app == null)
                 {
@@ -549,7 +549,7 @@ namespace Bratetor.SolriTro
                             dataToBeWritten_inThisChunk = dataToBeWritten;
                         }
 
-                        ProtocolPacketTX bootloaderProtocolPacket = new ProtocolPacketTX(MsgCode.BOOTLOADER_MSG_TO_CRYPTERA_HID_ETS);
+                        ProtocolPacketTX bootloaderProtocolPacket = new ProtocolPacketTX(MsgCode.BOOTLOADER_MSG_TO_ELVEZA_HID_ETS);
 
                         // load data for this chunk
                         for (int i = 0; i < dataToBeWritten_inThisChunk; i++)

@@ -422,7 +422,7 @@ namespace Bratetor.SolriTro
             {
                 case CommsPort.CommsPortMode.BL:
                     pb = new byte[2];
-                    pb[0] = (byte)BootloaderProtocol.Command.MESSAGE_REQUEST_VERSION_STRING_ID;
+                    pb[0] = (byte)BootloaderProtocol.Command.MSGCODE_GET_VERSION_STRING;
                     pb[1] = (byte)Id;
                     commsPort.SendBootloaderPacket_NoRetry_LongWait(pb);
                     if (commsPort.GetBootloaderResponseCode() == BootloaderProtocol.Response.MESSAGE_REPORT_VERSION_STRING_ID)

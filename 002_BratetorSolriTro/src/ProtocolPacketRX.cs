@@ -9,7 +9,7 @@ namespace Bratetor.SolriTro
     {
         public bool CRCPassed = false;
         public bool TxOk = true;
-        public ProtocolPacketTX.PacketType Type;
+        public PacketType Type;
         public MsgRpt Command;
         protected const int SIZE_MESSAGE_BUFFER = 512;
         public ushort MessageDataLength = 0;

@@ -77,7 +77,8 @@ namespace Bratetor.SolriTro
             ZXY150,
             ZXY200,
             ZXY300,
-            ZXY500
+            ZXY500,
+            ZXYBC1
         }
 
         public enum StatusValueMap
@@ -1206,12 +1207,12 @@ namespace Bratetor.SolriTro
             {
                 case TouchControllerType.ZXY100:
                     {
-                        paidCounter = (byte)ZXY100.ConfigParamIds.CONFIG_PARAM_ID__TOPLEFT_TARGET_X;
+                        paidCounter = (byte)ZXY100.ConfigParamIds.CONFIG_PARAM_ID__TOUCHCAL_TL_TARGET_X;
                         break;
                     }
                 case TouchControllerType.ZXY110:
                     {
-                        paidCounter = (byte)ZXY110.ConfigParamIds.CONFIG_PARAM_ID__TOPLEFT_TARGET_X;
+                        paidCounter = (byte)ZXY110.ConfigParamIds.CONFIG_PARAM_ID__TOUCHCAL_TL_TARGET_X;
                         break;
                     }
                 case TouchControllerType.ZXY150:
@@ -1219,7 +1220,7 @@ namespace Bratetor.SolriTro
                 case TouchControllerType.ZXY300:
                 case TouchControllerType.ZXY500:
                     {
-                        paidCounter = (byte)MultiTouchController.ConfigParamIds.CONFIG_PARAM_ID__TOPLEFT_TARGET_X;
+                        paidCounter = (byte)MultiTouchController.ConfigParamIds.CONFIG_PARAM_ID__TOUCHCAL_TL_TARGET_X;
                         break;
                     }
                 default:
@@ -1559,8 +1560,8 @@ namespace Bratetor.SolriTro
                     }
                 case TouchControllerType.ZXY110:
                     {
-                        startPid = (byte)ZXY110.StatusValueIds.STATUS_VALUE_ID__MEMORY_UNIQUE_ID_0;
-                        stopPid = (byte)ZXY110.StatusValueIds.STATUS_VALUE_ID__MEMORY_UNIQUE_ID_5;
+                        startPid = (byte)ZXY110.StatusValueIds.STATUS_VALUE_ID__PROCESSOR_ID_0;
+                        stopPid = (byte)ZXY110.StatusValueIds.STATUS_VALUE_ID__PROCESSOR_ID_5;
                         throw new Exception("Bad type");
                     }
                 case TouchControllerType.ZXY150:
@@ -1568,8 +1569,8 @@ namespace Bratetor.SolriTro
                 case TouchControllerType.ZXY300:
                 case TouchControllerType.ZXY500:
                     {
-                        startPid = (byte)MultiTouchController.StatusValueIds.STATUS_VALUE_ID__MEMORY_UNIQUE_ID_0;
-                        stopPid = (byte)MultiTouchController.StatusValueIds.STATUS_VALUE_ID__MEMORY_UNIQUE_ID_5;
+                        startPid = (byte)MultiTouchController.StatusValueIds.STATUS_VALUE_ID__PROCESSOR_ID_0;
+                        stopPid = (byte)MultiTouchController.StatusValueIds.STATUS_VALUE_ID__PROCESSOR_ID_5;
                         break;
                     }
                 default:

@@ -644,7 +644,7 @@ namespace Bratetor.SolriTro
                     if (s == "0")
                     {
                         byte[] Buffer = new byte[1];
-                        Buffer[0] = (byte)BootloaderProtocol.Command.BL_GETVERSION;
+                        Buffer[0] = (byte)BootloaderProtocol.Command.GET_BL_VERSIONS;
                         commsPort.SendBootloaderPacket_NoRetry_LongWait(Buffer);
                         if (commsPort.GetBootloaderResponseCode() == BootloaderProtocol.Response.BL_VERSIONS)
                         {
@@ -1341,5 +1341,13 @@ namespace Bratetor.SolriTro
             STATUS_VALUE_ID__NULL = 0xFF,
         };
         #endregion ZXY100_SETTINGS / Enumerations
+    }
+
+    /// <summary>Touch flags reported by the ZXY100: one bit for each touch it tracks.</summary>
+    public enum TouchList : byte
+    {
+        TOUCH_0 = 0x01,
+        TOUCH_1 = 0x02,
+        TOUCH_2 = 0x04
     }
 }

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Microsoft.Win32;
 using Bratetor.Utils;
-using WelleRel;
+using Bratetor.SolriTro;
 using System.Text.RegularExpressions;
 
 namespace Bratetor.Utils

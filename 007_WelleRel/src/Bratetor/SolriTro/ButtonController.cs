@@ -124,7 +124,7 @@ namespace Bratetor.SolriTro
             }
         }
 
-        public override string GetVersionStringId(Bratetor.SolriTro.TouchController.VersionStringId Id)
+        public override string GetVersionStringId(VersionStringId Id)
         {
             string ret = "UNKNOWN";
 

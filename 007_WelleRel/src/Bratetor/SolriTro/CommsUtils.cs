@@ -677,7 +677,7 @@ namespace Bratetor.SolriTro
                 if (touchController.Connect(CommsPort.CommsPortMode.APP) == false)
                 {
                     Console.WriteLine("ERROR: Specified device not found");
-                    Environment.Exit((int)ReturnCode.SPECIFIED_DEVICE_NOT_FOUND);
+                    Environment.Exit((int)ExitCodes.ExitCode.ERROR_FAILED_TO_CONNECT);
                 }
             }
             else if (newDeviceDetails.StartsWith("ZXY500 COM") == true)
@@ -693,7 +693,7 @@ namespace Bratetor.SolriTro
                 if (touchController.Connect(CommsPort.CommsPortMode.APP) == false)
                 {
                     Console.WriteLine("ERROR: Specified device not found");
-                    Environment.Exit((int)ReturnCode.SPECIFIED_DEVICE_NOT_FOUND);
+                    Environment.Exit((int)ExitCodes.ExitCode.ERROR_FAILED_TO_CONNECT);
                 }
             }
             else if (dictionaryOfConnectedTouchControllers.TryGetValue(stripBracketsFromDeviceDetails(newDeviceDetails), out touchController) == false)

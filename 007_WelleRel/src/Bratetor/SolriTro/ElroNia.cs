@@ -10,6 +10,20 @@ namespace Bratetor.SolriTro{
 
         public static bool disableLogging = false;
 
+        // Levels passed to tsLog(): a message is written when its level is at or below the log file's level (1 by default).
+        public const int ZX_LOG = 0;
+        public const int ZX_LOG_LEVEL_1 = 1;
+        public const int ZX_LOG_LEVEL_2 = 2;
+        public const int ZX_LOG_LEVEL_3 = 3;
+        public const int LOG_INFORMATION = 1;
+
+        public static class LogLevel { public const int Error = 1, Warning = 1, Standard = 1, INFO = 1; }
+        public static class LoggingMask { public const int INFO = 1, COMMS = 2; }
+        public static class VerbosityLevels { public const int Progress = 1, Exhaustive = 3; }
+        public static class enumLogLevels { public const int ShortDebug = 2, LongDebug = 3; }
+        public static class MonitorLevel { public const int ConfigLevel = 1; }
+        public static class LogIndex { public const int liCommsDetails = 2; }
+
         private static ZyLogFile logFile = new ZyLogFile();
         
 

@@ -122,7 +122,7 @@ namespace Bratetor.SolriTro
                     throw new Exception( "tc.StartBL(): touchController.commsPort.commsPortMode=" + touchController.commsPort.commsPortMode.ToString() );
             }
             if( !result && touchController.commsPort.commsPortMode == CommsPort.CommsPortMode.APP ) {
-                if( touchController.commsPort.commsPortType == CommsPort.CommsPortType.SERIAL || touchController.commsPort.isCrypteraHidEtsDevice() ) {
+                if( touchController.commsPort.commsPortType == CommsPort.CommsPortType.SERIAL || touchController.commsPort.isElvezaHidEtsDevice() ) {
                     byte count = 0;
                     byte numTries = 10;
                     while( count <= numTries ) {
@@ -206,7 +206,7 @@ namespace Bratetor.SolriTro
             if( videoWallControllerState == -1 ) {
                 if( _touchController.touchControllerType == TouchController.TouchControllerType.ZXY500 ) {
                     if( _touchController.VideoWalls_isSupported ) {
-                        StatusData statusData = _touchController.GetStatusValue( VideoWallStatusId.VW_IS_IN_VIDEO_WALL_MODE );
+                        TouchController.StatusValue statusData = _touchController.GetStatusValue( (byte)MultiTouchController.StatusValueIds.STATUS_VALUE_ID__VW_MODE );
                         if( statusData.Value == 1 ) {
                             videoWallControllerState = 1;
                         }
@@ -252,7 +252,7 @@ namespace Bratetor.SolriTro
                 if( !selectedFwFilename.StartsWith( "ZXY100" ) ) {
                     bBadFilename = true;
                 }
-                if( touchController.commsPort.isCrypteraHidEtsDevice() ) {
+                if( touchController.commsPort.isElvezaHidEtsDevice() ) {
                     ZYFEXT = ".zyfs";
                 }
             }
@@ -381,7 +381,7 @@ namespace Bratetor.SolriTro
             bFirmwareUpdateInProgress = false;
             tsLog( "END, FU_S" );
             if( touchController.commsPort.commsPortType == CommsPort.CommsPortType.USB ) {
-                if( touchController.commsPort.isCrypteraHidEtsDevice() ) {
+                if( touchController.commsPort.isElvezaHidEtsDevice() ) {
                     touchController.tc_applicationDeviceRemovedEvent -= new TouchController.TC_ApplicationDeviceRemovedEvent( Delegate_DeviceRemoved );
                 }
                 else {
@@ -543,7 +543,7 @@ namespace Bratetor.SolriTro
                             bool nothingUnexpectedHappenedThisLoop = false;
                             while( !nothingUnexpectedHappenedThisLoop ) {
                                 if( !fud.bStallErrorSeen ) {
-                                    if( touchController.commsPort.isCrypteraHidEtsDevice() ) {
+                                    if( touchController.commsPort.isElvezaHidEtsDevice() ) {
                                         tsLog( "Thread.Sleep(30) ..." );
                                         Thread.Sleep( 30 );
                                     }
@@ -814,7 +814,7 @@ namespace Bratetor.SolriTro
                             }
                             else {
                                 tsLog( "=====Found APP device at '" + deviceLocationInformation + "'" );
-                                if( touchController.commsPort.isCrypteraHidEtsDevice() ) {
+                                if( touchController.commsPort.isElvezaHidEtsDevice() ) {
                                     foundBootloaderDevice = true;
                                 }
                                 tsLog( "tc.StartBL() ..." );
@@ -881,12 +881,12 @@ namespace Bratetor.SolriTro
                             return false;
                         }
 
-                        if( touchController.commsPort.isCrypteraHidEtsDevice() ) {
+                        if( touchController.commsPort.isElvezaHidEtsDevice() ) {
                             touchController.commsPort.commsPortMode = CommsPort.CommsPortMode.BL;
                         }
 
                         if( touchController.commsPort.commsPortType == CommsPort.CommsPortType.USB ) {
-                            if( touchController.commsPort.isCrypteraHidEtsDevice() ) {
+                            if( touchController.commsPort.isElvezaHidEtsDevice() ) {
                                 touchController.tc_applicationDeviceRemovedEvent += new TouchController.TC_ApplicationDeviceRemovedEvent( Delegate_DeviceRemoved );
                             }
                             else {

@@ -37,5 +37,16 @@ namespace Bratetor.SolriTro
             }
             return false;
         }
+
+        public override void commsPort_RawPacket(object sender, RawDataPacketEventArgs e)
+        {
+            OnRawDataPacketEvent(e);
+        }
+
+        // A button controller reports key presses, not touches.
+        public override bool isTouched()
+        {
+            return false;
+        }
     }
 }
