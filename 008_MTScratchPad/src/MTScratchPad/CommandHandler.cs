@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using Windows7.Multitouch.Raw;
-
 namespace MTScratchPad
 {
     /// <summary>

@@ -69,6 +69,7 @@ namespace MTScratchPad
         private static void SetSERIAL(string commsString, CommsDetails commsDetails)
         {
             commsDetails.CommType = CommType.Serial;
+            commsDetails.ComPort = commsDetails.Command.Substring(commsString.Length);
             commsDetails.adjustCommandLine = true;
 
             // When this command string is detected, make proceedure known to customer

@@ -79,7 +79,7 @@ namespace MTScratchPad
         {
             //  0     1     2
             // SER ZXY500 COM2
-            if (userCommand.ContainsArgument("COM"))
+            if (userCommand.ContainsArgument("COM", false))
             {
                 string controller = userCommand.args[0].argument.ToString();
 

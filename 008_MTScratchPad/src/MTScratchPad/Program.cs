@@ -12,9 +12,6 @@ using System.Windows.Forms;
 using System.Runtime.InteropServices;
 
 using TouchTest.Scripts.MainForm.Presenter;
-using TouchTest.Scripts.MainForm.View;
-using TouchTest.Scripts.Application.Presenter;
-using TouchTest.Scripts.Application.View;
 
 namespace MTScratchPad
 {

@@ -12,11 +12,8 @@ using System.Drawing.Drawing2D;
 
 using Windows7.Multitouch;
 using Windows7.Multitouch.WinForms;
-using Gma.UserActivityMonitor;
 
-using MTScratchPad.Properties;
 using MTScratchPad;
-using TouchTest.Scripts.MainForm.Model;
 
 namespace TouchTest.Scripts.MainForm.Presenter
 {

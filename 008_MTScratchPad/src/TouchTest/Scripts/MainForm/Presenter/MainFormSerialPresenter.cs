@@ -12,7 +12,6 @@ using System.Runtime.CompilerServices;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
-using TouchTest.Scripts.MainForm.Model;
 using Timer = System.Windows.Forms.Timer;
 
 namespace TouchTest.Scripts.MainForm.Presenter
@@ -262,7 +261,7 @@ namespace TouchTest.Scripts.MainForm.Presenter
             {
                 if (CommsWorker.eCommsType == CommsWorker.CommsType.SERIAL)
                 {
-                    CommsWorker.vSetConfigParam(MTScratchPad.CommsProtocol.ConfigParam.TOUCH_DATA_INTERVAL_TIMER_MS, 30);
+                    CommsWorker.vSetConfigParam(CommsProtocol.ConfigParam.TOUCH_DATA_INTERVAL_TIMER_MS, 30);
                 }
             }
             else
