@@ -4,6 +4,7 @@ namespace Bratetor.Comms
     using System.Diagnostics;
     using System.Threading;
     using Bratetor.Comms;
+    using Win32Kernel32 = Bratetor.SolriTro.Win32Kernel32;
 
     public abstract class CommunicationsPort
     {

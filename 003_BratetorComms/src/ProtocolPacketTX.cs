@@ -17,13 +17,13 @@ namespace Bratetor.Comms
 
         public byte frameLength;
         public PacketType Type;
-        public MsgCode msgCode;		
+        public MsgCmd msgCode;		
 
 		//the store index is where we add to the buffer
 		protected ushort ui16PacketBufferStoreIndex;
 		public bool IsSaved;
 
-		public ProtocolPacketTX(MsgCode new_msgCode)
+		public ProtocolPacketTX(MsgCmd new_msgCode)
 		{
 			msgCode = new_msgCode;
 			

@@ -67,7 +67,7 @@ namespace Bratetor.Comms
 
         #region Public Enumerators
 
-        public enum ControllerDeviceMode { Mouse, SingleTouch, MultiTouch }
+        public enum ControllerDeviceMode { HID_Mouse, SingleTouch, MultiTouch }
 
         public enum RawDataType { Standard, Scanned, TestData, MaxMeanStandardDev, RawData_16BitToggle, Frequency_Auto_Scan }
 
@@ -79,7 +79,7 @@ namespace Bratetor.Comms
         /// <summary>
         /// Values start at 1, so 0 is not a defined position.
         /// </summary>
-        public enum FlexiPosition { Left = 1, Top, Right, Bottom };
+        public enum FlexiPosition { FromTheLeft = 1, FromTheTop, FromTheRight, FromTheBottom };
 
         /// <summary>
         /// The numeric enum values are the glass thickness constants above, within

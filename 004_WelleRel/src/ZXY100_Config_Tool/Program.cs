@@ -118,9 +118,9 @@ namespace ZXY100_Config_Tool
                         if (File.Exists(file))
                         {
                             TouchController = new ZXY100(CommsPort);
-                            // If the connection doesn't come up ON, nothing runs and nothing is
+                            // If the connection doesn't come up in Application mode, nothing runs and nothing is
                             // printed here.
-                            if (TouchController.Connect() == CommunicationsPort.CommsPortMode.ON)
+                            if (TouchController.Connect() == CommunicationsPort.CommsPortMode.Application)
                             {
                                 try
                                 {
@@ -172,7 +172,7 @@ namespace ZXY100_Config_Tool
                     if (args.Length > 1)
                     {
                         TouchController = new ZXY100(CommsPort);
-                        if (TouchController.Connect() == CommunicationsPort.CommsPortMode.ON)
+                        if (TouchController.Connect() == CommunicationsPort.CommsPortMode.Application)
                         {
                             // convert all other parameters to 1 string
                             String cmd = "";

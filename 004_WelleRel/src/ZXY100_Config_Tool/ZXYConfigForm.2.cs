@@ -5,11 +5,6 @@
 using System.Windows.Forms;
 using Bratetor.Comms;
 using Bratetor.Widgets;
-using ZXY100_Config_Tool.lang;
-using ZXY100_Config_Tool.lang.english;
-using ZXY100_Config_Tool.lang.spanish;
-using ZXY100_Config_Tool.lang.french;
-using ZyUtils;
 
 namespace ZXY100_Config_Tool
 {

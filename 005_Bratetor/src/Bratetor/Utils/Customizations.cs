@@ -46,6 +46,7 @@ namespace Bratetor.Utils
             BRATETOR_TOOLBARS = 39,
             AR_BUTTON_DECK = 40,
             OBVOTEC = 41,
+            UnlockV12Semi = 42,
             // Keep track of how many customizations we have...
             NUM_CUSTOMIZATIONS,
         }

@@ -200,9 +200,9 @@ namespace Bratetor.Widgets
         /// When set, each bin is drawn in the colour its Remap gives for the bin index, in place of
         /// binPen.
         /// </summary>
-        Bratetor.Utils.ColorMap BinColorMap;
+        Bratetor.SolriTro.ColorMap BinColorMap;
 
-        public void SetBinColorMap(Bratetor.Utils.ColorMap c)
+        public void SetBinColorMap(Bratetor.SolriTro.ColorMap c)
         {
             BinColorMap = c;
         }

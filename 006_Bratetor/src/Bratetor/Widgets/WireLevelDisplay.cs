@@ -92,6 +92,22 @@ namespace Bratetor.Widgets
                 RecalculateWirePositions();
             }
         }
+        /// <summary>
+        /// One wire count for both axes (the ZXY100 tool gives only its X count).
+        /// </summary>
+        public int NumberOfWires
+        {
+            get { return numberOfWiresX; }
+            set
+            {
+                NumberOfWiresX = (ushort)value;
+                NumberOfWiresY = (ushort)value;
+            }
+        }
+
+        public bool ShowWireIndexes { get; set; }
+        public bool ShowDataValues { get; set; }
+
         private ushort[] xWires;
         private ushort[] yWires;
         private ushort[] xWiresRotated;
