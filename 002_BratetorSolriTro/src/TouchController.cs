@@ -29,6 +29,7 @@ namespace Bratetor.SolriTro
         public ZXY110 zxy110;
         public MultiTouchController multiTouchController;
         public ZXY500 zxy500;
+        public ZXYBC1 zxybc1 => this as ZXYBC1;
         public RawDataState rawDataState = RawDataState.Off;
         public ushort NumberOfWiresX;
         public ushort NumberOfWiresY;
@@ -78,7 +79,12 @@ namespace Bratetor.SolriTro
             ZXY200,
             ZXY300,
             ZXY500,
-            ZXYBC1
+            ZXYBC1,
+            ZXY310,
+            ZXY320,
+            ZXY400,
+            ZXY200_H7_Back,
+            ZXYTSTICK
         }
 
         public enum StatusValueMap
@@ -344,6 +350,20 @@ namespace Bratetor.SolriTro
             }
 
             return serialNumber;
+        }
+        // Frees the serial port for another program (the touch test) and takes it back afterwards.
+        public void DisconnectCommsPort()
+        {
+            commsPort.ClosePort();
+        }
+        public bool ReconnectToCommsPort()
+        {
+            bool result = commsPort.OpenPort(CommsPort.CommsPortMode.UNKNOWN, DeviceDetails);
+            if (result)
+            {
+                commsPort.commsPortMode = CommsPort.CommsPortMode.APP;
+            }
+            return result;
         }
         public void Disconnect()
         {
@@ -1199,7 +1219,7 @@ namespace Bratetor.SolriTro
         }
 
 
-        internal void SaveTouchCalibrationData()
+        public void SaveTouchCalibrationData()
         {
             byte paidCounter = 0;
 
@@ -1238,7 +1258,7 @@ namespace Bratetor.SolriTro
             this.savedCalibratonData.BottomRight_Measured_Y = GetConfigParam((byte)((byte)paidCounter + 7)).Value;
 
         }
-        internal bool RestoreSavedTouchCalibrationData()
+        public bool RestoreSavedTouchCalibrationData()
         {
             Point topLeft_Target = new Point(this.savedCalibratonData.TopLeft_Target_X, this.savedCalibratonData.TopLeft_Target_Y);
             Point topLeft_Measured = new Point(this.savedCalibratonData.TopLeft_Measured_X, this.savedCalibratonData.TopLeft_Measured_Y);
@@ -1282,6 +1302,10 @@ namespace Bratetor.SolriTro
                 result = commsPort.SendApplicationPacket(txPdu);
             }
             return result;
+        }
+        public bool SetConfigParam(int Id, ushort newValue)
+        {
+            return SetConfigParam((byte)Id, newValue);
         }
         public bool SetConfigParam(byte Id, ushort newValue)
         {
@@ -1395,6 +1419,10 @@ namespace Bratetor.SolriTro
                 }
             }
             return result;
+        }
+        public ConfigParam GetConfigParam(int Id)
+        {
+            return GetConfigParam((byte)Id);
         }
         public ConfigParam GetConfigParam(byte Id)
         {

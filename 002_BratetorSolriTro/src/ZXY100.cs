@@ -1292,6 +1292,14 @@ namespace Bratetor.SolriTro
             CONFIG_PARAM_ID__NULL = 0xFF   // NULL value does not contribute to the .Count
         }
 
+        // Ids that the SelsaRex basic setup names for the ZXY100; no copy in the tree gives their numbers,
+        // so they carry the NULL ids, which address no setting.
+        public static class ConfigParams
+        {
+            public enum ParamIndex { SPARE_6 = ConfigParamIds.CONFIG_PARAM_ID__NULL, RAW_SCALE_MULTI = SPARE_6, RESET_MASK = SPARE_6, CYCLE_PERIOD_MS = SPARE_6, BOOT_TIME_MS = SPARE_6 }
+        }
+        public enum StatusIndex { FIRMWARE_REVISION = StatusValueIds.STATUS_VALUE_ID__NULL }
+
         public enum FlexPosition
         {
             LEFT = 0x1,

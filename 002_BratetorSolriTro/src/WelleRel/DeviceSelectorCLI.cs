@@ -104,7 +104,7 @@ namespace WelleRel {
          // Executables are found under a folder relative to this program's own directory, not the
          // current directory.
          String CurrentWorkingFolder = AppDomain.CurrentDomain.BaseDirectory;
-         String binFolder = @"bin\A\";
+         String binFolder = @"bin\A\".Replace('\\', Path.DirectorySeparatorChar);
          exeToLaunch = "";
 
          // Must run before the device list is built, since it sets which controllers CommsUtils
@@ -190,7 +190,7 @@ namespace WelleRel {
                // One serial model name is forwarded in the chosen-device string, and it switches
                // to the second executable folder; all other devices use the first.
                if (detailsOfSelectedTouchController.Contains("ZXY500")) {
-                  binFolder = @"bin\B\";
+                  binFolder = @"bin\B\".Replace('\\', Path.DirectorySeparatorChar);
                }
                exeToLaunch = CurrentWorkingFolder + binFolder + "SelsaRexCLI.exe";
 

@@ -1,6 +1,6 @@
-namespace WelleRel
+namespace WelleRel.Views
 {
-    partial class ControllerCalibrationForm
+    partial class ControllerCalibrationView
     {
         /// <summary>
         /// Required designer variable.

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Bratetor.SolriTro;
-using Bratetor.SolriTro.ExitCodes;
+using static Bratetor.SolriTro.ExitCodes;
 
 namespace WelleRel
 {

@@ -1,6 +1,6 @@
 using System.Windows.Forms;
 
-namespace WelleRel
+namespace WelleRel.Views
 {
 	/// <summary>
 	/// This subclass controls the double buffering of the Tab Control (TabPageControl) base class for smooth graphical updates.

@@ -34,22 +34,22 @@ namespace WelleRel
             {
                 // backwards compatible serial port command
                 case "SERIAL=":
-                    SetSERIAL(id, dets);
+                    SetSERIAL(id, ref dets);
                     break;
 
                 // two wire USB detect command
                 case "WUDR=":
-                    SetWUDR(id, dets);
+                    SetWUDR(id, ref dets);
                     break;
 
                 // single wire USB detect command
                 case "1WUDR=":
-                    Set1WUDR(id, dets);
+                    Set1WUDR(id, ref dets);
                     break;
 
                 // com port specification
                 case "COM":
-                    SetCOM(dets);
+                    SetCOM(ref dets);
                     break;
             }
             return dets;
@@ -67,7 +67,7 @@ namespace WelleRel
             return commsString;
         }
 
-        private static void SetSERIAL(string _commsString, CommsDetails _commsDetails)
+        private static void SetSERIAL(string _commsString, ref CommsDetails _commsDetails)
         {
             //
             // backwards compatible serial port command
@@ -85,7 +85,7 @@ namespace WelleRel
         /// Takes the text after "WUDR=" as the device, like SERIAL, but leaves type unset and turns
         /// on trappedMode.
         /// </summary>
-        private static void SetWUDR(string _commsString, CommsDetails _commsDetails)
+        private static void SetWUDR(string _commsString, ref CommsDetails _commsDetails)
         {
             //
             // two wire USB detect
@@ -99,7 +99,7 @@ namespace WelleRel
         /// <summary>
         /// Differs from the WUDR setter only in leaving enableMultiDisp as it was.
         /// </summary>
-        private static void Set1WUDR(string _commsString, CommsDetails _commsDetails)
+        private static void Set1WUDR(string _commsString, ref CommsDetails _commsDetails)
         {
             _commsDetails.deviceDetails = _commsDetails.cmd.Substring(_commsString.Length);
             _commsDetails.adjustCommandLine = true;
@@ -110,7 +110,7 @@ namespace WelleRel
         /// A bare COM switch keeps the whole switch as the device text, e.g. "COM4". Unlike
         /// SERIAL=, it also sets trappedMode and prints no notice.
         /// </summary>
-        private static void SetCOM(CommsDetails _commsDetails)
+        private static void SetCOM(ref CommsDetails _commsDetails)
         {
             //Found serial port explicitly
             _commsDetails.type = "SERIAL";

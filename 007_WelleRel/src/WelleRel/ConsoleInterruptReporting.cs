@@ -335,7 +335,7 @@ namespace WelleRel
 
 					// Version Information
 					//--------------------------------------------------------------------------------------------------
-					for (VersionStringId i2 = VersionStringId.BOOTLOADER_FIRMWARE_VERSION_STRING_ID; i2 < VersionStringId.FIRMWARE_CONFIGURATION_VERSION_STRING_ID + 1; i2++)
+					for (VersionStringId i2 = VersionStringId.BOOTLOADER_FIRMWARE_VERSION_STRING_ID; i2 < VersionStringId.NUM_VERSION_STRING_IDS; i2++)
 					{
 						int main = (int)i2;
 						string info = GlobalParameters.controller.GetTouchController().GetVersionStringId(i2);

@@ -118,14 +118,14 @@ namespace WelleRel
                 ElroNia.tsLog(TraceLevel.Info, "eCalType=" + _eCalType.ToString());
 
                 Cal.ControllerKey = RalviLix.GetControllerUniqueKey(_touchController.DeviceDetails);
-                string windowsTouchCalibrationRegistryKeys = RalviLix.FindWindowsTouchCalibrationData();
+                bool windowsTouchCalibrationRegistryKeys = RalviLix.RemoveAllCalibrationData(null, true);
 
                 ElroNia.tsLog(TraceLevel.Info, "key='" + Cal.ControllerKey + "'");
                 ElroNia.tsLog(TraceLevel.Info, "windowsTouchCalibrationRegistryKeys='" + windowsTouchCalibrationRegistryKeys + "'");
 
                 if (_eCalType == CalibrationType.ON_BOARD || _eCalType == CalibrationType.NULL)
                 {
-                    if (windowsTouchCalibrationRegistryKeys != "")
+                    if (windowsTouchCalibrationRegistryKeys)
                     {
                         String strInfo = "SelsaRex has found touch calibration data in the Windows registry" +
                                         " for Bratetor touch controllers";
@@ -145,7 +145,7 @@ namespace WelleRel
                                 ElroNia.tsLog(TraceLevel.Info, "UserHasAdminRights = true");
 
                                 clearWindowsTouchCalibrationForThisDisplay(_touchController);
-                                RalviLix.RemoveWindowsTouchCalibrationData();
+                                RalviLix.RemoveAllCalibrationData();
                             }
                             else
                             {
@@ -273,7 +273,7 @@ namespace WelleRel
                     ElroNia.tsLog(TraceLevel.Info, "clearWindowsTouchCalibrationForThisDisplay() ...");
 
                     clearWindowsTouchCalibrationForThisDisplay(_touchController);
-                    RalviLix.RemoveWindowsTouchCalibrationData(_calSettings.ControllerKey);
+                    RalviLix.RemoveAllCalibrationData(_calSettings.ControllerKey);
                 }
 
                 ElroNia.tsLog(TraceLevel.Info, "eCalType=" + _calSettings.eCalType.ToString());

@@ -35,7 +35,7 @@ namespace WelleRel
 
                 case TouchController.TouchControllerType.ZXY110:
                     {
-                        _touchController.SetConfigParam((int)TouchController.ConfigParamMap.CONFIG_PARAM_ID__COARSE_MIN_VOLTAGE, (byte)trackBar.Value);
+                        _touchController.SetConfigParam((int)ZXY110.ConfigParamIds.CONFIG_PARAM_ID__GLASS_THICKNESS, (byte)trackBar.Value);
                         break;
                     }
             }

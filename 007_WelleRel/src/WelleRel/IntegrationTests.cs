@@ -19,6 +19,9 @@ namespace WelleRel
         {
             public const int NULL = 0;
             public const int COMPLETE = 255;
+            // the end states the controller-specific state machines stop in (the form closes the tests on 255)
+            public const int DONE_SM = COMPLETE;
+            public const int FAIL_ALL = COMPLETE;
         };
 
         protected bool FAIL_ALL = false;

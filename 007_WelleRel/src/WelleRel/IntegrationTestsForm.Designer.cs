@@ -1,6 +1,6 @@
-namespace WelleRel
+namespace WelleRel.Views
 {
-    partial class IntegrationTestsForm
+    partial class IntegrationTestsView
     {
         private System.ComponentModel.IContainer components = null;
 

@@ -117,7 +117,7 @@ namespace WelleRel
             {
                 case Bratetor.SolriTro.TouchController.TouchControllerType.ZXY110:
                     {
-                        touchController.SetConfigParam((int)ConfigParamMap.CONFIG_PARAM_ID__PALM_REJECT, (ushort)trackBar.Value);
+                        touchController.SetConfigParam((int)ZXY110.ConfigParamIds.CONFIG_PARAM_ID__PALM_REJECT_THRESHOLD, (ushort)trackBar.Value);
                         break;
                     }
                 case TouchControllerType.ZXY150:
@@ -125,7 +125,7 @@ namespace WelleRel
                 case TouchControllerType.ZXY300:
                 case TouchControllerType.ZXY500:
                     {
-                        touchController.SetConfigParam((int)ConfigParamMap.CONFIG_PARAM_ID__POINT_WEIGHT_THRESHOLD, (ushort)trackBar.Value);
+                        touchController.SetConfigParam((int)MultiTouchController.ConfigParamIds.CONFIG_PARAM_ID__PALM_REJECT_WEIGHT_LIMIT, (ushort)trackBar.Value);
                         break;
                     }
             }

@@ -97,14 +97,14 @@ namespace WelleRel
                                     if (deactivate > _touchController.UpperThreshold)
                                     {
                                         // INCREASING
-                                        _touchController.SetConfigParam((int)ConfigParamMap.CONFIG_PARAM_ID__UPPER_TOUCH_THRES, (ushort)activate);
-                                        _touchController.SetConfigParam((int)ConfigParamMap.CONFIG_PARAM_ID__LOWER_TOUCH_THRES, (ushort)deactivate);
+                                        _touchController.SetConfigParam((int)ZXY110.ConfigParamIds.CONFIG_PARAM_ID__UPPER_THRESHOLD, (ushort)activate);
+                                        _touchController.SetConfigParam((int)ZXY110.ConfigParamIds.CONFIG_PARAM_ID__LOWER_THRESHOLD, (ushort)deactivate);
                                     }
                                     else
                                     {
                                         // DECREASING
-                                        _touchController.SetConfigParam((int)ConfigParamMap.CONFIG_PARAM_ID__LOWER_TOUCH_THRES, (ushort)deactivate);
-                                        _touchController.SetConfigParam((int)ConfigParamMap.CONFIG_PARAM_ID__UPPER_TOUCH_THRES, (ushort)activate);
+                                        _touchController.SetConfigParam((int)ZXY110.ConfigParamIds.CONFIG_PARAM_ID__LOWER_THRESHOLD, (ushort)deactivate);
+                                        _touchController.SetConfigParam((int)ZXY110.ConfigParamIds.CONFIG_PARAM_ID__UPPER_THRESHOLD, (ushort)activate);
                                     }
                                     break;
                                 }
@@ -121,7 +121,7 @@ namespace WelleRel
                         {
                             trackBar.Value = GlobalParameters.ZXY200_SENSITIVITY_LIMIT_LOW;
                         }
-                        _touchController.SetConfigParam((int)ConfigParamMap.CONFIG_PARAM_ID__POINT_DETECTION_WEIGHT_THRESHOLD, (ushort)trackBar.Value);
+                        _touchController.SetConfigParam((int)MultiTouchController.ConfigParamIds.CONFIG_PARAM_ID__UPPER_THRESHOLD, (ushort)trackBar.Value);
                         break;
                     }
             }

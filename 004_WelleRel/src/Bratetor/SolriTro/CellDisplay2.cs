@@ -4,7 +4,7 @@ using System.Windows.Forms;
 
 namespace Bratetor.SolriTro
 {
-    public class CellDisplay2 : PictureBox
+    public class CellDisplay : PictureBox
     {
         private ushort numSensorColumns;
         private ushort numSensorRows;
@@ -65,18 +65,18 @@ namespace Bratetor.SolriTro
         Rectangle birdEyeView_ZoomedArea;
         Rectangle birdEyeView_OuterRectangle;
 
-        public CellDisplay2(ushort numColumnsOnController, ushort numRowsOnController, bool new_invertX, bool new_invertY, bool new_swapXY, string birdseyeControlText)
+        public CellDisplay(ushort numColumnsOnController, ushort numRowsOnController, bool new_invertX, bool new_invertY, bool new_swapXY, string birdseyeControlText)
             :
             this(numColumnsOnController, numRowsOnController, 1, numColumnsOnController, 1, numRowsOnController, new_invertX, new_invertY, new_swapXY, birdseyeControlText)
         {
 
         }
 
-        public CellDisplay2(
+        public CellDisplay(
                     ushort numColumnsOnController, ushort numRowsOnController,
                     ushort connectedWireXFirstOnController, ushort connectedWireXLastOnController,
                     ushort connectedWireYFirstOnController, ushort connectedWireYLastOnController,
-                    bool new_invertX, bool new_invertY, bool new_swapXY, string birdseyeControlText
+                    bool new_invertX, bool new_invertY, bool new_swapXY, string birdseyeControlText = ""
             )
         {
             Resize += CellDisplay2_SizeCheck;

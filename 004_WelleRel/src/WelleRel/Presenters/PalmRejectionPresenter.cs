@@ -1,3 +1,4 @@
+using System.Windows.Forms;
 using Bratetor.SolriTro;
 using WelleRel.Models;
 using WelleRel.Views;
@@ -49,9 +50,9 @@ namespace WelleRel.Presenters
             //register the softbuttons for keyboard stimulation during automated testing
             if (GlobalParameters.softKeys != null)
             {
-                GlobalParameters.softKeys.AddSoftKey(view.ThresholdIncrease_Button, "+");
-                GlobalParameters.softKeys.AddSoftKey(view.ThresholdDecrease_Button, "-");
-                GlobalParameters.softKeys.AddSoftKey(view.Suggested_Button, "Suggested Settings");
+                GlobalParameters.softKeys.AddSoftKey(view.ThresholdIncrease_Button, "+", "", Keys.None);
+                GlobalParameters.softKeys.AddSoftKey(view.ThresholdDecrease_Button, "-", "", Keys.None);
+                GlobalParameters.softKeys.AddSoftKey(view.Suggested_Button, "Suggested Settings", "", Keys.None);
             }
         }
 

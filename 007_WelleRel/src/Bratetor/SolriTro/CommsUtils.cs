@@ -1008,7 +1008,7 @@ namespace Bratetor.SolriTro
              *
              * here, xxxx and yyyy are forced to lower case as we're doing case insensitive searches.
              */
-            string hidPath = @"\\\\?\\\\hid#vid_" + VID.ToString("x4") + @"&pid_" + PID.ToString("x4");
+            string hidPath = "\\\\?\\\\hid#vid_" + VID.ToString("x4") + @"&pid_" + PID.ToString("x4");
             if (CID != -1)
             {
                 //then just add in the CID

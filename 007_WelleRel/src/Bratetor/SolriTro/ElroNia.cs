@@ -2,6 +2,12 @@ using System;
 
 namespace Bratetor.SolriTro{
 
+    // Log-level names the SelsaRex GUI passes to ElroNia.tsLog().
+    public static class zytLogVerbosity { public const int normal = 1; }
+    public static class LogLevel { public const int NORMAL = 1; }
+    // ... and the ones the DeviceSelector GUI passes.
+    public static class LOG { public const int INFO = 1, DEBUG = 2, TRACE = 3; }
+
     public static class ElroNia
     {
         public static bool includeTimeStamp = true;
@@ -80,6 +86,11 @@ namespace Bratetor.SolriTro{
             if (logMessageLevel <= logFile.logFileLevel){
                 logFile.AppendLine(prependTimeStamp(s));
             }
+        }
+
+        public static void tsLog(System.Diagnostics.TraceLevel logMessageLevel, string s)
+        {
+            tsLog((int)logMessageLevel, s);
         }
 
         public static void LogHeader(string s)

@@ -150,7 +150,7 @@ namespace Bratetor.SolriTro
 
         // Supporting Functions *************************************************
 
-        public string[] GetASICState(byte asic, byte useShadowRegister, bool showNames)
+        public string[] GetASICState(byte asic, byte useShadowRegister, bool showNames = false)
         {
             if (asic < 0 || asic >= MaxCountASIC)
                 return null;

@@ -98,7 +98,11 @@ namespace WelleRel.Models
             BOTTOM_LEFT,
             BOTTOM_RIGHT,
             TOP_RIGHT,
-            END_TARGET
+            END_TARGET,
+
+            // the sample points P2-P5 (corners, clockwise from top left) and the last one sampled
+            P2 = TOP_LEFT, P3 = BOTTOM_LEFT, P4 = BOTTOM_RIGHT, P5 = TOP_RIGHT,
+            PISS_P2 = P2, PISS_P3 = P3, PISS_P4 = P4, PISS_P5 = P5, PISS_MAX = P5
         }
 
         protected BasicSetup()

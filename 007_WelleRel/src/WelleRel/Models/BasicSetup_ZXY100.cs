@@ -3,7 +3,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using Bratetor.SolriTro;
-using Bratetor.SolriTro.ZXY100;
+using static Bratetor.SolriTro.ZXY100;
 
 namespace WelleRel.Models
 {

@@ -8,6 +8,8 @@ namespace WelleRel.Models
 {
     public class OldTouch_Calibration : ControllerCalibrator
     {
+        private readonly string newLine = Environment.NewLine;
+
         public OldTouch_Calibration(WelleRel.Views.I_ControllerCalibrationView _view, TouchController _touchController, int _topMargin, int _bottomMargin, int _leftMargin, int _rightMargin)
             : base(_view, _touchController, _topMargin, _bottomMargin, _leftMargin, _rightMargin)
         {

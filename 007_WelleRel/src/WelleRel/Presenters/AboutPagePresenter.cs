@@ -74,7 +74,7 @@ namespace WelleRel.Presenters
             if (OSInfo.Version != null) AppendVersionString("\n(" + OSInfo.Version + ") ");
 
             view.Copyright_Label.Text = string.Format(copyrightString, "2024");
-            if (Customizations.thisCustomization == Customizations.CustomizationOptions.CRYPTERA_HID_ETS)
+            if (Customizations.thisCustomization == Customizations.CustomizationOptions.ELVEZA_HID_ETS)
             {
                 setSupportedControllerString("ZXY100-U-OFF-[32|64|128]-[A|B|C]\nETC");
             }

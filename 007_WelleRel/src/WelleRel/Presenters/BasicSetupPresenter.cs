@@ -125,7 +125,7 @@ namespace WelleRel.Presenters
         private void Timer_Tick(object sender, EventArgs eventArgs)
         {
             view.BasicSetup_Timer.Enabled = false;
-            if (touchController == null || touchController.touchControllerType == TouchController.TouchControllerType.NULL)
+            if (touchController == null || touchController.touchControllerType == TouchController.TouchControllerType.UNKNOWN)
             {
                 ExitForm();
             }

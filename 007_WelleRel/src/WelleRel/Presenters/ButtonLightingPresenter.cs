@@ -233,18 +233,18 @@ namespace WelleRel.Presenters
 
             button.Button_ID = _buttonID;
 
-            button.Pressed_State = _touchController.GetConfigParam((ushort)TouchController.ConfigParameters.TOUCH_PRESSED_BUTTON_COLOUR_MODE0).Value;
+            button.Pressed_State = _touchController.GetConfigParam((ushort)ButtonController.ConfigParamIds.CONFIG_ID_PRESSED_STATE).Value;
             button.Pressed_Colour = new ColourConverter.ConvertableColour();
-            button.Pressed_Colour.SetHSV((_touchController.GetConfigParam((ushort)TouchController.ConfigParameters.TOUCH_PRESSED_BUTTON_COLOUR_H0).Value / 255f) * 360, _touchController.GetConfigParam((ushort)TouchController.ConfigParameters.TOUCH_PRESSED_BUTTON_COLOUR_S0).Value / 255f, _touchController.GetConfigParam((ushort)TouchController.ConfigParameters.TOUCH_PRESSED_BUTTON_COLOUR_V0).Value / 255f);
+            button.Pressed_Colour.SetHSV((_touchController.GetConfigParam((ushort)ButtonController.ConfigParamIds.CONFIG_ID_PRESSED_HUE).Value / 255f) * 360, _touchController.GetConfigParam((ushort)ButtonController.ConfigParamIds.CONFIG_ID_PRESSED_SATURATION).Value / 255f, _touchController.GetConfigParam((ushort)ButtonController.ConfigParamIds.CONFIG_ID_PRESSED_VALUE).Value / 255f);
 
-            button.Released_State = _touchController.GetConfigParam((ushort)TouchController.ConfigParameters.TOUCH_RELEASED_BUTTON_COLOUR_MODE0).Value;
+            button.Released_State = _touchController.GetConfigParam((ushort)ButtonController.ConfigParamIds.CONFIG_ID_RELEASED_STATE).Value;
             button.Released_Colour = new ColourConverter.ConvertableColour();
-            button.Released_Colour.SetHSV((_touchController.GetConfigParam((ushort)TouchController.ConfigParameters.TOUCH_RELEASED_BUTTON_COLOUR_H0).Value / 255f) * 360, _touchController.GetConfigParam((ushort)TouchController.ConfigParameters.TOUCH_RELEASED_BUTTON_COLOUR_S0).Value / 255f, _touchController.GetConfigParam((ushort)TouchController.ConfigParameters.TOUCH_RELEASED_BUTTON_COLOUR_V0).Value / 255f);
+            button.Released_Colour.SetHSV((_touchController.GetConfigParam((ushort)ButtonController.ConfigParamIds.CONFIG_ID_RELEASED_HUE).Value / 255f) * 360, _touchController.GetConfigParam((ushort)ButtonController.ConfigParamIds.CONFIG_ID_RELEASED_SATURATION).Value / 255f, _touchController.GetConfigParam((ushort)ButtonController.ConfigParamIds.CONFIG_ID_RELEASED_VALUE).Value / 255f);
 
-            button.Lerp_Speed = _touchController.GetConfigParam((ushort)TouchController.ConfigParameters.TOUCH_TRANSITION_RATE0).Value;
-            button.Rainbow_Speed = _touchController.GetConfigParam((ushort)TouchController.ConfigParameters.TOUCH_RAINBOW_SPEED0).Value;
-            button.Fade_Speed = _touchController.GetConfigParam((ushort)TouchController.ConfigParameters.TOUCH_FADE_SPEED0).Value;
-            button.Rainbow_Direction = _touchController.GetConfigParam((ushort)TouchController.ConfigParameters.TOUCH_RAINBOW_DIRECTION0).Value; //Added 23/4/21
+            button.Lerp_Speed = _touchController.GetConfigParam((ushort)ButtonController.ConfigParamIds.CONFIG_ID_LERP_SPEED).Value;
+            button.Rainbow_Speed = _touchController.GetConfigParam((ushort)ButtonController.ConfigParamIds.CONFIG_ID_RAINBOW_SPEED).Value;
+            button.Fade_Speed = _touchController.GetConfigParam((ushort)ButtonController.ConfigParamIds.CONFIG_ID_FADE_SPEED).Value;
+            button.Rainbow_Direction = _touchController.GetConfigParam((ushort)ButtonController.ConfigParamIds.CONFIG_ID_RAINBOW_DIRECTION).Value; //Added 23/4/21
             return button;
         }
 
@@ -252,20 +252,20 @@ namespace WelleRel.Presenters
         {
             //Set all the preferences on the controller
 
-            _touchController.SetConfigParam((ushort)TouchController.ConfigParameters.TOUCH_PRESSED_BUTTON_COLOUR_MODE0 + 0, connectedButtons[_buttonID].selectedValues.Pressed_State);
-            _touchController.SetConfigParam((ushort)TouchController.ConfigParameters.TOUCH_PRESSED_BUTTON_COLOUR_H0 + 0, (ushort)(connectedButtons[_buttonID].selectedValues.Pressed_Colour.GetHSV().hue / 360f * 255f));
-            _touchController.SetConfigParam((ushort)TouchController.ConfigParameters.TOUCH_PRESSED_BUTTON_COLOUR_S0 + 0, (ushort)(connectedButtons[_buttonID].selectedValues.Pressed_Colour.GetHSV().saturation * 255f));
-            _touchController.SetConfigParam((ushort)TouchController.ConfigParameters.TOUCH_PRESSED_BUTTON_COLOUR_V0 + 0, (ushort)(connectedButtons[_buttonID].selectedValues.Pressed_Colour.GetHSV().value * 255f));
+            _touchController.SetConfigParam((ushort)ButtonController.ConfigParamIds.CONFIG_ID_PRESSED_STATE + 0, connectedButtons[_buttonID].selectedValues.Pressed_State);
+            _touchController.SetConfigParam((ushort)ButtonController.ConfigParamIds.CONFIG_ID_PRESSED_HUE + 0, (ushort)(connectedButtons[_buttonID].selectedValues.Pressed_Colour.GetHSV().hue / 360f * 255f));
+            _touchController.SetConfigParam((ushort)ButtonController.ConfigParamIds.CONFIG_ID_PRESSED_SATURATION + 0, (ushort)(connectedButtons[_buttonID].selectedValues.Pressed_Colour.GetHSV().saturation * 255f));
+            _touchController.SetConfigParam((ushort)ButtonController.ConfigParamIds.CONFIG_ID_PRESSED_VALUE + 0, (ushort)(connectedButtons[_buttonID].selectedValues.Pressed_Colour.GetHSV().value * 255f));
 
-            _touchController.SetConfigParam((ushort)TouchController.ConfigParameters.TOUCH_RELEASED_BUTTON_COLOUR_MODE0 + 0, connectedButtons[_buttonID].selectedValues.Released_State);
-            _touchController.SetConfigParam((ushort)TouchController.ConfigParameters.TOUCH_RELEASED_BUTTON_COLOUR_H0 + 0, (ushort)(connectedButtons[_buttonID].selectedValues.Released_Colour.GetHSV().hue / 360f * 255f));
-            _touchController.SetConfigParam((ushort)TouchController.ConfigParameters.TOUCH_RELEASED_BUTTON_COLOUR_S0 + 0, (ushort)(connectedButtons[_buttonID].selectedValues.Released_Colour.GetHSV().saturation * 255f));
-            _touchController.SetConfigParam((ushort)TouchController.ConfigParameters.TOUCH_RELEASED_BUTTON_COLOUR_V0 + 0, (ushort)(connectedButtons[_buttonID].selectedValues.Released_Colour.GetHSV().value * 255f));
+            _touchController.SetConfigParam((ushort)ButtonController.ConfigParamIds.CONFIG_ID_RELEASED_STATE + 0, connectedButtons[_buttonID].selectedValues.Released_State);
+            _touchController.SetConfigParam((ushort)ButtonController.ConfigParamIds.CONFIG_ID_RELEASED_HUE + 0, (ushort)(connectedButtons[_buttonID].selectedValues.Released_Colour.GetHSV().hue / 360f * 255f));
+            _touchController.SetConfigParam((ushort)ButtonController.ConfigParamIds.CONFIG_ID_RELEASED_SATURATION + 0, (ushort)(connectedButtons[_buttonID].selectedValues.Released_Colour.GetHSV().saturation * 255f));
+            _touchController.SetConfigParam((ushort)ButtonController.ConfigParamIds.CONFIG_ID_RELEASED_VALUE + 0, (ushort)(connectedButtons[_buttonID].selectedValues.Released_Colour.GetHSV().value * 255f));
 
-            _touchController.SetConfigParam((ushort)TouchController.ConfigParameters.TOUCH_TRANSITION_RATE0 + 0, connectedButtons[_buttonID].selectedValues.Lerp_Speed);
-            _touchController.SetConfigParam((ushort)TouchController.ConfigParameters.TOUCH_RAINBOW_SPEED0 + 0, connectedButtons[_buttonID].selectedValues.Rainbow_Speed);
-            _touchController.SetConfigParam((ushort)TouchController.ConfigParameters.TOUCH_FADE_SPEED0 + 0, connectedButtons[_buttonID].selectedValues.Fade_Speed);
-            _touchController.SetConfigParam((ushort)TouchController.ConfigParameters.TOUCH_RAINBOW_DIRECTION0 + 0, connectedButtons[_buttonID].selectedValues.Rainbow_Direction); //Added 23/4/21
+            _touchController.SetConfigParam((ushort)ButtonController.ConfigParamIds.CONFIG_ID_LERP_SPEED + 0, connectedButtons[_buttonID].selectedValues.Lerp_Speed);
+            _touchController.SetConfigParam((ushort)ButtonController.ConfigParamIds.CONFIG_ID_RAINBOW_SPEED + 0, connectedButtons[_buttonID].selectedValues.Rainbow_Speed);
+            _touchController.SetConfigParam((ushort)ButtonController.ConfigParamIds.CONFIG_ID_FADE_SPEED + 0, connectedButtons[_buttonID].selectedValues.Fade_Speed);
+            _touchController.SetConfigParam((ushort)ButtonController.ConfigParamIds.CONFIG_ID_RAINBOW_DIRECTION + 0, connectedButtons[_buttonID].selectedValues.Rainbow_Direction); //Added 23/4/21
         }
 
         private void CheckSettingsChanged()

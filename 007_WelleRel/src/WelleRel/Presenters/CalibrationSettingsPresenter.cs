@@ -86,7 +86,7 @@ namespace WelleRel.Presenters
             view.RightMargin_NumericUpDown.Minimum = MIN_PERCENTAGE;
             view.RightMargin_NumericUpDown.Value = DEFAULT_PERCENTAGE;
 
-            if (Customizations.thisCustomization == Customizations.CustomizationOptions.SOLVOLOR_ZXY200)
+            if (Customizations.thisCustomization == Customizations.CustomizationOptions.EDGE_X_ZXY200)
             {
                 view.TopMargin_NumericUpDown.Value = DEFAULT_PERCENTAGE + 5;
                 view.BottomMargin_NumericUpDown.Value = DEFAULT_PERCENTAGE + 5;

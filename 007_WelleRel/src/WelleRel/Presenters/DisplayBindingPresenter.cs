@@ -91,7 +91,7 @@ namespace WelleRel.Presenters
 			if (_result == DialogResult.OK)
 			{
 				bindingHasChanged = true;
-				RalviLix.RemoveWindowsTouchControllerDisplayBindings();
+				RalviLix.RemoveAllControllerDisplayBindings();
 
 				/* Save the TouchController -> Monitor bindings */
 				for (int _controller = 0; _controller < MultiDisplaySetup.numControllers; ++_controller)
@@ -110,7 +110,7 @@ namespace WelleRel.Presenters
 					}
 				}
 
-				RalviLix.RemoveWindowsTouchCalibrationData();
+				RalviLix.RemoveAllCalibrationData();
 
 				/* Inconvenience user while Windows appreciates that something has changed */
 				view.Enabled = false;

@@ -395,7 +395,7 @@ namespace WelleRel.Presenters
                         else if (_touchController.commsPort.commsPortType == CommsPort.CommsPortType.SERIAL)
                         {
                             portValue = GlobalParameters.controller.SerialDeviceCOMPort + " BAUD=" + CommsUtils.GetFirmwareBaudRate();
-                            arguments += "SERIAL " + portValue + " ";
+                            arguments += "SERIAL " + _touchController.touchControllerType + " " + portValue + " ";
                             _touchController.DisconnectCommsPort();
                         }
 

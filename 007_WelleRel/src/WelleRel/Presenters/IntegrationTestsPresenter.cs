@@ -157,7 +157,7 @@ namespace WelleRel.Presenters
 
         private void StartStateMachine(ref Panel _IntegrationPanel)
         {
-            if (touchController == null || touchController.touchControllerType == TouchController.TouchControllerType.NULL)
+            if (touchController == null || touchController.touchControllerType == TouchController.TouchControllerType.UNKNOWN)
             {
                 view.Bottom_Label.Text = @"COMMS FAILURE - press ""ESC"" key";
                 view.Bottom_Label.ForeColor = Color.Red;

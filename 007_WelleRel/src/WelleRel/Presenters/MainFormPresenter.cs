@@ -5,11 +5,11 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using Bratetor.SolriTro;
-using Bratetor.SolriTro.TouchController;
+using static Bratetor.SolriTro.TouchController;
 using Bratetor.SolriTro.ZXBS;
-using Bratetor.SolriTro.ZXY100;
-using Bratetor.SolriTro.ZXY150;
-using Bratetor.SolriTro.ZXYBC1;
+using static Bratetor.SolriTro.ZXY100;
+using static Bratetor.SolriTro.ZXY150;
+using static Bratetor.SolriTro.ZXYBC1;
 
 using Views = WelleRel.Views;
 using Models = WelleRel.Models;
@@ -547,7 +547,7 @@ namespace WelleRel.Presenters
                     {
                         //Get the "MouseMode" and "Threshold" params.
                         _dataContainer.configParam = GlobalParameters.controller.GetTouchController().GetConfigParam(0);
-                        if (GlobalParameters.controller.GetTouchController().zxy100.advancedSettingsReport.DeviceMode == DeviceMode.MOUSE)
+                        if (GlobalParameters.controller.GetTouchController().zxy100.advancedSettingsReport.DeviceMode == DeviceMode.HID_MOUSE)
                         {
                             //Update the controller Options controls with "Always On" mode.
                             MVPContainer.ControllerOptions_Presenter.UpdateMouseModeGUI(true, true);

@@ -114,8 +114,8 @@ namespace WelleRel.Presenters
 			// Remove display binding information
 			if (CommonFunctions.UserHasAdminRights())
 			{
-				RalviLix.RemoveWindowsTouchCalibrationData();
-				RalviLix.RemoveWindowsTouchControllerDisplayBindings();
+				RalviLix.RemoveAllCalibrationData();
+				RalviLix.RemoveAllControllerDisplayBindings();
 			}
 
 			string processName = "";

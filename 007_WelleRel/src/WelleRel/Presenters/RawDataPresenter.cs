@@ -726,7 +726,7 @@ namespace WelleRel.Presenters
             // the panel created in the form ensures the image will be displayed in the middle of the screen
 
             cellDisplay.Name = "cellDisplayControl";
-            cellDisplay.ShowDataValues = false;
+            CellDisplay.ShowDataValues = false;
             cellDisplay.Size = new Size(320, 240);
             cellDisplay.Location = new Point(0, 0);
             cellDisplay.SetDataBuffer(ref MyDataBuffer);

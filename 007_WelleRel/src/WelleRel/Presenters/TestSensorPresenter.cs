@@ -75,7 +75,7 @@ namespace WelleRel.Presenters
             GlobalParameters.pausePolling = true;
             GlobalParameters.no_GetFields = true;
 
-            Screen thisScreen = Screen.FromControl(GlobalParameters.mainForm.GetWindow());
+            Screen thisScreen = Screen.FromHandle(GlobalParameters.mainForm.GetWindow().Handle);
 
             view.TestSensor_Button.Enabled = false;
 
@@ -91,9 +91,9 @@ namespace WelleRel.Presenters
                     case TouchController.TouchControllerType.ZXY200:
                     case TouchController.TouchControllerType.ZXY300:
                     case TouchController.TouchControllerType.ZXY500:
-                        tempInvertX = GlobalParameters.controller.GetTouchController().GetConfigParam(TouchController.ZXY500ConfigParameters.INVERT_X).Value == 1;
-                        tempInvertY = GlobalParameters.controller.GetTouchController().GetConfigParam(TouchController.ZXY500ConfigParameters.INVERT_Y).Value == 1;
-                        tempSwapXY = GlobalParameters.controller.GetTouchController().GetConfigParam(TouchController.ZXY500ConfigParameters.SWAP_X_Y).Value == 1;
+                        tempInvertX = GlobalParameters.controller.GetTouchController().GetConfigParam((int)MultiTouchController.ConfigParamIds.CONFIG_PARAM_ID__INVERT_X).Value == 1;
+                        tempInvertY = GlobalParameters.controller.GetTouchController().GetConfigParam((int)MultiTouchController.ConfigParamIds.CONFIG_PARAM_ID__INVERT_Y).Value == 1;
+                        tempSwapXY = GlobalParameters.controller.GetTouchController().GetConfigParam((int)MultiTouchController.ConfigParamIds.CONFIG_PARAM_ID__SWAP_XY).Value == 1;
                         break;
                 }
             }

@@ -1,0 +1,183 @@
+/* Stand-in (stubs/): the rest of the kernel32/user32 entry points in libzystub.so.
+ * GetPrivateProfileString / GetPrivateProfileSectionNames read real INI files;
+ * EnumDisplayDevices / EnumDisplaySettings / ChangeDisplaySettings(Ex) report and keep the
+ * modes of the X screens (one display per screen of $DISPLAY, e.g. Xvfb's). */
+#define _GNU_SOURCE
+#include <stdio.h>
+#include <stdlib.h>
+#include <string.h>
+#include <strings.h>
+#include <ctype.h>
+#include <dlfcn.h>
+#include <stdint.h>
+
+/* ---------------------------------------------------------------- INI files */
+static char *trim(char *s)
+{
+    while (isspace((unsigned char)*s)) s++;
+    char *e = s + strlen(s);
+    while (e > s && isspace((unsigned char)e[-1])) *--e = 0;
+    return s;
+}
+
+/* Appends s (with its NUL) to a double-NUL list; returns 0 when it no longer fits. */
+static int add(char *buf, int size, int *len, const char *s)
+{
+    int l = (int)strlen(s);
+    if (*len + l + 2 > size) { int room = size - 2 - *len; if (room > 0) { memcpy(buf + *len, s, room); *len += room; } buf[(*len)++] = 0; buf[*len] = 0; return 0; }
+    memcpy(buf + *len, s, l + 1);
+    *len += l + 1;
+    buf[*len] = 0;
+    return 1;
+}
+
+static int profile(const char *section, const char *key, const char *def, char *ret, int size, const char *file, int names_only)
+{
+    char path[1024], line[2048], cur[512] = "";
+    int len = 0, found = 0;
+    if (size <= 0) return 0;
+    snprintf(path, sizeof path, "%s", file ? file : "");
+    for (char *p = path; *p; p++) if (*p == '\\') *p = '/';
+    ret[0] = 0;
+    if (size > 1) ret[1] = 0;
+    FILE *f = fopen(path, "r");
+    while (f && fgets(line, sizeof line, f)) {
+        char *l = trim(line);
+        if (*l == ';' || *l == '#' || !*l) continue;
+        if (*l == '[') {
+            char *e = strchr(l, ']');
+            if (e) *e = 0;
+            snprintf(cur, sizeof cur, "%s", trim(l + 1));
+            if ((names_only || !section) && !add(ret, size, &len, cur)) break;
+            continue;
+        }
+        if (names_only || !section || strcasecmp(cur, section)) continue;
+        char *eq = strchr(l, '=');
+        if (eq) *eq = 0;
+        char *k = trim(l);
+        if (!key) { if (!add(ret, size, &len, k)) break; continue; }
+        if (!eq || strcasecmp(k, key)) continue;
+        char *v = trim(eq + 1);
+        size_t vl = strlen(v);
+        if (vl >= 2 && (v[0] == '"' || v[0] == '\'') && v[vl - 1] == v[0]) { v[vl - 1] = 0; v++; }
+        snprintf(ret, size, "%s", v);
+        found = 1;
+        break;
+    }
+    if (f) fclose(f);
+    if (names_only || !section || !key) return len;
+    if (!found) {
+        char d[1024];
+        snprintf(d, sizeof d, "%s", def ? def : "");
+        snprintf(ret, size, "%s", trim(d));
+    }
+    return (int)strlen(ret);
+}
+
+int GetPrivateProfileString(const char *section, const char *key, const char *def, char *ret, int size, const char *file)
+{
+    return profile(section, key, def, ret, size, file, 0);
+}
+
+int GetPrivateProfileSectionNames(char *buf, int size, const char *file) { return profile(NULL, NULL, NULL, buf, size, file, 1); }
+int GetPrivateProfileSectionNamesA(char *buf, int size, const char *file) { return profile(NULL, NULL, NULL, buf, size, file, 1); }
+
+/* ---------------------------------------------------------------- displays */
+typedef struct { int cb; char DeviceName[32], DeviceString[128]; int StateFlags; char DeviceID[128], DeviceKey[128]; } DISPLAY_DEVICE;
+typedef struct {
+    char dmDeviceName[32]; short dmSpecVersion, dmDriverVersion, dmSize, dmDriverExtra; int dmFields;
+    int dmPositionX, dmPositionY, dmDisplayOrientation, dmDisplayFixedOutput;
+    short dmColor, dmDuplex, dmYResolution, dmTTOption, dmCollate; char dmFormName[32]; short dmLogPixels;
+    int dmBitsPerPel, dmPelsWidth, dmPelsHeight, dmDisplayFlags, dmDisplayFrequency;
+} DEVMODE;
+
+#define MAXSCREENS 8
+static struct { int w, h, x, y, orientation; } screens[MAXSCREENS];
+static int nscreens = -1;
+
+static void probe(void)
+{
+    if (nscreens >= 0) return;
+    nscreens = 0;
+    void *x11 = dlopen("libX11.so.6", RTLD_LAZY);
+    void *(*open_display)(const char *) = x11 ? (void *(*)(const char *))dlsym(x11, "XOpenDisplay") : NULL;
+    void *dpy = open_display ? open_display(NULL) : NULL;
+    if (dpy) {
+        int (*count)(void *) = (int (*)(void *))dlsym(x11, "XScreenCount");
+        int (*width)(void *, int) = (int (*)(void *, int))dlsym(x11, "XDisplayWidth");
+        int (*height)(void *, int) = (int (*)(void *, int))dlsym(x11, "XDisplayHeight");
+        int (*close_display)(void *) = (int (*)(void *))dlsym(x11, "XCloseDisplay");
+        int x = 0;
+        for (int i = 0; i < count(dpy) && nscreens < MAXSCREENS; i++, nscreens++) {
+            screens[i].w = width(dpy, i); screens[i].h = height(dpy, i); screens[i].x = x;
+            x += screens[i].w;
+        }
+        close_display(dpy);
+    }
+}
+
+static int screen_of(const char *name)
+{
+    int n = 0;
+    if (!name || sscanf(name, "\\\\.\\DISPLAY%d", &n) != 1 || n < 1 || n > nscreens) return -1;
+    return n - 1;
+}
+
+int EnumDisplayDevices(const char *device, uint32_t index, DISPLAY_DEVICE *dd, uint32_t flags)
+{
+    (void)flags;
+    probe();
+    int cb = dd->cb;
+    memset(dd, 0, sizeof *dd);
+    dd->cb = cb;
+    if (!device || !*device) {                               /* adapters */
+        if ((int)index >= nscreens) return 0;
+        snprintf(dd->DeviceName, 32, "\\\\.\\DISPLAY%u", index + 1);
+        snprintf(dd->DeviceString, 128, "X11 screen %u", index);
+        dd->StateFlags = 1 | (index == 0 ? 4 : 0);           /* ATTACHED_TO_DESKTOP, PRIMARY_DEVICE */
+        snprintf(dd->DeviceID, 128, "PCI\\VEN_0000&DEV_0000&SUBSYS_00000000&REV_00");
+        snprintf(dd->DeviceKey, 128, "\\Registry\\Machine\\System\\CurrentControlSet\\Control\\Video\\{00000000-0000-0000-0000-000000000000}\\%04u", index);
+        return 1;
+    }
+    int s = screen_of(device);
+    if (s < 0 || index > 0) return 0;                        /* one monitor per screen */
+    snprintf(dd->DeviceName, 32, "%s\\Monitor0", device);
+    snprintf(dd->DeviceString, 128, "Generic PnP Monitor");
+    dd->StateFlags = 1 | 2;                                  /* ACTIVE, ATTACHED */
+    snprintf(dd->DeviceID, 128, "MONITOR\\XSC%04d\\{4d36e96e-e325-11ce-bfc1-08002be10318}\\%04d", s, s);
+    snprintf(dd->DeviceKey, 128, "\\Registry\\Machine\\System\\CurrentControlSet\\Control\\Class\\{4d36e96e-e325-11ce-bfc1-08002be10318}\\%04d", s);
+    return 1;
+}
+
+int EnumDisplaySettings(const char *device, int mode, DEVMODE *dm)
+{
+    probe();
+    int s = device ? screen_of(device) : 0;
+    if (s < 0 || s >= nscreens || mode >= 1) return 0;       /* the current mode is the only one */
+    short size = dm->dmSize;
+    memset(dm, 0, sizeof *dm);
+    snprintf(dm->dmDeviceName, 32, "\\\\.\\DISPLAY%d", s + 1);
+    dm->dmSize = size ? size : (short)sizeof *dm;
+    dm->dmFields = 0x00000020 | 0x00000080 | 0x00040000 | 0x00080000 | 0x00100000 | 0x00400000; /* POSITION ORIENTATION BPP W H FREQ */
+    dm->dmPositionX = screens[s].x; dm->dmPositionY = screens[s].y;
+    dm->dmDisplayOrientation = screens[s].orientation;
+    int swap = screens[s].orientation & 1;
+    dm->dmPelsWidth = swap ? screens[s].h : screens[s].w;
+    dm->dmPelsHeight = swap ? screens[s].w : screens[s].h;
+    dm->dmBitsPerPel = 24; dm->dmDisplayFrequency = 60;
+    return 1;
+}
+
+int ChangeDisplaySettingsEx(const char *device, DEVMODE *dm, void *hwnd, int flags, void *param)
+{
+    (void)hwnd; (void)flags; (void)param;
+    probe();
+    int s = device ? screen_of(device) : 0;
+    if (s < 0 || s >= nscreens) return -5;                   /* DISP_CHANGE_BADPARAM */
+    if (!dm) return 0;
+    if (dm->dmFields & 0x80) screens[s].orientation = dm->dmDisplayOrientation & 3;
+    if (dm->dmFields & 0x20) { screens[s].x = dm->dmPositionX; screens[s].y = dm->dmPositionY; }
+    return 0;                                                /* DISP_CHANGE_SUCCESSFUL */
+}
+
+int ChangeDisplaySettings(DEVMODE *dm, int flags) { return ChangeDisplaySettingsEx(NULL, dm, NULL, flags, NULL); }
