@@ -322,3 +322,17 @@ BOOL Beep(int freq, int ms)
 }
 void *FindWindow(const char *cls, const char *title) { (void)cls; (void)title; return NULL; } /* no other instance's window */
 BOOL ShowWindow(void *hwnd, int cmd) { (void)hwnd; (void)cmd; return 0; }
+
+/* For the WMI stand-in (stubs/Wmi): the USB devices on the bus, one per line. */
+int ZyStubUsbDevices(char *buf, int size)
+{
+    iface ifs[ZY_MAXDEV * 7];
+    int len = 0;
+    pthread_mutex_lock(&lock);
+    int n = enumerate(ifs, ZY_MAXDEV * 7);
+    pthread_mutex_unlock(&lock);
+    if (size > 0) buf[0] = 0;
+    for (int i = 0; i < n; i++)
+        if (ifs[i].col <= 1 && len + (int)strlen(ifs[i].path) + 2 < size) len += sprintf(buf + len, "%s\n", ifs[i].path);
+    return len;
+}

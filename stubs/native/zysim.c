@@ -19,7 +19,7 @@ const zy_model zy_models[] = {
     { "ZXY100", 0x0005, 0x000A, 1, "ZXY100-U-OFF-64-A",  "501.35",   "2.10", "05", 32, 32 },
     { "ZXY110", 0x0009, 0x000D, 1, "ZXY110-U-OFF-96-A",  "501.35",   "2.10", "05", 48, 48 },
     { "ZXY150", 0x0014, 0x0015, 0, "ZXY150-U-OFF-64-A",  "04.09.30", "3.02", "05", 24, 16 },
-    { "ZXY200", 0x0006, 0x000B, 0, "ZXY200-U-OFF-64-A",  "04.09.30", "3.02", "05", 24, 16 },
+    { "ZXY200", 0x0006, 0x000B, 0, "ZXY200-U-OFF-64-A",  "04.09.30", "3.02", "05", 80, 48 },
     { "ZXY300", 0x0007, 0x000C, 0, "ZXY300-U-OFF-64-A",  "04.09.30", "3.02", "05", 24, 16 },
     { "ZXY500", 0x0016, 0x0017, 0, "ZXY500-U-OFF-128-A", "04.09.30", "3.02", "05", 24, 16 },
     { "ZXYBC1", 0x001C, 0x001D, 0, "ZXYBC1-U-OFF-0-A",   "01.00.05", "3.02", "05", 4, 4 },
@@ -215,6 +215,11 @@ static uint16_t status_value(const zy_dev *d, const zy_state *st, int id)
     }
     switch (id) {
     case 2: return (uint16_t)(st->data_mode ? finger(zy_now_ms(), &x, &y) : 0);
+    case 0: case 224: case 225: return finger(zy_now_ms(), &x, &y) ? 300 : 10;  /* signal levels */
+    case 7: return (uint16_t)(m->nx * m->ny);                                 /* active cells */
+    case 226: finger(zy_now_ms(), &x, &y); return y;                          /* signal position */
+    case 227: finger(zy_now_ms(), &x, &y); return x;
+    case 231: return 1500;                                                    /* average signal level */
     case 4: return m->ny;
     case 5: return m->nx;
     case 6: return 100;
@@ -451,12 +456,12 @@ int zy_stream(const zy_dev *d, zy_state *st, zy_session *s, int serial, uint8_t 
             int chunks = (k + 61) / 62, c = (int)(s->frame % chunks);
             p[0] = (uint8_t)c;
             memcpy(p + 1, all + c * 62, k - c * 62 > 62 ? 62 : k - c * 62);
-        } else {               /* [column][row][cells][cell values] */
-            int row = (int)(s->frame % m->ny);
-            p[0] = 0; p[1] = (uint8_t)row; p[2] = m->nx;
-            for (int c = 0; c < m->nx; c++) {
-                int near = down && abs(c - x * m->nx / 4096) < 2 && abs(row - y * m->ny / 4096) < 2;
-                p[3 + c] = (uint8_t)(30 + (near ? 150 : 0) + (s->frame + c) % 7);
+        } else {               /* [column][row][cells][cell values]: one column, its cells running down the rows */
+            int col = (int)(s->frame % m->nx);
+            p[0] = (uint8_t)col; p[1] = 0; p[2] = m->ny;
+            for (int r = 0; r < m->ny; r++) {
+                int near = down && abs(col - x * m->nx / 4096) < 2 && abs(r - y * m->ny / 4096) < 2;
+                p[3 + r] = (uint8_t)(30 + (near ? 150 : 0) + (s->frame + r) % 7);
             }
         }
     } else if (m->family == 1 && st->data_mode != 0x53 && st->data_mode) { /* scanned: [frameNo][u16 per wire] */
