@@ -302,7 +302,7 @@ namespace Bratetor.SolriTro
             {
                 if (targetUsbCollection == null) break;
 
-                if (this.rxTransferType == RxTransferType.INTERRUPT)  // interrupt Reading is not supported for ApplicationDevices..
+                if (this.rxTransferType == RxTransferType.INTERRUPT && reportId == 5)  // interrupt Reading is not supported for ApplicationDevices..
                 {
                     System.Threading.Thread.Sleep(10);
                 }

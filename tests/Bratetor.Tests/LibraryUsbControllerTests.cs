@@ -79,6 +79,22 @@ namespace Bratetor.Tests
         }
 
         [Fact]
+        public void RawDataStreamsWhileRawDataModeIsOn()
+        {
+            TouchController tc = Connect("0016");
+            int packets = 0;
+            tc.rawDataPacketEvent += (s, e) => Interlocked.Increment(ref packets);
+
+            Assert.True(tc.SetRawDataMode(true));
+            Thread.Sleep(100);
+            Interlocked.Exchange(ref packets, 0);
+            for (int i = 0; i < 100 && packets == 0; i++) Thread.Sleep(20);
+            tc.SetRawDataMode(false);
+
+            Assert.True(packets > 0);
+        }
+
+        [Fact]
         public void ReadsAStatusValue()
         {
             TouchController tc = Connect("0016");
