@@ -84,7 +84,10 @@ namespace Bratetor.SolriTro
             ZXY320,
             ZXY400,
             ZXY200_H7_Back,
-            ZXYTSTICK
+            ZXYTSTICK,
+            ZXY800U,
+            ZXY800A,
+            ZXY800USB
         }
 
         public enum StatusValueMap

@@ -367,6 +367,8 @@ namespace Bratetor.SolriTro
 
                 // Naming a thread
                 deviceNotifierThread.Name = "Worker for PID:" + PID.ToString("X2") + " DevChngNotifier";
+                // a listener left running (Mono does not close its form from another thread) must not keep the program alive
+                deviceNotifierThread.IsBackground = true;
                 W32HD_tsLog("Start DevChangeNotifier thread " + deviceNotifierThread.Name);
                 deviceNotifierThread.Start();
             }

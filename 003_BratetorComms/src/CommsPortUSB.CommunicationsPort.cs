@@ -6,15 +6,15 @@ using Win32HIDDevice = Bratetor.SolriTro.Win32HIDDevice;
 namespace Bratetor.Comms
 {
 	/// <summary>
-	/// A ZXY100 on USB HID: application frames go through feature report 5 of collection 4, raw
+	/// A ZXY100 (or ZXY200) on USB HID: application frames go through feature report 5 of collection 4, raw
 	/// data arrives as input report 6 on collection 5, and the bootloader (its own product id)
 	/// uses feature report 0.
 	/// </summary>
 	class CommsPortUSB : CommunicationsPort
 	{
 		private const ushort VendorId = 0x14C8;
-		private static readonly ushort[] ApplicationProductIds = { 0x0005, 0x0008 };
-		private const ushort BootloaderProductId = 0x000A;
+		internal ushort[] ApplicationProductIds = { 0x0005, 0x0008 };	// the ZXY100's; a ZXY200 sets its own
+		internal ushort BootloaderProductId = 0x000A;
 
 		protected Win32HIDDevice USBInterfaceApplication;
 		protected Win32HIDDevice USBInterfaceRaw;

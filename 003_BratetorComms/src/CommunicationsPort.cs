@@ -20,6 +20,7 @@ namespace Bratetor.Comms
         public CommsPortConnectionStatus ConnectionStatus;
         public CommsType CommsPortType;
         public short ProductId;
+        public string uniqueCPU_Id = "";                // the controller's unique processor ID, from its versions report
         public delegate void BootloaderPacketEvent(object sender, byte[] Data);
         protected string BootloaderResponseString = "";
         protected object PortLock = new object();

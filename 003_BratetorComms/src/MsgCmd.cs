@@ -138,8 +138,13 @@ namespace Bratetor.Comms
         SET_FREQUENCY_AUTO_SCAN_DATA_MODE = 112,            // Frequency Auto Scan Data Mode
         
         /// <summary>
-        /// Value 113 is the highest command code.
+        /// Value 113 is the highest command code of this block.
         /// </summary>
-        GET_READ_ONLY_PARAM_VALUE = 113                     // Read a Read-Only Parameter
+        GET_READ_ONLY_PARAM_VALUE = 113,                    // Read a Read-Only Parameter
+
+        /* Flash write control (130-132) */
+        DISABLE_FLASH_WRITE = 130,                          // Config param changes go to RAM only
+        ENABLE_FLASH_WRITE = 131,                           // Config param changes go to flash again
+        FORCE_FLASH_WRITE = 132                             // Store the config params held in RAM to flash
     };
 }

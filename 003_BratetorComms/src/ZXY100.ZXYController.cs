@@ -54,7 +54,7 @@ namespace Bratetor.Comms
 					break;
 
 				case MsgRpt.ReadOnlyParamValue:
-					readOnlyParam = new ReadOnlyParameter();
+					readOnlyParam = new StatusParameter();
 					readOnlyParam.Id = packetRX.GetByte();
 					readOnlyParam.Value = packetRX.GetShort();
 					break;
@@ -124,6 +124,7 @@ namespace Bratetor.Comms
 						}
 
 						VersionInfo = versionsReport;
+						CommsPort.uniqueCPU_Id = versionsReport.UniqueProcessorID;
 					}
 					break;
 
@@ -253,7 +254,7 @@ namespace Bratetor.Comms
 			return null;
 		}
 
-		public override ReadOnlyParameter GetReadOnlyParam(byte Id)
+		public override StatusParameter GetReadOnlyParam(byte Id)
 		{
 			readOnlyParam = null;
 			if (SendCommandWithByte(MsgCmd.GET_READ_ONLY_PARAM_VALUE, Id) && readOnlyParam != null && readOnlyParam.Id == Id)

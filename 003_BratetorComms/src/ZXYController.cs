@@ -85,6 +85,18 @@ namespace Bratetor.Comms
         /// The numeric enum values are the glass thickness constants above, within
         /// GLASS_THICKNESS_MIN (1) to GLASS_THICKNESS_MAX (4).
         /// </summary>
+        /// <summary>Status (read-only) parameters of the multi-touch controllers (ZXY200) read by their install checks.</summary>
+        public enum StatusParameterID
+        {
+            NoiseLevel = 0, ActiveTipCountLast100ms = 2, TouchNoisyCells = 3, NoiseThreshold = 4, TouchThreshold = 5,
+            RawFramesPerSecond = 6, TouchActiveCells = 7, ConnectedWireXFirst = 8, ConnectedWireXLast = 9,
+            ConnectedWireYFirst = 10, ConnectedWireYLast = 11, StatusOrSincePrevious = 13, StatusAndSincePrevious = 14,
+            StandbyMetricMax = 225, FirstTouchOnMetricOverThreshold = 228, MeasureMaxDelta = 243, FirstTouchOffMetricMax = 249
+        }
+
+        /// <summary>Flash (config) parameters of the multi-touch controllers (ZXY200).</summary>
+        public enum FlashParameterID { FirstTouchMode = 9, FirstTouchOffThreshold = 237, FirstTouchOnThreshold = 238 }
+
         public enum GlassType { Thin = GLASS_THIN, Medium = GLASS_MEDIUM, Thick = GLASS_THICK, ExtraThick = GLASS_EXTRATHICK };
 
         #endregion
@@ -108,7 +120,7 @@ namespace Bratetor.Comms
         public ControllerVersionInfo VersionInfo = new ControllerVersionInfo();
         internal ControllerSystemReport SystemReport = new ControllerSystemReport();
         public FlashParameter flashParam = new FlashParameter();
-        public ReadOnlyParameter readOnlyParam = new ReadOnlyParameter();
+        public StatusParameter readOnlyParam = new StatusParameter();
         internal CalibrationCoefficients calibrationCoefficients = new CalibrationCoefficients();
         public ControllerDeviceMode DeviceMode = ControllerDeviceMode.SingleTouch;
 
@@ -189,7 +201,18 @@ namespace Bratetor.Comms
         internal abstract bool SetTestMode(bool Enabled);
         public abstract bool SetFlashParam(Byte Id, UInt16 newValue);
         public abstract FlashParameter GetFlashParam(byte Id);
-        public abstract ReadOnlyParameter GetReadOnlyParam(byte Id);
+        public abstract StatusParameter GetReadOnlyParam(byte Id);
+        public StatusParameter GetStatusParam(byte Id) { return GetReadOnlyParam(Id); }
+        /// <summary>While flash write is disabled, SetFlashParam changes only RAM; ForceFlashWrite stores what RAM holds.</summary>
+        public bool DisableFlashWrite() { return SendFlashWriteCommand(MsgCmd.DISABLE_FLASH_WRITE); }
+        public bool EnableFlashWrite() { return SendFlashWriteCommand(MsgCmd.ENABLE_FLASH_WRITE); }
+        public bool ForceFlashWrite() { return SendFlashWriteCommand(MsgCmd.FORCE_FLASH_WRITE); }
+        private bool SendFlashWriteCommand(MsgCmd msgCmd)
+        {
+            ProtocolPacketTX packetTx = new ProtocolPacketTX(msgCmd);
+            packetTx.FinalizePacket();
+            return CommsPort.SendProtocolPacket(packetTx);
+        }
         public abstract bool SetGlassThickness(GlassType Thickness);
         public abstract bool SetHeartBeatEnabled(bool Enabled);
         public abstract bool SetLowPowerMode(PowerState PowerLevel);
@@ -391,7 +414,7 @@ namespace Bratetor.Comms
             public UInt16 Value { get; set; }
         }
 
-        public class ReadOnlyParameter
+        public class StatusParameter
         {
             public Byte Id { get; set; }
             public UInt16 Value { get; set; }
@@ -810,9 +833,9 @@ namespace Bratetor.Comms
         {
             // FirstTouch is set only on a transition from not touched to touched for the same
             // ContactID. A release report keeps the FirstTouch value it arrived with.
-            if (TouchPoints[e.TouchPoint.ContactID].IsTouched == false && e.TouchPoint.IsTouched == true)
+            if (TouchPoints[e.TouchPoint.ContactID]?.IsTouched != true && e.TouchPoint.IsTouched == true)
                 e.TouchPoint.FirstTouch = true;
-            else if (TouchPoints[e.TouchPoint.ContactID].IsTouched == true)
+            else if (TouchPoints[e.TouchPoint.ContactID]?.IsTouched == true)
                 e.TouchPoint.FirstTouch = false;
 
             // ContactID indexes TouchPoints directly, so it must be below NUM_TOUCH_POINTS (4).

@@ -1,9 +1,9 @@
 /* Stand-in (stubs/): the Windows entry points the project calls through DllImport
  * (hid.dll, setupapi.dll, kernel32.dll, user32.dll), built as libzystub.so and mapped with
  * Mono's <dllmap>. HID discovery and I/O reach the simulated controllers of zysim.c; the
- * Windows PnP manager's Enum\USB registry keys are written for them (Mono's registry) when
- * they are enumerated. The INI functions read real INI files; the display functions report
- * the X screens. */
+ * Windows PnP manager's Enum\USB and Enum\HID registry keys are written for them (Mono's
+ * registry) when they are enumerated. The INI functions read real INI files; the display
+ * functions report the X screens. */
 #define _GNU_SOURCE
 #include "zysim.h"
 #include <stdio.h>
@@ -38,28 +38,41 @@ static void mkdirs(char *path)
     mkdir(path, 0777);
 }
 
-/* What Windows' PnP manager leaves under HKLM\SYSTEM\CurrentControlSet\Enum\USB for a device. */
-static void seed_registry(const zy_dev *d)
+/* Writes a key of HKLM (path with backslashes) and its values (<value> lines) into Mono's registry,
+ * unless the key already has values there. */
+int zy_reg_seed(const char *key, const char *values)
 {
     const char *root = getenv("MONO_REGISTRY_PATH");
+    char dir[700], file[720];
+    int k = snprintf(dir, sizeof dir, "%s/LocalMachine/", root && *root ? root : "/etc/mono/registry");
+    snprintf(dir + k, sizeof dir - k, "%s", key);
+    for (char *p = dir + k; *p; p++) *p = *p == '\\' ? '/' : (char)tolower((unsigned char)*p);   /* Mono keeps key names lower-case */
+    snprintf(file, sizeof file, "%s/values.xml", dir);
+    if (access(file, F_OK) == 0) return 0;
+    mkdirs(dir);
+    FILE *f = fopen(file, "w");
+    if (!f) return 0;
+    fprintf(f, "<values>\n%s</values>\n", values);
+    fclose(f);
+    return 1;
+}
+
+/* What Windows' PnP manager leaves for a device: HKLM\SYSTEM\CurrentControlSet\Enum\USB\VID_…&PID_…\<serial>,
+ * and Enum\HID\VID_…&PID_…&Col01\<instance>\Device Parameters (where calibration data is kept). */
+static void seed_registry(const zy_dev *d)
+{
     const zy_model *m = &zy_models[d->model];
     uint16_t pids[2] = { m->pid_app, m->pid_bl };
+    char key[300], values[400];
     for (int i = 0; i < 2; i++) {
-        char dir[700], file[720];
-        int k = snprintf(dir, sizeof dir, "%s/LocalMachine/", root && *root ? root : "/etc/mono/registry");
-        snprintf(dir + k, sizeof dir - k, "system/currentcontrolset/enum/usb/vid_%04x&pid_%04x/%s", ZY_VID, pids[i], d->serial);
-        for (char *p = dir + k; *p; p++) *p = (char)tolower((unsigned char)*p);   /* Mono keeps key names lower-case */
-        snprintf(file, sizeof file, "%s/values.xml", dir);
-        if (access(file, F_OK) == 0) continue;
-        mkdirs(dir);
-        FILE *f = fopen(file, "w");
-        if (!f) continue;
-        fprintf(f, "<values>\n<value name=\"ParentIdPrefix\"\ntype=\"string\">7&amp;%s&amp;0</value>\n"
-                   "<value name=\"LocationInformation\"\ntype=\"string\">%s</value>\n"
-                   "<value name=\"DeviceDesc\"\ntype=\"string\">USB Input Device</value>\n</values>\n",
-                d->key + 2, d->location);
-        fclose(f);
+        snprintf(key, sizeof key, "SYSTEM\\CurrentControlSet\\Enum\\USB\\VID_%04X&PID_%04X\\%s", ZY_VID, pids[i], d->serial);
+        snprintf(values, sizeof values, "<value name=\"ParentIdPrefix\"\ntype=\"string\">7&amp;%s&amp;0</value>\n"
+                 "<value name=\"LocationInformation\"\ntype=\"string\">%s</value>\n"
+                 "<value name=\"DeviceDesc\"\ntype=\"string\">USB Input Device</value>\n", d->key + 2, d->location);
+        zy_reg_seed(key, values);
     }
+    snprintf(key, sizeof key, "SYSTEM\\CurrentControlSet\\Enum\\HID\\VID_%04X&PID_%04X&Col01\\%s&0&0000\\Device Parameters", ZY_VID, m->pid_app, d->key);
+    zy_reg_seed(key, "");
 }
 
 /* All device interfaces on the bus right now. */

@@ -294,8 +294,9 @@ int zy_app_request(const zy_dev *d, zy_state *st, zy_session *s, const uint8_t *
     case 0x4C: { /* GET_SYSTEM_REPORT */
         uint32_t up = (uint32_t)((zy_now_ms() - st->boot_ms) / 1000);
         memcpy(p, &up, 4); put16(p + 4, (uint16_t)st->flash_writes);
-        p[26] = 0; put16(p + 27, 100); put16(p + 29, 0); put16(p + 31, (uint16_t)st->equalisations);
-        return frame(out, RESPONSE, 0x4C, p, 33);
+        /* then 8 noise counters and 3 spare words: config byte at 28, fps, recovery events, equalisations */
+        p[28] = 0; put16(p + 29, 100); put16(p + 31, 0); put16(p + 33, (uint16_t)st->equalisations);
+        return frame(out, RESPONSE, 0x4C, p, 35);
     }
     case 0x64: /* RESET_SYSTEM_REPORT */
         st->flash_writes = 0; st->equalisations = 0; st->boot_ms = zy_now_ms();
@@ -356,6 +357,7 @@ int zy_app_request(const zy_dev *d, zy_state *st, zy_session *s, const uint8_t *
     case 0x38: st->config[6] = id; return ack(out, ACK, code);                     /* SET_FLEXI_TAIL_POSITION */
     case 0x39: st->config[15] = id; st->config[16] = n > 1 ? in[1] : 0; return ack(out, ACK, code);
     case 0x3B: st->config[18] = id; return ack(out, ACK, code);                    /* SET_POINT_CLICK_MODE */
+    case 0x3C: st->config[24] = id; return ack(out, ACK, code);                    /* SET_NOISE_FILTER_MASK */
     case 0x67: /* SET_TOUCH_CALIBRATION_DATA: 8 x u16 into the calibration params */
         for (int i = 0; i + 1 < n && i < 16; i += 2)
             st->config[(m->family == 1 ? 0x2F : 11) + i / 2] = (uint16_t)(in[i] | in[i + 1] << 8);

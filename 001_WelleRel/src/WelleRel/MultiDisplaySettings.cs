@@ -178,8 +178,8 @@ namespace WelleRel
 			// Reset the Registry
 			if (Bratetor.SolriTro.CommonFunctions.UserHasAdminRights())
 			{
-				Bratetor.SolriTro.RalviLix.RemoveWindowsTouchCalibrationData();
-				Bratetor.SolriTro.RalviLix.RemoveWindowsTouchControllerDisplayBindings();
+				Bratetor.Utils.RalviLix.RemoveAllCalibrationData();
+				Bratetor.Utils.RalviLix.RemoveAllControllerDisplayBindings();
             }
 
             // Call MultiDigiMon.exe
@@ -223,7 +223,7 @@ namespace WelleRel
             System.Threading.Thread.Sleep(1000);
 
             // Now update the internal binding list
-            Bratetor.SolriTro.RalviLix.UpdateControllerDisplayBindingFromRegistry();
+            Bratetor.Utils.RalviLix.UpdateControllerDisplayBindingFromRegistry();
 		}
 
         // get list of controlers from the global value
@@ -374,7 +374,7 @@ namespace WelleRel
                 int controllerNum = 0;
 
                 String displayUniqueKey = Bratetor.SolriTro.DisplayDevices.GetDisplayUniqueKey(deviceID);
-                String controllerName = Bratetor.SolriTro.RalviLix.GetControllerByDisplay(displayUniqueKey, controllerNum);
+                String controllerName = Bratetor.Utils.RalviLix.GetControllerByDisplay(displayUniqueKey, controllerNum);
 
                 while (controllerName != null)
                 {
@@ -398,7 +398,7 @@ namespace WelleRel
                     String controllerkey = null;
                     String deviceFromControllerkey = null;
 
-                    controllerkey = Bratetor.SolriTro.RalviLix.GetControllerUniqueKey(controllerName);
+                    controllerkey = Bratetor.Utils.RalviLix.GetControllerUniqueKey(controllerName);
                     if (controllerkey != null)
                     {
                         deviceFromControllerkey = MultiDisplaySettings.getControllerDetailsByKey(controllerkey);
@@ -461,7 +461,7 @@ namespace WelleRel
                     management_OSD_Form[displayToSeeScreenPositionInfo].Controls.Add(Label2);
 
                     controllerNum++;
-                    controllerName = Bratetor.SolriTro.RalviLix.GetControllerByDisplay(displayUniqueKey, controllerNum);
+                    controllerName = Bratetor.Utils.RalviLix.GetControllerByDisplay(displayUniqueKey, controllerNum);
                 }
 
                 if (controllerNum == 0)
@@ -574,7 +574,7 @@ namespace WelleRel
 
             displayBinding_View = new WelleRel.Views.DisplayBindingView();
 
-            displayBinding_Presenter = new WelleRel.Presenters.DisplayBindingPresenter(displayBinding_View, tabPage.Location, "touchController.DeviceDetails");
+            displayBinding_Presenter = new WelleRel.Presenters.DisplayBindingPresenter(displayBinding_View, tabPage.Location, (string)ProgramDeviceSelector.DeviceSelector.ControllerList_ListBox.SelectedItem);
             displayBinding_Presenter.SetWindowIcon(zyIcon);
             displayBinding_View.ShowDialog();
 

@@ -1,3 +1,5 @@
+using System.Windows.Forms;
+
 namespace WelleRel
 {
     partial class NewDeviceSelectorView
@@ -256,6 +258,7 @@ namespace WelleRel
             this.listBox_ControllerList.TabIndex = 0;
             this.listBox_ControllerList.SelectedIndexChanged += new System.EventHandler(this.listBox_ControllerList_SelectedIndexChanged);
             this.listBox_ControllerList.DoubleClick += new System.EventHandler(this.listBox_ControllerList_DoubleClick);
+            this.listBox_ControllerList.KeyDown += new System.Windows.Forms.KeyEventHandler(this.listBox_ControllerList_KeyDown);
             // 
             // panel_ControllerContainer
             // 

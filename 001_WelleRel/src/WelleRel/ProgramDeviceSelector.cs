@@ -16,7 +16,6 @@ using WelleRel.Presenters;
 using WelleRel.Views;
 using System.Threading;
 using System.Runtime.InteropServices;
-using WelleRel.Models;
 using DeviceSelector.Models;
 using DeviceSelector.Presenters;
 
@@ -266,7 +265,7 @@ namespace WelleRel
         	    args = argumentsContainer.ToArray();
 
                 string folder = AppDomain.CurrentDomain.BaseDirectory;
-                string subFolder = @"bin\";
+                string subFolder = "bin" + Path.DirectorySeparatorChar;
 
                 string exeToLaunch = folder + subFolder + "SelsaRex.exe";
 

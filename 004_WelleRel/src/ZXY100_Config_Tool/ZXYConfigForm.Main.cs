@@ -94,7 +94,7 @@ namespace ZXY100_Config_Tool
 
             largeWireLevelDisplay.NumberOfWiresX = versionInfo.NumberOfWiresX;
             largeWireLevelDisplay.NumberOfWiresY = versionInfo.NumberOfWiresY;
-            TouchController.SetRawMode(true);
+            TouchController.SetXYDataMode(true);
         }
 
         private static void SetWhenDifferent(TrackBar trackBar, ZXYController.FlashParameter p)

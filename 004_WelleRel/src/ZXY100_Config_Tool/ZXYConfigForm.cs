@@ -96,7 +96,10 @@ namespace ZXY100_Config_Tool
             testForm.Controls.Add(largeWireLevelDisplay);
             // The flag is set before ShowDialog because that call blocks until the form is closed.
             LargeRawDataFormOpen = true;
+            TouchController.SetRawMode(true);
             testForm.ShowDialog();
+            LargeRawDataFormOpen = false;
+            TouchController.SetXYDataMode(true);
         }
 
         /// <summary>

@@ -116,26 +116,26 @@ namespace ZXY200_Config_Tool
             writeCommentToConfigFile("# Time " + DateTime.Now.ToLongTimeString());
 
             string systemInfo = "";
-            if (Bratetor.Utils.OSInfo.Name != "")
+            if (Bratetor.SolriTro.OSInfo.Name != "")
             {
-                systemInfo += Bratetor.Utils.OSInfo.Name;
+                systemInfo += Bratetor.SolriTro.OSInfo.Name;
             }
-            if (Bratetor.Utils.OSInfo.Edition != "")
+            if (Bratetor.SolriTro.OSInfo.Edition != "")
             {
-                systemInfo = systemInfo + " " + Bratetor.Utils.OSInfo.Edition;
+                systemInfo = systemInfo + " " + Bratetor.SolriTro.OSInfo.Edition;
             }
-            if (Bratetor.Utils.OSInfo.Bits != "")
+            if (Bratetor.SolriTro.OSInfo.Bits != "")
             {
-                systemInfo = systemInfo + " " + Bratetor.Utils.OSInfo.Bits;
+                systemInfo = systemInfo + " " + Bratetor.SolriTro.OSInfo.Bits;
             }
-            var buildVersion = Bratetor.Utils.OSInfo.BuildVersion;
-            if (Bratetor.Utils.OSInfo.ServicePack != "")
+            var buildVersion = Bratetor.SolriTro.OSInfo.BuildVersion;
+            if (Bratetor.SolriTro.OSInfo.ServicePack != "")
             {
-                systemInfo = systemInfo + " " + Bratetor.Utils.OSInfo.ServicePack;
+                systemInfo = systemInfo + " " + Bratetor.SolriTro.OSInfo.ServicePack;
             }
-            if (Bratetor.Utils.OSInfo.Version != null)
+            if (Bratetor.SolriTro.OSInfo.Version != null)
             {
-                systemInfo = systemInfo + " (" + Bratetor.Utils.OSInfo.Version + ") ";
+                systemInfo = systemInfo + " (" + Bratetor.SolriTro.OSInfo.Version + ") ";
             }
             writeCommentToConfigFile("# System Info: " + "Operating System: " + systemInfo);
 

@@ -57,6 +57,7 @@ namespace WelleRel
 
         private static string GetCommsType(string _command)
         {
+            commsString = null;
             foreach (string s in searchStrings)
             {
                 if (_command.StartsWith(s))

@@ -16,6 +16,7 @@ namespace WelleRel
         static void Main(string[] args)
         {
             CommsDetails commsDetails = InitialiseCommsDetails();
+            GlobalParameters.appMode = ApplicationMode.CLI;
             CommsUtils.defineTouchControllerSupport(GlobalParameters.controllerSupportMode);
 
             AppDomain.CurrentDomain.AssemblyResolve += AssemblyEmbed_Json;
@@ -126,6 +127,9 @@ namespace WelleRel
         {
             if (_argumentsContainer.Count > 0)
             {
+                // The CLI commands take file names from the command line as given
+                if (_commandHandler is CLI_CommandHandler cli) { cli.commandLine = _args; }
+
                 if (_commandHandler.isCommandValid(_commDetails.cmd, _argumentsContainer) == true)
                 {
                     if (_commandHandler.ExecuteCommands(_commDetails))
@@ -135,6 +139,8 @@ namespace WelleRel
                 }
                 else
                 {
+                    // Other command lines are the older console's (controller=X / LOC= / SN= / ZXY100 COMx <command> ...): it runs them or names the fault
+                    new WelleRel_Console().runCommand(_args);
                     return true;
                 }
             }

@@ -187,7 +187,7 @@ namespace WelleRel
         /// <returns></returns><The directory + filename of the temporary file that will be used to accept the progress of the Save Configuration operation.
         private string generateTempFileDirectory(String _directory)
         {
-            string[] sArray = _directory.Split('\\');
+            string[] sArray = _directory.Split('\\', '/');
             int listElements = sArray.Length;
 
             string currentFilename = sArray[listElements - 1];

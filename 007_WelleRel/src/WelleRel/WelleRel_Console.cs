@@ -275,7 +275,9 @@ namespace WelleRel
                         }
                         catch (System.FormatException)
                         {
-                            closeMe(112, "Controller index must be a number.");
+                            // 'CONTROLLER=<name>' (the USB command): the first controller whose details hold the name
+                            deviceDetails = CommsUtils.createListOfConnectedTouchControllers(true).Find(s => s.ToUpper().Contains(deviceDetails));
+                            if (deviceDetails == null) closeMe(112, "Controller index must be a number.");
                         }
                     }
                     else
@@ -369,12 +371,12 @@ namespace WelleRel
                 closeMe(105, "Failed to connect to controller");
                 return result;
             }
-            if (touchController.commsPort.commsPortType == CommsPortType.NULL)
+            if (touchController.commsPort.commsPortType == CommsPortType.UNKNOWN)
             {
                 closeMe(105, "Failed to connect to controller");
                 return result;
             }
-            if (touchController.commsPort.commsPortMode == CommsPortMode.NULL)
+            if (touchController.commsPort.commsPortMode == CommsPortMode.UNKNOWN)
             {
                 closeMe(105, "Failed to connect to controller");
                 return result;
@@ -1057,6 +1059,8 @@ namespace WelleRel
                 touchController.Dispose();
                 touchController = null;
             }
+            // clone and migrate run several commands in one process: the next one lists the controllers afresh
+            CommsUtils.clearList();
 
             if (consoleResult == ConsoleResult.FAIL)
             {
@@ -1588,7 +1592,7 @@ namespace WelleRel
                     zysFileContents += "# System Information" + "\r\n";
                     zysFileContents += "#\tOS Name and Version: " + m + "\r\n";
                     zysFileContents += "#\tMachineName: " + Environment.MachineName + "\r\n";
-                    for (var i = VersionStringId.BOOTLOADER_FIRMWARE_VERSION_STRING_ID; i < VersionStringId.PROCESSOR_RESERVED2; i++)
+                    for (var i = VersionStringId.BOOTLOADER_FIRMWARE_VERSION_STRING_ID; i < VersionStringId.NUM_VERSION_STRING_IDS; i++)
                     {
                         int intIndex = ((int)i);
                         string str = touchController.GetVersionStringId(i);
@@ -1721,7 +1725,7 @@ namespace WelleRel
             else
             {
                 StatusConsole statusConsole = new StatusConsole(arguments, argIndex, ref touchController);
-                if (statusConsole.run())
+                if (statusConsole.Run())
                 {
                     consoleResult = ConsoleResult.PASS;
                 }
@@ -1750,7 +1754,7 @@ namespace WelleRel
                 int progress = 0;
                 do
                 {
-                    progress = scf.getProgress();
+                    progress = scf.GetProgress();
                     ElroNia.ConsoleOverWrite("progress = " + progress.ToString("D3") + "% ");
                     Thread.Sleep(100);
                 }
@@ -1838,18 +1842,18 @@ namespace WelleRel
                             string fileCheckString = lcf.fileChecks();
                             if (fileCheckString == "")
                             {
-                                lcf.loadConfiguration();
+                                lcf.LoadConfiguration(LoadConfigurationFile.LoadState.CLI);
                                 // allow time for background thread to do its thing...
                                 int progress = 0;
                                 ElroNia.logAllConsoleOutput = false;
                                 do
                                 {
-                                    progress = lcf.getProgress();
+                                    progress = lcf.GetProgress();
                                     if (progress == 255)
                                     {
                                         break;
                                     }
-                                    int p = lcf.getProgress();
+                                    int p = lcf.GetProgress();
                                     ElroNia.ConsoleOverWrite("Progress = " + p.ToString() + "%");
                                     Thread.Sleep(50);
                                 }

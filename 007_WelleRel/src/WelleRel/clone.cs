@@ -4,6 +4,7 @@ using Bratetor.SolriTro;
 using System.Text.RegularExpressions;
 using System.IO;
 using Microsoft.Win32;
+using static Bratetor.SolriTro.ExitCodes;
 
 namespace WelleRel
 {
@@ -28,7 +29,7 @@ namespace WelleRel
             command = args[1].ToUpper();
             Console.WriteLine("Clone: command=" + command);
 
-            logFile = new ZyLogFile(fileNamePrefix: "clone");
+            logFile = new ZyLogFile(newFilename: "clone");
             logFile.enableConsoleOutput(true);
             logFile.enableMilliSeconds(true);
             logFile.enableTimeStamps(true);
@@ -88,14 +89,14 @@ namespace WelleRel
             commsDetails.cmd = _commandLineArgsArray[0];
 
             // Make the class instance that will manage all calls to USB to controller ...
-            CommandHandler f_commandHandler = new CLI_CommandHandler(_communicationsSettings: commsDetails);
-            if (f_commandHandler.isCommandValid(_cmd: commsDetails.cmd, _cmdContainer: _argumentsContainer))
+            CommandHandler f_commandHandler = new CLI_CommandHandler(_commDetails: commsDetails);
+            if (f_commandHandler.isCommandValid(_command: commsDetails.cmd, _argumentsContainer: _argumentsContainer))
             {
                 ok = ProgramCLI.ExecuteArguments
-                    (_f_commandHandler: f_commandHandler,
-                    _commandLineArgsArray: _commandLineArgsArray,
+                    (_commandHandler: f_commandHandler,
+                    _args: _commandLineArgsArray,
                     _argumentsContainer: _argumentsContainer,
-                    _communicationsSettings: commsDetails);
+                    _commDetails: commsDetails);
             }
             else
             {
@@ -111,7 +112,7 @@ namespace WelleRel
         {
             if ((command == "INIT") || (command == "APPLY"))
             {
-                listOfConnectedControllers = CommsUtils.createListOfConnectedTouchControllers(specifyUSB: true);
+                listOfConnectedControllers = CommsUtils.createListOfConnectedTouchControllers(bGetVersionsInfo: true);
 
                 if ((listOfConnectedControllers == null) || (listOfConnectedControllers[0] == CommsUtils.string_NOTHING_CONNECTED))
                 {
@@ -164,10 +165,10 @@ namespace WelleRel
                     } 
 
                     logFile.WriteLine("RemoveWindowsTouchCalibrationData() ...");
-                    RalviLix.RemoveWindowsTouchCalibrationData();
+                    RalviLix.RemoveAllCalibrationData();
 
                     logFile.WriteLine("RemoveWindowsTouchControllerDisplayBindings() ...");
-                    RalviLix.RemoveWindowsTouchControllerDisplayBindings();
+                    RalviLix.RemoveAllControllerDisplayBindings();
                     
                     if (command == "APPLY")
                     {
@@ -229,7 +230,7 @@ namespace WelleRel
                             controllerSN = controllerSN.Substring(0, end_);
                             Console.WriteLine("NAME: " + controllerSN);
                             bool found_ = false;
-                            listOfConnectedControllers = CommsUtils.createListOfConnectedTouchControllers(specifyUSB: true);
+                            listOfConnectedControllers = CommsUtils.createListOfConnectedTouchControllers(bGetVersionsInfo: true);
                             foreach(string controller in listOfConnectedControllers)
                             {
                                 if(controller.Contains(controllerSN.ToUpper())) 
@@ -259,7 +260,7 @@ namespace WelleRel
         void saveAllZYSFiles()
         {
             logFile.WriteLine("Clone: saveAllZYSFiles ...");
-            listOfConnectedControllers = CommsUtils.createListOfConnectedTouchControllers(specifyUSB: true);
+            listOfConnectedControllers = CommsUtils.createListOfConnectedTouchControllers(bGetVersionsInfo: true);
             foreach (string controller in listOfConnectedControllers)
             {
                 string temp = "";
@@ -272,7 +273,7 @@ namespace WelleRel
                     {
                         temp = "[" + temp.Substring(0, end_) + "]";
                         string fn = dataDirectory + Path.DirectorySeparatorChar + "cloneSettingsFile_" + temp + ".zys";
-                        List<string> commandLine = new List<string> { "USB", "CONTROLLER=" + temp, "SAVE", fn };
+                        List<string> commandLine = new List<string> { "USB", "SN=" + temp.Trim('[', ']'), "SAVE", fn };
                         runSelsaRex(commandLine);
                     }
                 }
@@ -374,7 +375,7 @@ namespace WelleRel
                                             deviceInstanceId = newDeviceInstanceId;
                                         }
 
-                                        RalviLix.SetDisplayForController(controllerDeviceInstanceId: deviceInstanceId, displayName: displayString);
+                                        RalviLix.SetDisplayForController(controllerStr: deviceInstanceId, displayString: displayString);
                                         break;
                                     }
                                 }
@@ -507,7 +508,7 @@ namespace WelleRel
             match = match.ToLower();
             match = match.Replace("col01", "col04");
 
-            Win32HIDDevice win32HIDDevice = new Win32HIDDevice(deviceInstanceId: match);
+            Win32HIDDevice win32HIDDevice = new Win32HIDDevice(0, 0, 0, newDeviceDetails: match);
             deviceInstanceIdForSerialNumber = win32HIDDevice.GetDeviceInstanceIdString(serialNumber);
 
             if (deviceInstanceIdForSerialNumber != "UNKNOWN")

@@ -215,7 +215,7 @@ namespace WelleRel
             bool rc = true;     // Ensure rc is always returned to help with data-dump inspection
             uint deviceIndex = 0;
 
-            IEnumerable<string> sections = ini.IniGetSectionNames();
+            IEnumerable<string> sections = ini.IniGetSectionNames().Cast<string>();
 
             foreach (string s in sections)
             {
@@ -751,10 +751,10 @@ namespace WelleRel
 
             // STEP1 - Remove the old controller-display bindings and calibration data from the registry
             migrationLogFile.WriteLine("STEP1-1: Removing all controller-display bindings from the Windows Registry ...");
-            RalviLix.RemoveWindowsTouchControllerDisplayBindings();
+            RalviLix.RemoveAllControllerDisplayBindings();
 
             migrationLogFile.WriteLine("STEP1-2: Removing all touch calibration data from the Windows Registry ...");
-            RalviLix.RemoveWindowsTouchCalibrationData();
+            RalviLix.RemoveAllCalibrationData();
 
             foreach (KeyValuePair<string, IniControllerData> kvp in controllers)
             {
@@ -779,12 +779,12 @@ namespace WelleRel
                     controllerDeviceId = kvp.Value.getValueByKey("zyControllerDeviceId");
                     migrationLogFile.WriteLine("controllerDeviceId=" + controllerDeviceId);
 
-                    touchCalTransform = kvp.Value.zyCalOutTransform();
-                    swapxy = kvp.Value.ZyCalOutSwapXY;
-                    invertX = kvp.Value.ZyCalOutInvertX;
-                    invertY = kvp.Value.ZyCalOutInvertY;
+                    touchCalTransform = kvp.Value.drameVanOutTransform();
+                    swapxy = kvp.Value.DrameVanOutSwapXY;
+                    invertX = kvp.Value.DrameVanOutInvertX;
+                    invertY = kvp.Value.DrameVanOutInvertY;
 
-                    string t = kvp.Value.ZyCalOutTransformStr;
+                    string t = kvp.Value.DrameVanOutTransformStr;
                     if(t == null)
                     {
                         t = "xxx";
@@ -993,7 +993,7 @@ namespace WelleRel
                                         migrationLogFile.WriteLine("STEP2-3: oldFirmwareVersion '" + oldFirmwareVersion + "' implies that OnBoard calibration is already built into the firmware.");
                                         migrationLogFile.WriteLine("\tTherefore, will NOT set the OnBoard calibration based on the INI file.");
 
-                                        sl = new List<String>() { "USB", "CONTROLLER=" + controllerLoc, "RESTORE" };
+                                        sl = new List<String>() { "USB", controllerLoc, "RESTORE" };
                                         migrationLogFile.WriteLine("\tSTEP2-4: 'SelsaRexCLI " + sl + "' ... ");
                                         runSelsaRex(sl);
                                     }
@@ -1001,12 +1001,12 @@ namespace WelleRel
                                     {
                                         fn = migrationDataDirName + Path.DirectorySeparatorChar + "oldSettingsFile_" + controllerLoc + ".zys";
 
-                                        sl = new List<String>() { "USB", "CONTROLLER=" + controllerLoc, "SAVE", fn };
+                                        sl = new List<String>() { "USB", controllerLoc, "SAVE", fn };
                                         migrationLogFile.WriteLine("STEP2-3: 'SelsaRexCLI " + sl + "' ... ");
 
                                         runSelsaRex(sl);
 
-                                        sl = new List<String>() { "USB", "CONTROLLER=" + controllerLoc, "FWU", newFirmwareFilenameAndPath };
+                                        sl = new List<String>() { "USB", controllerLoc, "FWU", newFirmwareFilenameAndPath };
                                         migrationLogFile.WriteLine("STEP2-4: 'SelsaRexCLI " + sl + "' ... ");
 
                                         runSelsaRex(sl);
@@ -1015,11 +1015,11 @@ namespace WelleRel
 
                                         System.Threading.Thread.Sleep(10000);
 
-                                        sl = new List<String>() { "USB", "CONTROLLER=" + controllerLoc, "LOAD", fn };
+                                        sl = new List<String>() { "USB", controllerLoc, "LOAD", fn };
                                         migrationLogFile.WriteLine("STEP2-5: 'SelsaRexCLI " + sl + "' ... ");
 
                                         runSelsaRex(sl);
-                                        sl = new List<String>() { "USB", "CONTROLLER=" + controllerLoc, "SET", "0", "1" }; // SelsaRexCLI.exe USB SET 0 1
+                                        sl = new List<String>() { "USB", controllerLoc, "SET", "0", "1" }; // SelsaRexCLI.exe USB SET 0 1
                                         migrationLogFile.WriteLine("STEP2-6: 'SelsaRexCLI " + sl + "' ... ");
 
                                         runSelsaRex(sl);
@@ -1030,7 +1030,7 @@ namespace WelleRel
                                         }
                                         else
                                         {
-                                            sl = new List<String>() { "USB", "CONTROLLER=" + controllerLoc, "GET", "10" };
+                                            sl = new List<String>() { "USB", controllerLoc, "GET", "10" };
                                             migrationLogFile.WriteLine("STEP2-7a: 'SelsaRexCLI " + sl + "' ... ");
                                             thisTc = CommsUtils.getTouchControllerFromListOfConnectedControllers(controllerLoc);
 
@@ -1058,7 +1058,7 @@ namespace WelleRel
 
                                             if (cpIsChanged)
                                             {
-                                                sl = new List<String>() { "USB", "CONTROLLER=" + controllerLoc, "SET", "10", "10" };
+                                                sl = new List<String>() { "USB", controllerLoc, "SET", "10", "10" };
                                                 migrationLogFile.WriteLine("STEP2-7b: 'SelsaRexCLI " + sl + "' ... ");
                                                 runSelsaRex(sl);
                                             }
@@ -1105,23 +1105,23 @@ namespace WelleRel
                                                     fpValue = 2;
                                                 }
 
-                                                ushort origValue = thisTc.GetConfigParam((int)TouchController.CPP.FLEXI_POSITION).Value;
+                                                ushort origValue = thisTc.GetConfigParam((int)ZXY100.ConfigParamIds.CONFIG_PARAM_ID__FLEXI_POSITION).Value;
 
                                                 if ((origValue == 1) && (fpValue == 2))
                                                 {
                                                     migrationLogFile.WriteLine("STEP2-8: Setting FLEXI_POSITION (i.e. Swap-XY) to " + fpValue + " ...");
-                                                    thisTc.SetConfigParam((int)TouchController.CPP.FLEXI_POSITION, fpValue);
+                                                    thisTc.SetConfigParam((int)ZXY100.ConfigParamIds.CONFIG_PARAM_ID__FLEXI_POSITION, fpValue);
                                                 }
                                                 else
                                                 {
                                                     migrationLogFile.WriteLine("STEP2-8: NOT changing FLEXI_POSITION (i.e. Swap-XY) from it's existing setting of " + origValue);
                                                 }
 
-                                                origValue = thisTc.GetConfigParam((int)TouchController.CPP.SENSOR_FLIPPED).Value;
+                                                origValue = thisTc.GetConfigParam((int)ZXY100.ConfigParamIds.CONFIG_PARAM_ID__SENSOR_FLIPPED).Value;
                                                 if (origValue != 0)
                                                 {
                                                     migrationLogFile.WriteLine("STEP2-9: Setting SENSOR_FLIPPED to 0 ...");
-                                                    thisTc.SetConfigParam((int)TouchController.CPP.SENSOR_FLIPPED, 0);
+                                                    thisTc.SetConfigParam((int)ZXY100.ConfigParamIds.CONFIG_PARAM_ID__SENSOR_FLIPPED, 0);
                                                 }
                                                 else
                                                 {
@@ -1135,11 +1135,11 @@ namespace WelleRel
                                                 }
 
 
-                                                origValue = thisTc.GetConfigParam((int)TouchController.CPP.INVERT_X).Value;
+                                                origValue = thisTc.GetConfigParam((int)ZXY100.ConfigParamIds.CONFIG_PARAM_ID__INVERT_X).Value;
                                                 if ((origValue == 0) && (fpValue == 1))
                                                 {
                                                     migrationLogFile.WriteLine("STEP2-10: Setting INVERT_X to " + fpValue + " ...");
-                                                    thisTc.SetConfigParam((int)TouchController.CPP.INVERT_X, fpValue);
+                                                    thisTc.SetConfigParam((int)ZXY100.ConfigParamIds.CONFIG_PARAM_ID__INVERT_X, fpValue);
                                                 }
                                                 else
                                                 {
@@ -1152,11 +1152,11 @@ namespace WelleRel
                                                     fpValue = 1;
                                                 }
 
-                                                origValue = thisTc.GetConfigParam((int)TouchController.CPP.INVERT_Y).Value;
+                                                origValue = thisTc.GetConfigParam((int)ZXY100.ConfigParamIds.CONFIG_PARAM_ID__INVERT_Y).Value;
                                                 if ((origValue == 0) && (fpValue == 1))
                                                 {
                                                     migrationLogFile.WriteLine("STEP2-11: Setting INVERT_Y to " + fpValue + " ...");
-                                                    thisTc.SetConfigParam(((int)TouchController.CPP.INVERT_Y), fpValue);
+                                                    thisTc.SetConfigParam(((int)ZXY100.ConfigParamIds.CONFIG_PARAM_ID__INVERT_Y), fpValue);
                                                 }
                                                 else
                                                 {

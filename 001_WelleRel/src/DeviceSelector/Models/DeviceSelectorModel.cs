@@ -55,7 +55,7 @@ namespace DeviceSelector.Models
         public DeviceSelectorModel()
         {
             AppDirectory = Directory.GetCurrentDirectory();
-            BinDirectory = AppDirectory + "\\bin\\";
+            BinDirectory = Path.Combine(AppDirectory, "bin") + Path.DirectorySeparatorChar;
         }
 
         public bool Is_SelsaRex_Available()
@@ -65,12 +65,12 @@ namespace DeviceSelector.Models
         }
         public bool Is_TestTool_Available()
         {
-            if (File.Exists(AppDirectory + "\\" + exe_MT_Test_Tool)) { return true; }
+            if (File.Exists(Path.Combine(AppDirectory, exe_MT_Test_Tool))) { return true; }
             return false;
         }
         public bool Is_VirtualButtonDesigner_Available()
         {
-            if (File.Exists(AppDirectory + "\\" + exe_VirtualButtonsDesigner)) { return true; }
+            if (File.Exists(Path.Combine(AppDirectory, exe_VirtualButtonsDesigner))) { return true; }
             return false;
         }
 
@@ -145,9 +145,9 @@ namespace DeviceSelector.Models
                     // this gets the executable file for the latest app version, if present
                     return BinDirectory + exe_SelsaRex;
                 case ApplicationType.TestTool:
-                    return AppDirectory + "\\" + exe_MT_Test_Tool;
+                    return Path.Combine(AppDirectory, exe_MT_Test_Tool);
                 case ApplicationType.VirtualButtonsDesigner:
-                    return AppDirectory + "\\" + exe_VirtualButtonsDesigner;
+                    return Path.Combine(AppDirectory, exe_VirtualButtonsDesigner);
             }
             return null;
         }

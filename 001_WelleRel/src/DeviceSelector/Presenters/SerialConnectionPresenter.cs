@@ -45,7 +45,7 @@ namespace DeviceSelector.Presenters
             this.view.Presenter = this;
 
             AppDirectory = System.IO.Directory.GetCurrentDirectory();
-            BinDirectory = AppDirectory + "\\bin\\";
+            BinDirectory = Path.Combine(AppDirectory, "bin") + Path.DirectorySeparatorChar;
 
             //=== UPDATE CONTROLLER TYPE ======
             selectedControllerType = "";
