@@ -1,7 +1,9 @@
 /* Stand-in (stubs/): the rest of the kernel32/user32 entry points in libzystub.so.
  * GetPrivateProfileString / GetPrivateProfileSectionNames read real INI files;
  * EnumDisplayDevices / EnumDisplaySettings / ChangeDisplaySettings(Ex) report and keep the
- * modes of the X screens (one display per screen of $DISPLAY, e.g. Xvfb's). */
+ * modes of the X screens (one display per screen of $DISPLAY, e.g. Xvfb's, or per Xinerama screen
+ * when Xinerama is on, as Mono's Screen.AllScreens lists them); enumerating a monitor seeds its
+ * Enum\DISPLAY\<id>\<instance>\Device Parameters EDID in Mono's registry. */
 #define _GNU_SOURCE
 #include <stdio.h>
 #include <stdlib.h>
@@ -95,14 +97,27 @@ typedef struct {
 static struct { int w, h, x, y, orientation; } screens[MAXSCREENS];
 static int nscreens = -1;
 
+int zy_reg_seed(const char *key, const char *values);          /* winapi.c */
+
 static void probe(void)
 {
     if (nscreens >= 0) return;
     nscreens = 0;
-    void *x11 = dlopen("libX11.so.6", RTLD_LAZY);
+    void *x11 = dlopen("libX11.so.6", RTLD_LAZY), *xin = dlopen("libXinerama.so.1", RTLD_LAZY);
     void *(*open_display)(const char *) = x11 ? (void *(*)(const char *))dlsym(x11, "XOpenDisplay") : NULL;
     void *dpy = open_display ? open_display(NULL) : NULL;
-    if (dpy) {
+    int (*active)(void *) = xin ? (int (*)(void *))dlsym(xin, "XineramaIsActive") : NULL;
+    if (dpy && active && active(dpy)) {                      /* the screens Mono reports as "Display <n>" */
+        typedef struct { int number; short x, y, w, h; } xinerama_screen;
+        xinerama_screen *(*query)(void *, int *) = (xinerama_screen *(*)(void *, int *))dlsym(xin, "XineramaQueryScreens");
+        int n = 0;
+        xinerama_screen *xs = query(dpy, &n);
+        for (int i = 0; i < n && nscreens < MAXSCREENS; i++, nscreens++) {
+            screens[i].w = xs[i].w; screens[i].h = xs[i].h; screens[i].x = xs[i].x; screens[i].y = xs[i].y;
+        }
+        ((int (*)(void *))dlsym(x11, "XFree"))(xs);
+        ((int (*)(void *))dlsym(x11, "XCloseDisplay"))(dpy);
+    } else if (dpy) {
         int (*count)(void *) = (int (*)(void *))dlsym(x11, "XScreenCount");
         int (*width)(void *, int) = (int (*)(void *, int))dlsym(x11, "XDisplayWidth");
         int (*height)(void *, int) = (int (*)(void *, int))dlsym(x11, "XDisplayHeight");
@@ -116,16 +131,43 @@ static void probe(void)
     }
 }
 
+/* A display by its Windows name (\\.\DISPLAY1 ...) or by Mono's Screen.DeviceName ("Display 0" ..., or
+ * "Mono MWF Primary Display" without Xinerama). */
 static int screen_of(const char *name)
 {
     int n = 0;
-    if (!name || sscanf(name, "\\\\.\\DISPLAY%d", &n) != 1 || n < 1 || n > nscreens) return -1;
-    return n - 1;
+    if (name && strcmp(name, "Mono MWF Primary Display") == 0) n = 1;
+    else if (name && sscanf(name, "Display %d", &n) == 1) n++;
+    else if (!name || sscanf(name, "\\\\.\\DISPLAY%d", &n) != 1) return -1;
+    return n < 1 || n > nscreens ? -1 : n - 1;
+}
+
+/* The monitor's EDID: header, manufacturer "XSC", product code = screen, EDID 1.4, name descriptor. */
+static void seed_edid(int s, const char *id, const char *instance)
+{
+    static const char b64[] = "ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz0123456789+/";
+    uint8_t e[128] = { 0, 0xff, 0xff, 0xff, 0xff, 0xff, 0xff, 0, (24 << 2) | (19 >> 3), ((19 & 7) << 5) | 3, (uint8_t)s, 0 };
+    char key[300], values[400], *v = values, name[16];
+    e[18] = 1; e[19] = 4;
+    for (int d = 54; d < 126; d += 18) e[d + 3] = 0x10;     /* dummy descriptors ... */
+    e[75] = 0xfc;                                            /* ... but the second: the monitor name */
+    memset(e + 77, ' ', 13);
+    memcpy(e + 77, name, snprintf(name, sizeof name, "X screen %d\n", s % 1000));
+    uint8_t sum = 0;
+    for (int i = 0; i < 127; i++) sum += e[i];
+    e[127] = (uint8_t)-sum;
+    v += sprintf(v, "<value name=\"EDID\"\ntype=\"bytearray\">");
+    for (int i = 0; i < 128; i += 3) {
+        uint32_t w = e[i] << 16 | (i + 1 < 128 ? e[i + 1] << 8 : 0) | (i + 2 < 128 ? e[i + 2] : 0);
+        for (int j = 0; j < 4; j++) *v++ = j <= 128 - i ? b64[(w >> (18 - 6 * j)) & 63] : '=';
+    }
+    sprintf(v, "</value>\n");
+    snprintf(key, sizeof key, "SYSTEM\\CurrentControlSet\\Enum\\DISPLAY\\%s\\%s\\Device Parameters", id, instance);
+    zy_reg_seed(key, values);
 }
 
 int EnumDisplayDevices(const char *device, uint32_t index, DISPLAY_DEVICE *dd, uint32_t flags)
 {
-    (void)flags;
     probe();
     int cb = dd->cb;
     memset(dd, 0, sizeof *dd);
@@ -144,7 +186,14 @@ int EnumDisplayDevices(const char *device, uint32_t index, DISPLAY_DEVICE *dd, u
     snprintf(dd->DeviceName, 32, "%s\\Monitor0", device);
     snprintf(dd->DeviceString, 128, "Generic PnP Monitor");
     dd->StateFlags = 1 | 2;                                  /* ACTIVE, ATTACHED */
-    snprintf(dd->DeviceID, 128, "MONITOR\\XSC%04d\\{4d36e96e-e325-11ce-bfc1-08002be10318}\\%04d", s, s);
+    char id[16], instance[32];
+    snprintf(id, sizeof id, "XSC%04d", s);
+    snprintf(instance, sizeof instance, "5&0&0&UID%d", 4352 + s);
+    if (flags & 1)                                           /* EDD_GET_DEVICE_INTERFACE_NAME: GUID_DEVINTERFACE_MONITOR */
+        snprintf(dd->DeviceID, 128, "\\\\?\\DISPLAY#%s#%s#{e6f07b5f-ee97-4a90-b076-33f57bf4eaa7}", id, instance);
+    else
+        snprintf(dd->DeviceID, 128, "MONITOR\\%s\\{4d36e96e-e325-11ce-bfc1-08002be10318}\\%04d", id, s);
+    seed_edid(s, id, instance);
     snprintf(dd->DeviceKey, 128, "\\Registry\\Machine\\System\\CurrentControlSet\\Control\\Class\\{4d36e96e-e325-11ce-bfc1-08002be10318}\\%04d", s);
     return 1;
 }

@@ -125,6 +125,26 @@ namespace Bratetor.Tests
             Assert.StartsWith("1WUDR (vid_14c8&pid_", Args());
         }
 
+        // Multi-Display "Manual Setup": the binding dialog offers every display to each controller in the list.
+        [Fact]
+        public void ManualSetupOffersTheDisplaysToEachController()
+        {
+            Attach("ZXY500 ZXY100");
+            Directory.SetCurrentDirectory(dir);
+            Bratetor.SolriTro.CommsUtils.defineTouchControllerSupport(DeviceSelectorParameters.controllerSupportMode);
+            ProgramDeviceSelector.DeviceSelector = new NewDeviceSelectorView();
+            var selector = new DeviceSelectorPresenter(ProgramDeviceSelector.DeviceSelector, new DeviceSelectorModel());
+            selector.InitialiseGUI(false, null);
+            selector.SetDeviceList(Bratetor.SolriTro.CommsUtils.createListOfConnectedTouchControllers(true));
+            ProgramDeviceSelector.DeviceSelector.ControllerList_ListBox.SelectedIndex = 0;
+
+            new DisplayBindingPresenter(new DisplayBindingView(), new System.Drawing.Point(), (string)ProgramDeviceSelector.DeviceSelector.ControllerList_ListBox.SelectedItem);
+            Assert.Equal(2, Bratetor.SolriTro.MultiDisplaySetup.numControllers);
+            ComboBox displays = Bratetor.SolriTro.MultiDisplaySetup.displayListControl[1];
+            Assert.Equal(Screen.AllScreens.Length + 1, displays.Items.Count);   // a blank entry, then the displays
+            Assert.StartsWith("Display: DISPLAY1 | Display ID: ", (string)displays.Items[1]);
+        }
+
         // Unplugging a controller is seen by the USB watcher, and the next timer tick rescans the list.
         [Fact]
         public void UnpluggedControllerLeavesTheList()

@@ -82,7 +82,8 @@ namespace Bratetor.Tests
             Directory.SetCurrentDirectory(dir);
             try
             {
-                List<string> ini = new List<string> { "[updd]", "primary monitor left=0x0", "primary monitor top=0x0", "[updd\\parameters]", "monitorsetupmetrics=0:0:1079:1919", "[updd\\parameters\\1]" };
+                System.Drawing.Rectangle desk = System.Windows.Forms.SystemInformation.VirtualScreen;
+                List<string> ini = new List<string> { "[updd]", "primary monitor left=0x0", "primary monitor top=0x0", "[updd\\parameters]", "monitorsetupmetrics=0:0:" + (desk.Height - 1) + ":" + (desk.Width - 1), "[updd\\parameters\\1]" };
                 foreach (string key in IniControllerData.keyList) { ini.Add(key + "=0x1"); }
                 File.WriteAllLines("tbupdd.ini", ini);
 
@@ -90,6 +91,16 @@ namespace Bratetor.Tests
                 Assert.True(migrate.initLogFile());
                 Assert.True(migrate.CheckIniAvailable());
                 Assert.True(migrate.Parse());
+
+                // the report lists the screens (each one's orientation from its settings) and the controllers;
+                // the INI's one controller is logically deleted, so there is nothing to migrate
+                StringWriter report = new StringWriter();
+                TextWriter console = Console.Out;
+                Console.SetOut(report);
+                try { Assert.False(migrate.MakeInitialReport()); }
+                finally { Console.SetOut(console); }
+                Assert.Contains("Desktop Area Match", report.ToString());
+                Assert.Contains("Found 1 ZXY100 controllers", report.ToString());
             }
             finally { Directory.SetCurrentDirectory(cwd); }
         }

@@ -27,6 +27,8 @@ public class Zxy200ConfigToolTests : IDisposable
 
     public void Dispose()
     {
+        foreach (string name in new[] { "guidedSetupForm", "installWizardForm", "largeRawDataForm" })
+            Field<Form>(form, name)?.Close();
         form.Close();
         try { Directory.Delete(dir, true); } catch (IOException) { }
     }
