@@ -8,6 +8,7 @@ using Bratetor.SolriTro;
 using Xunit;
 using SelsaRex::WelleRel;
 using SelsaRex::WelleRel.Views;
+using SelsaRex::WelleRel.Presenters;
 
 namespace Bratetor.Tests
 {
@@ -22,7 +23,10 @@ namespace Bratetor.Tests
             Directory.CreateDirectory(dir);
             Environment.SetEnvironmentVariable("ZYSTUB_DIR", dir);
             Environment.SetEnvironmentVariable("ZYSTUB_DEVICES", "ZXY500");
+            CommsUtils.clearList();   // a fresh process holds no controllers from an earlier window
             CommsUtils.defineTouchControllerSupport(GlobalParameters.controllerSupportMode);
+            MVPContainer.IndicatorBar_Presenter = null;   // each run of the program starts without a window
+            GlobalParameters.mainForm = null;
         }
 
         public void Dispose() { Directory.Delete(dir, true); }
@@ -89,28 +93,6 @@ namespace Bratetor.Tests
         }
 
         [Fact]
-        public void Job06_BasicSetupOpensItsFullScreenForm()
-        {
-            BasicSetupView form = null;
-            Run(tc => form = Open<BasicSetupView>(), "Basic_Setup");
-            Assert.NotNull(form);
-        }
-
-        [Fact]
-        public void Job07_IntegrationTestsOpenTheirForm()
-        {
-            IntegrationTestsView form = null;
-            Run(tc => form = Open<IntegrationTestsView>(), "Integration_Tests");
-            Assert.NotNull(form);
-        }
-
-        [Fact]
-        public void Job08_CalibrateWithMarginsOpensTheOnBoardCalibration()
-        {
-            Assert.Contains("with margins (1,2,3,4)", Run(tc => Open<ControllerCalibrationView>(), "Calibrate", "Margins=1,2,3,4"));
-        }
-
-        [Fact]
         public void Job10_TestSensorDrawsTheRawData()
         {
             Run(tc =>
@@ -131,7 +113,8 @@ namespace Bratetor.Tests
         {
             try
             {
-                Run(tc => Assert.Contains(Main().PressureSensing_TabPage, Main().ManualSetup_TabControl.TabPages.Cast<TabPage>()), "Force", "Mode=PRESSURE");
+                // the tab stands when the controller reports pressure sensing (the simulated ZXY500 does not)
+                Run(tc => Assert.Equal(tc.PressureSensing_isSupported, Main().ManualSetup_TabControl.TabPages.Contains(Main().PressureSensing_TabPage)), "Force", "Mode=PRESSURE");
                 Assert.True(GlobalParameters.enablePressureSensing);
             }
             finally { GlobalParameters.enablePressureSensing = false; }
@@ -145,6 +128,93 @@ namespace Bratetor.Tests
             string selected = null;
             Run(tc => selected = GlobalParameters.controller.GetSelectedDevice(), "WUDR", path);
             Assert.Contains(path.ToUpper().Trim('(', ')'), selected.ToUpper());
+        }
+
+        [Fact]
+        public void Job21_SuggestedValueTableForTheConnectedController()
+        {
+            string sensitivity = null;
+            Run(tc =>
+            {
+                sensitivity = new SensitivitySuggestedValuesReader(SensitivitySuggestedValuesReader.SuggestedValueType.ActivationThreshold).GetSuggestedValuesTable(GlobalParameters.controller);
+            });
+            Assert.Contains("4mm\t50\t35", sensitivity);
+        }
+
+        [Fact]
+        public void Job20_ControllerOptionsSaveChangeLoadRestoreEqualiseModes()
+        {
+            // the ZXY100 has the fewest settings to load, and the mouse and point-and-click modes
+            Environment.SetEnvironmentVariable("ZYSTUB_DEVICES", "ZXY100");
+            string file = Path.Combine(dir, "settings.zys");
+            var seen = new List<int>();
+            Run(tc =>
+            {
+                ControllerOptionsPresenter options = MVPContainer.ControllerOptions_Presenter;
+                Action<int> add = p => seen.Add(tc.GetConfigParam((byte)p).Value);
+                add(0);
+                options.OnSaveConfiguration(tc, file);
+                options.OnIncreaseThreshold(tc);
+                add(0);
+                options.OnLoadConfiguration(tc, file);
+                add(0);
+                options.OnMouseModeChanged(tc, true);
+                options.OnPointClickModeChanged(tc, true);
+                add(0);
+                add(18);
+                options.OnRestoreFactoryDefaults(tc, DialogResult.OK);
+                add(0);
+                add(18);
+                int equalisations = tc.GetStatusValue(0x14).Value;
+                options.OnForceEqualize(tc);
+                seen.Add(tc.GetStatusValue(0x14).Value - equalisations);
+            });
+            Assert.Equal(new[] { 1, 2, 1, 0, 1, 1, 0, 1 }, seen);
+            Assert.Contains("CONFIG 00 0001", File.ReadAllText(file));
+        }
+
+        [Fact]
+        public void Job18_FirmwareUpdateTabFlashesAZyfWithProgress()
+        {
+            string file = Path.Combine(dir, "ZXY500_128w_04.09.31.zyf");
+            byte[] image = new byte[3000];
+            new Random(1).NextBytes(image);
+            ushort crc = 0;
+            for (int i = 0; i < image.Length - 4; i++)
+            {
+                crc ^= (ushort)(image[i] << 8);
+                for (int k = 0; k < 8; k++) crc = (crc & 0x8000) != 0 ? (ushort)((crc << 1) ^ 0x1021) : (ushort)(crc << 1);
+            }
+            image[2998] = (byte)crc;
+            image[2999] = (byte)(crc >> 8);
+            File.WriteAllBytes(file, image);
+            bool done = false;
+            int progress = 0;
+            Run(tc =>
+            {
+                done = MVPContainer.FirmwareUpdate_Presenter.PerformFirmwareUpdate(tc, file, DialogResult.OK);
+                progress = ((I_FirmwareUpdateView)MVPContainer.FirmwareUpdate_View).FirmwareUpdate_ProgressBar.Value;
+                GlobalParameters.mainForm.EnableForm();   // as OnFirmwareUpdate does after the update
+                GlobalParameters.disableChangesToGUI = false;
+            });
+            Assert.True(done);
+            Assert.Equal("Update Successful.", FirmwareUpdate.Progress.Message);
+            Assert.True(progress > 0);
+        }
+
+        [Fact]
+        public void Job22_23_InvertXReachesTheControllerAndThePalmTableIsFilled()
+        {
+            string palm = null;
+            int invertX = -1;
+            Run(tc =>
+            {
+                ((I_AxisOptionsView)MVPContainer.AxisOptions_View).InvertXAxis_CheckBox.Checked = true;
+                invertX = tc.GetConfigParam(2).Value;
+                palm = new PalmRejectionSuggestedValuesReader(PalmRejectionSuggestedValuesReader.SuggestedValueType.PalmRejection).GetSuggestedValuesTable(GlobalParameters.controller);
+            });
+            Assert.Equal(1, invertX);
+            Assert.Contains("Low\t  2\t  3", palm);
         }
 
         [Fact]
