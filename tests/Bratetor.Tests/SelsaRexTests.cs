@@ -14,7 +14,7 @@ namespace Bratetor.Tests
 {
     // SelsaRex (GUI): its start (ProgramGUI), GUI_CommandHandler and main window, against the simulated controllers
     [Collection("simulated controllers")]
-    public class SelsaRexTests : IDisposable
+    public partial class SelsaRexTests : IDisposable
     {
         readonly string dir = Path.Combine(Path.GetTempPath(), "selsarex_" + Guid.NewGuid().ToString("N"));
 
