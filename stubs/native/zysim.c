@@ -21,7 +21,7 @@ const zy_model zy_models[] = {
     { "ZXY150", 0x0014, 0x0015, 0, "ZXY150-U-OFF-64-A",  "04.09.30", "3.02", "05", 24, 16 },
     { "ZXY200", 0x0006, 0x000B, 0, "ZXY200-U-OFF-64-A",  "04.09.30", "3.02", "05", 80, 48 },
     { "ZXY300", 0x0007, 0x000C, 0, "ZXY300-U-OFF-64-A",  "04.09.30", "3.02", "05", 24, 16 },
-    { "ZXY500", 0x0016, 0x0017, 0, "ZXY500-U-OFF-128-A", "04.09.30", "3.02", "05", 24, 16 },
+    { "ZXY500", 0x0016, 0x0017, 0, "ZXY500-U-OFF-128-A", "04.09.30", "3.02", "05", 80, 48 },
     { "ZXYBC1", 0x001C, 0x001D, 0, "ZXYBC1-U-OFF-0-A",   "01.00.05", "3.02", "05", 4, 4 },
     { 0 }
 };
@@ -192,6 +192,20 @@ static int finger(int64_t t, uint16_t *x, uint16_t *y)
     return (t % 3000) < 2000;
 }
 
+/* The sensor's noise: a ripple of a few counts on every raw value. A wire is live (noisy) when its
+ * ripple reaches the noise threshold; a frame scans every wire once, so the frame rate follows the wire count. */
+#define ZY_NOISE_THRESHOLD 10
+#define ZY_WIRE_SCAN_US 25
+static int ripple(uint32_t frame, int i) { return (int)((frame + i) % 7); }
+
+static uint16_t live_wires(int n)
+{
+    uint32_t f = (uint32_t)(zy_now_ms() / 10);
+    uint16_t live = 0;
+    for (int i = 0; i < n; i++) live += ripple(f, i) >= ZY_NOISE_THRESHOLD;
+    return live;
+}
+
 static uint16_t status_value(const zy_dev *d, const zy_state *st, int id)
 {
     const zy_model *m = &zy_models[d->model];
@@ -220,9 +234,9 @@ static uint16_t status_value(const zy_dev *d, const zy_state *st, int id)
     case 226: finger(zy_now_ms(), &x, &y); return y;                          /* signal position */
     case 227: finger(zy_now_ms(), &x, &y); return x;
     case 231: return 1500;                                                    /* average signal level */
-    case 4: return m->ny;
-    case 5: return m->nx;
-    case 6: return 100;
+    case 4: return live_wires(m->ny);                                         /* live rows, columns */
+    case 5: return live_wires(m->nx);
+    case 6: return (uint16_t)(1000000 / ((m->nx + m->ny) * ZY_WIRE_SCAN_US)); /* raw frames per second */
     case 8: return 0;
     case 9: return m->nx - 1;
     case 10: return 0;
@@ -463,7 +477,7 @@ int zy_stream(const zy_dev *d, zy_state *st, zy_session *s, int serial, uint8_t 
             p[0] = (uint8_t)col; p[1] = 0; p[2] = m->ny;
             for (int r = 0; r < m->ny; r++) {
                 int near = down && abs(col - x * m->nx / 4096) < 2 && abs(r - y * m->ny / 4096) < 2;
-                p[3 + r] = (uint8_t)(30 + (near ? 150 : 0) + (s->frame + r) % 7);
+                p[3 + r] = (uint8_t)(30 + (near ? 150 : 0) + ripple(s->frame, r));
             }
         }
     } else if (m->family == 1 && st->data_mode != 0x53 && st->data_mode) { /* scanned: [frameNo][u16 per wire] */
