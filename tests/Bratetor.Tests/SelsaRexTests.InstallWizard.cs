@@ -1,0 +1,53 @@
+extern alias SelsaRex;
+using System;
+using System.Diagnostics;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+using SelsaRex::WelleRel;
+using SelsaRex::WelleRel.Models;
+using SelsaRex::WelleRel.Views;
+
+namespace Bratetor.Tests
+{
+    // Install wizard: the Basic_Setup / Integration_Tests / Calibrate command lines and the wizard tab of the main window
+    public partial class SelsaRexTests
+    {
+        // Runs a command line that opens no main window; every 300 ms OK is pressed on a message box, else step looks at the
+        // open forms; after limit seconds every form is closed (the test then fails on what it did not see)
+        static string Drive(Action step, int limit, params string[] args)
+        {
+            Stopwatch time = Stopwatch.StartNew();
+            Timer timer = new Timer { Interval = 300 };
+            timer.Tick += (s, e) =>
+            {
+                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+                if (box != null) { Boxes.Add(box.Controls.Cast<Control>().Aggregate(box.Text, (t, c) => t + " " + c.Text)); box.DialogResult = DialogResult.OK; }
+                else if (time.Elapsed.TotalSeconds > limit) foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) f.Close();
+                else step();
+            };
+            timer.Start();
+            try { return Run(args); }
+            finally { timer.Dispose(); }
+        }
+
+        [Fact]
+        public void Job06_BasicSetupRunsThroughTheTargetsAndUpdatesTheController()
+        {
+            string guidance = null;
+            int writes = 0;
+            string output = Drive(() =>
+            {
+                BasicSetupView view = Application.OpenForms.OfType<BasicSetupView>().FirstOrDefault();
+                if (view == null || guidance != null || !((I_BasicSetupView)view).Guidance_Label.Text.Contains("Basic Setup Complete")) return;
+                guidance = ((I_BasicSetupView)view).Guidance_Label.Text;
+                writes = GlobalParameters.controller.GetTouchController().GetStatusValue(213).Value;
+                view.BeginInvoke((Action)(() => view.BasicSetupForm_KeyDown(view, new KeyEventArgs(Keys.Escape))));
+            }, 90, "Basic_Setup");
+            Assert.StartsWith("Basic Setup OK Cancel", Boxes.Last());
+            Assert.Contains("Controller has been updated", guidance);
+            Assert.True(writes > 0);
+            Assert.Contains("Basic Setup Ended!", output);
+        }
+    }
+}
