@@ -49,5 +49,35 @@ namespace Bratetor.Tests
             Assert.True(writes > 0);
             Assert.Contains("Basic Setup Ended!", output);
         }
+    
+        [Fact]
+        public void Job07_IntegrationTestsPassOnAHealthyControllerAndSaveTheResults()
+        {
+            IntegrationTestDetails[] results = null;
+            DateTime start = DateTime.Now;
+            string output = Drive(() =>
+            {
+                IntegrationTestsView view = Application.OpenForms.OfType<IntegrationTestsView>().FirstOrDefault();
+                if (view == null || results != null || !((I_IntegrationTestsView)view).Bottom_Label.Text.Contains("Tests completed")) return;
+                results = MVPContainer.InstallWizard_Model.IntegrationTests_Presenter.GetTestResults();
+                view.BeginInvoke((Action)(() => MVPContainer.InstallWizard_Model.IntegrationTests_Presenter.ExitForm()));
+            }, 60, "Integration_Tests");
+            Assert.Equal(new[] { "Sensor Detected", "Sensor Integrity", "Noise Detection", "Frame rate" }, results.Select(r => r.name.Trim()));
+            Assert.All(results, r => Assert.Equal(IntegrationTestResult.Pass, r.result));
+            Assert.Contains(System.IO.Directory.GetFiles("Logfiles", "*_IntegrationTestResults.zys"), f => System.IO.File.GetLastWriteTime(f) > start);
+            Assert.Contains("Integration Tests Ended!", output);
+        }
+
+        [Fact]
+        public void Job08_CalibrateWithMarginsWritesTheOnBoardCalibration()
+        {
+            // the simulated finger touches each target in turn; the targets and the points measured go to the controller
+            string output = Drive(() => { }, 40, "Calibrate", "Margins=10,10,5,5");
+            var tc = GlobalParameters.controller.GetTouchController();
+            ushort[] calibration = Enumerable.Range(11, 8).Select(i => tc.GetConfigParam((byte)i).Value).ToArray();
+            Assert.Contains("with margins (10,10,5,5)", output);
+            Assert.Contains("Calibration Ended!", output);
+            Assert.True(calibration[0] > 0 && calibration[0] < calibration[4] && calibration[1] < calibration[5], string.Join(",", calibration));
+        }
     }
 }
