@@ -79,5 +79,30 @@ namespace Bratetor.Tests
             Assert.Contains("Calibration Ended!", output);
             Assert.True(calibration[0] > 0 && calibration[0] < calibration[4] && calibration[1] < calibration[5], string.Join(",", calibration));
         }
+    
+        [Fact]
+        public void Job17_InstallWizardCalibratesOnBoardAndShowsTheFailSafeDialog()
+        {
+            bool[] buttons = null, failSafe = null;
+            ushort[] calibration = null;
+            Run(tc =>
+            {
+                I_InstallWizardView wizard = (I_InstallWizardView)MVPContainer.InstallWizard_View;
+                buttons = new[] { wizard.IntegrationTests_Button.Enabled, wizard.BasicSetup_Button.Enabled, wizard.Calibrate_Button.Enabled,
+                                  wizard.TouchTest_Button.Enabled == System.IO.File.Exists(MVPContainer.InstallWizard_Model.TouchTestExecutable) };
+                // step 3 on a ZXY500: on-board calibration, the simulated finger touching each target
+                MVPContainer.InstallWizard_Presenter.Start_InstallWizard_Calibrate(tc);
+                calibration = Enumerable.Range(11, 8).Select(i => tc.GetConfigParam((byte)i).Value).ToArray();
+                // the indicator bar hands a "no sensor" fail-safe to the controller, which opens the dialog over a disabled window
+                GlobalParameters.controller.SetFailSafeMode();
+                FailSafeView dialog = Open<FailSafeView>();
+                failSafe = new[] { Main().Enabled, wizard.Calibrate_Button.Enabled };
+                dialog.Close();
+                failSafe = failSafe.Concat(new[] { Main().Enabled }).ToArray();
+            });
+            Assert.Equal(new[] { true, true, true, true }, buttons);
+            Assert.True(calibration[0] > 0 && calibration[0] < calibration[4] && calibration[1] < calibration[5], string.Join(",", calibration));
+            Assert.Equal(new[] { false, false, true }, failSafe);
+        }
     }
 }
