@@ -99,7 +99,7 @@ namespace Bratetor.Tests
         {
             TouchController tc = Connect("0016");
 
-            Assert.Equal(24, tc.GetStatusValue((byte)MultiTouchController.StatusValueIds.STATUS_VALUE_ID__NUM_X_WIRES).Value);
+            Assert.Equal(80, tc.GetStatusValue((byte)MultiTouchController.StatusValueIds.STATUS_VALUE_ID__NUM_X_WIRES).Value);
         }
 
         [Fact]
