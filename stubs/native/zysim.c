@@ -223,10 +223,10 @@ static uint16_t status_value(const zy_dev *d, const zy_state *st, int id)
     case 4: return m->ny;
     case 5: return m->nx;
     case 6: return 100;
-    case 8: return 0;
-    case 9: return m->nx - 1;
-    case 10: return 0;
-    case 11: return m->ny - 1;
+    case 8: return 1;                                                         /* connected wires, numbered from 1 */
+    case 9: return m->nx;
+    case 10: return 1;
+    case 11: return m->ny;
     case 15: return 68;
     case 16: return 62;
     case 17: case 18: case 19: case 20: case 21: case 22: return (uint16_t)(hash(d->serial, id) & 0xFFFF);
