@@ -1,5 +1,6 @@
 // Stand-in for Cyotek ColorPicker's ColorWheel control (third-party, not served by NuGet here).
-// A hue/saturation wheel at a set lightness: click or drag to pick; only the members SelsaRex calls.
+// A hue/saturation wheel drawn at lightness 0.5: click or drag to pick a colour at the wheel's Lightness
+// (0.5 unless set; setting Color leaves it, as Cyotek's does); only the members SelsaRex calls.
 using System;
 using System.Drawing;
 using System.Windows.Forms;
@@ -9,6 +10,7 @@ namespace Cyotek.Windows.Forms
     public class ColorWheel : Control, IColorEditor
     {
         private HslColor hslColor = new HslColor(0, 0, 1);
+        private double lightness = 0.5;
         private Bitmap wheel;
 
         public event EventHandler ColorChanged;
@@ -33,7 +35,6 @@ namespace Cyotek.Windows.Forms
             get { return hslColor; }
             set
             {
-                if (value.L != hslColor.L) InvalidateWheel();
                 hslColor = value;
                 Invalidate();
                 ColorChanged?.Invoke(this, EventArgs.Empty);
@@ -42,8 +43,8 @@ namespace Cyotek.Windows.Forms
 
         public double Lightness
         {
-            get { return hslColor.L; }
-            set { HslColor = new HslColor(hslColor.H, hslColor.S, value); }
+            get { return lightness; }
+            set { lightness = value; hslColor = new HslColor(hslColor.H, hslColor.S, value); Invalidate(); }
         }
 
         private int Radius => Math.Max(1, Math.Min(ClientSize.Width, ClientSize.Height) / 2 - SelectionSize / 2 - 1);
@@ -74,7 +75,7 @@ namespace Cyotek.Windows.Forms
                     {
                         double d = Math.Sqrt(x * x + y * y);
                         if (d <= r)
-                            wheel.SetPixel(x + r, y + r, new HslColor(Math.Atan2(-y, x) * 180 / Math.PI, d / r, hslColor.L));
+                            wheel.SetPixel(x + r, y + r, new HslColor(Math.Atan2(-y, x) * 180 / Math.PI, d / r, 0.5));
                     }
             }
             Point c = Centre;
@@ -103,7 +104,7 @@ namespace Cyotek.Windows.Forms
             int dx = p.X - c.X, dy = c.Y - p.Y;
             double h = Math.Atan2(dy, dx) * 180 / Math.PI;
             double s = Math.Min(1, Math.Sqrt(dx * dx + dy * dy) / Radius);
-            HslColor = new HslColor(h < 0 ? h + 360 : h, s, hslColor.L);
+            HslColor = new HslColor(h < 0 ? h + 360 : h, s, lightness);
         }
     }
 }

@@ -22,7 +22,7 @@ const zy_model zy_models[] = {
     { "ZXY200", 0x0006, 0x000B, 0, "ZXY200-U-OFF-64-A",  "04.09.30", "3.02", "05", 80, 48 },
     { "ZXY300", 0x0007, 0x000C, 0, "ZXY300-U-OFF-64-A",  "04.09.30", "3.02", "05", 24, 16 },
     { "ZXY500", 0x0016, 0x0017, 0, "ZXY500-U-OFF-128-A", "04.09.30", "3.02", "05", 24, 16 },
-    { "ZXYBC1", 0x001C, 0x001D, 0, "ZXYBC1-U-OFF-0-A",   "01.00.05", "3.02", "05", 4, 4 },
+    { "ZXYBC1", 0x001C, 0x001D, 2, "ZXYBC1-U-OFF-0-A",   "01.00.05", "3.02", "05", 4, 4 },
     { 0 }
 };
 
@@ -94,6 +94,9 @@ static void defaults(const zy_dev *d, zy_state *st)
     if (m->family == 1) {
         static const uint16_t c[] = { 1, 2, 20, 40, 4096, 4096, 3, 2, 3, 2, 20, 10, 1, 0, 1, 0, 0, 0, 0, 0, 4, 0, 10, 5, 0xFF };
         memcpy(st->config, c, sizeof c);
+    } else if (m->family == 2) {  /* LEDs static blue (hue, saturation, value of 255ths); rainbow and fade at standard speed */
+        st->config[1] = st->config[5] = 170; st->config[2] = st->config[6] = 255; st->config[3] = st->config[7] = 255;
+        st->config[9] = 6000; st->config[11] = 2000; st->config[13] = 10;
     } else {
         st->config[0] = 30; st->config[1] = 60; st->config[6] = 3; st->config[7] = 20;
         st->config[8] = 10; st->config[45] = 10; st->config[215] = 1;
@@ -210,6 +213,20 @@ static uint16_t status_value(const zy_dev *d, const zy_state *st, int id)
         case 0x1C: return 1;
         case 0x1D: return 0x0012;
         case 0x21: return st->reset_code;
+        }
+        return 0;
+    }
+    if (m->family == 2) {   /* button controller: [0] config count, [1] status count, [3] flash writes, [4] reset, [7] buttons, [12] 24 V supply in mV */
+        switch (id) {
+        case 0: return 17;
+        case 1: return 23;
+        case 3: return (uint16_t)st->flash_writes;
+        case 4: return st->reset_code;
+        case 5: return up & 0xFFFF;
+        case 6: return up >> 16;
+        case 7: return 1;
+        case 12: return 24000;
+        case 17: case 18: case 19: case 20: case 21: case 22: return (uint16_t)(hash(d->serial, id) & 0xFFFF);
         }
         return 0;
     }

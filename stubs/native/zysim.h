@@ -10,7 +10,7 @@
 typedef struct {
     const char *name;          /* ZXY500 ... */
     uint16_t pid_app, pid_bl;
-    int family;                /* 0 multi-touch (ZXY500 style), 1 ZXY100 style */
+    int family;                /* 0 multi-touch (ZXY500 style), 1 ZXY100 style, 2 button controller (ZXYBC1) */
     const char *hw, *fw, *bl, *proc;
     uint8_t nx, ny;
 } zy_model;
