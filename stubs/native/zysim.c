@@ -55,11 +55,12 @@ int zy_dev_from_name(const char *spec, zy_dev *d)
 {
     char name[16] = { 0 };
     int n = 1;
-    sscanf(spec, "%15[^:]:%d", name, &n);
+    sscanf(spec, "%15[^:+]:%d", name, &n);
     for (int i = 0; zy_models[i].name; i++) {
         if (strcasecmp(name, zy_models[i].name) == 0 && n > 0) {
             uint32_t h = hash(zy_models[i].name, n);
             d->model = i; d->n = n;
+            d->options = strcasestr(spec, "+pressure") && zy_models[i].family == 0 ? 0x0040 : 0;
             snprintf(d->key, sizeof d->key, "7&%08x", h);
             snprintf(d->serial, sizeof d->serial, "%08X%08X%08X", h, h * 2654435761u, 0x5A590000u + i * 16 + n);
             snprintf(d->location, sizeof d->location, "Port_#%04d.Hub_#0001", (i + 1) * 10 + n);
@@ -100,6 +101,7 @@ static void defaults(const zy_dev *d, zy_state *st)
     } else {
         st->config[0] = 30; st->config[1] = 60; st->config[6] = 3; st->config[7] = 20;
         st->config[8] = 10; st->config[45] = 10; st->config[215] = 1;
+        if (d->options & 0x0040) { st->config[28] = 21; st->config[29] = 19; }  /* pressure smoothing, scaling */
     }
 }
 
@@ -195,6 +197,19 @@ static int finger(int64_t t, uint16_t *x, uint16_t *y)
     return (t % 3000) < 2000;
 }
 
+/* The finger's pressure: the cells under it (3 x 3, 150 over the baseline, as in the raw data) pressed in and out
+ * over each 2 s stroke, averaged over the last config[28] (smoothing) frames of 10 ms, times config[29] (scaling) / 100. */
+static uint16_t pressure(const zy_state *st, int64_t t)
+{
+    uint16_t x, y;
+    double sum = 0;
+    int frames = st->config[28] + 1;
+    for (int k = 0; k < frames; k++)
+        if (finger(t - 10 * k, &x, &y)) sum += 9 * 150 * sin((t - 10 * k) % 3000 / 2000.0 * 3.14159265);
+    double w = sum / frames * st->config[29] / 100;
+    return (uint16_t)(w > 65535 ? 65535 : w);
+}
+
 static uint16_t status_value(const zy_dev *d, const zy_state *st, int id)
 {
     const zy_model *m = &zy_models[d->model];
@@ -252,7 +267,8 @@ static uint16_t status_value(const zy_dev *d, const zy_state *st, int id)
     case 29: return (uint16_t)st->equalisations;
     case 30: return st->reset_code;
     case 213: return (uint16_t)st->flash_writes;
-    case 215: return 0x0012;
+    case 215: return 0x0012 | d->options;
+    case 35: return d->options & 0x0040 ? pressure(st, zy_now_ms()) : 0;     /* region weight */
     case 217: return m->ny;
     case 218: return m->nx;
     case 221: return up & 0xFFFF;

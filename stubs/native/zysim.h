@@ -41,6 +41,7 @@ typedef struct {
     char key[16];              /* instance key, e.g. 7&2e540b96 */
     char serial[25];
     char location[32];
+    uint16_t options;          /* option bits its firmware adds, e.g. 0x0040 pressure sensing (MODEL+pressure) */
 } zy_dev;
 
 /* Process-local bootloader / reply / stream state of one device. */

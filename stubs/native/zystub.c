@@ -24,7 +24,7 @@ static void write_attached(zy_dev *devs, int n)
     snprintf(path, sizeof path, "%s/attached", zy_dir());
     FILE *f = fopen(path, "w");
     if (!f) { perror(path); exit(1); }
-    for (int i = 0; i < n; i++) fprintf(f, "%s:%d\n", zy_models[devs[i].model].name, devs[i].n);
+    for (int i = 0; i < n; i++) fprintf(f, "%s:%d%s\n", zy_models[devs[i].model].name, devs[i].n, devs[i].options ? "+pressure" : "");
     fclose(f);
 }
 
