@@ -25,7 +25,7 @@ namespace Bratetor.Tests
             Environment.SetEnvironmentVariable("ZYSTUB_DEVICES", "ZXY500");
             CommsUtils.clearList();   // a fresh process holds no controllers from an earlier window
             CommsUtils.defineTouchControllerSupport(GlobalParameters.controllerSupportMode);
-            MVPContainer.IndicatorBar_Presenter = null;   // each run of the program starts without a window
+            foreach (var f in typeof(MVPContainer).GetFields()) f.SetValue(null, null);   // each run of the program starts without a window (nor its tabs' views)
             GlobalParameters.mainForm = null;
         }
 
@@ -100,11 +100,7 @@ namespace Bratetor.Tests
                 RawDataView raw = Open<RawDataView>();
                 System.Threading.Thread.Sleep(1500);
                 Application.DoEvents();
-                using (var bmp = new System.Drawing.Bitmap(raw.Width, raw.Height))
-                {
-                    raw.DrawToBitmap(bmp, new System.Drawing.Rectangle(0, 0, raw.Width, raw.Height));
-                    Assert.True(Enumerable.Range(0, 50).Select(i => bmp.GetPixel(raw.Width * i / 50, raw.Height / 2)).Distinct().Count() > 2);
-                }
+                Assert.True(HeatMapColours(raw) > 2);
             }, "Test_Sensor");
         }
 
