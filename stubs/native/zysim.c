@@ -97,7 +97,7 @@ static void defaults(const zy_dev *d, zy_state *st)
         memcpy(st->config, c, sizeof c);
     } else if (m->family == 2) {  /* LEDs static blue (hue, saturation, value of 255ths); rainbow and fade at standard speed */
         st->config[1] = st->config[5] = 170; st->config[2] = st->config[6] = 255; st->config[3] = st->config[7] = 255;
-        st->config[9] = 6000; st->config[11] = 2000; st->config[13] = 10;
+        st->config[9] = 6000; st->config[11] = 2000; st->config[13] = 10; st->config[16] = 4;   /* button key: HID usage 4, 'A' */
     } else {
         st->config[0] = 30; st->config[1] = 60; st->config[6] = 3; st->config[7] = 20;
         st->config[8] = 10; st->config[45] = 10; st->config[215] = 1;
