@@ -1,6 +1,6 @@
 // Stand-in for Cyotek ColorPicker's ColorWheel control (third-party, not served by NuGet here).
 // A hue/saturation wheel drawn at lightness 0.5: click or drag to pick a colour at the wheel's Lightness
-// (0.5 unless set; setting Color leaves it, as Cyotek's does); only the members SelsaRex calls.
+// (0.5 unless set; setting Color leaves it, so the presenter's lightness slider keeps its place); only the members SelsaRex calls.
 using System;
 using System.Drawing;
 using System.Windows.Forms;
