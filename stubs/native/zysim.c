@@ -22,7 +22,7 @@ const zy_model zy_models[] = {
     { "ZXY200", 0x0006, 0x000B, 0, "ZXY200-U-OFF-64-A",  "04.09.30", "3.02", "05", 80, 48 },
     { "ZXY300", 0x0007, 0x000C, 0, "ZXY300-U-OFF-64-A",  "04.09.30", "3.02", "05", 24, 16 },
     { "ZXY500", 0x0016, 0x0017, 0, "ZXY500-U-OFF-128-A", "04.09.30", "3.02", "05", 80, 48 },
-    { "ZXYBC1", 0x001C, 0x001D, 0, "ZXYBC1-U-OFF-0-A",   "01.00.05", "3.02", "05", 4, 4 },
+    { "ZXYBC1", 0x001C, 0x001D, 2, "ZXYBC1-U-OFF-0-A",   "01.00.05", "3.02", "05", 4, 4 },
     { 0 }
 };
 
@@ -55,11 +55,12 @@ int zy_dev_from_name(const char *spec, zy_dev *d)
 {
     char name[16] = { 0 };
     int n = 1;
-    sscanf(spec, "%15[^:]:%d", name, &n);
+    sscanf(spec, "%15[^:+]:%d", name, &n);
     for (int i = 0; zy_models[i].name; i++) {
         if (strcasecmp(name, zy_models[i].name) == 0 && n > 0) {
             uint32_t h = hash(zy_models[i].name, n);
             d->model = i; d->n = n;
+            d->options = strcasestr(spec, "+pressure") && zy_models[i].family == 0 ? 0x0040 : 0;
             snprintf(d->key, sizeof d->key, "7&%08x", h);
             snprintf(d->serial, sizeof d->serial, "%08X%08X%08X", h, h * 2654435761u, 0x5A590000u + i * 16 + n);
             snprintf(d->location, sizeof d->location, "Port_#%04d.Hub_#0001", (i + 1) * 10 + n);
@@ -94,9 +95,13 @@ static void defaults(const zy_dev *d, zy_state *st)
     if (m->family == 1) {
         static const uint16_t c[] = { 1, 2, 20, 40, 4096, 4096, 3, 2, 3, 2, 20, 10, 1, 0, 1, 0, 0, 0, 0, 0, 4, 0, 10, 5, 0xFF };
         memcpy(st->config, c, sizeof c);
+    } else if (m->family == 2) {  /* LEDs static blue (hue, saturation, value of 255ths); rainbow and fade at standard speed */
+        st->config[1] = st->config[5] = 170; st->config[2] = st->config[6] = 255; st->config[3] = st->config[7] = 255;
+        st->config[9] = 6000; st->config[11] = 2000; st->config[13] = 10; st->config[16] = 4;   /* button key: HID usage 4, 'A' */
     } else {
         st->config[0] = 30; st->config[1] = 60; st->config[6] = 3; st->config[7] = 20;
         st->config[8] = 10; st->config[45] = 10; st->config[215] = 1;
+        if (d->options & 0x0040) { st->config[28] = 21; st->config[29] = 19; }  /* pressure smoothing, scaling */
     }
 }
 
@@ -206,6 +211,19 @@ static uint16_t live_wires(int n)
     return live;
 }
 
+/* The finger's pressure: the cells under it (3 x 3, 150 over the baseline, as in the raw data) pressed in and out
+ * over each 2 s stroke, averaged over the last config[28] (smoothing) frames of 10 ms, times config[29] (scaling) / 100. */
+static uint16_t pressure(const zy_state *st, int64_t t)
+{
+    uint16_t x, y;
+    double sum = 0;
+    int frames = st->config[28] + 1;
+    for (int k = 0; k < frames; k++)
+        if (finger(t - 10 * k, &x, &y)) sum += 9 * 150 * sin((t - 10 * k) % 3000 / 2000.0 * 3.14159265);
+    double w = sum / frames * st->config[29] / 100;
+    return (uint16_t)(w > 65535 ? 65535 : w);
+}
+
 static uint16_t status_value(const zy_dev *d, const zy_state *st, int id)
 {
     const zy_model *m = &zy_models[d->model];
@@ -227,6 +245,20 @@ static uint16_t status_value(const zy_dev *d, const zy_state *st, int id)
         }
         return 0;
     }
+    if (m->family == 2) {   /* button controller: [0] config count, [1] status count, [3] flash writes, [4] reset, [7] buttons, [12] 24 V supply in mV */
+        switch (id) {
+        case 0: return 17;
+        case 1: return 23;
+        case 3: return (uint16_t)st->flash_writes;
+        case 4: return st->reset_code;
+        case 5: return up & 0xFFFF;
+        case 6: return up >> 16;
+        case 7: return 1;
+        case 12: return 24000;
+        case 17: case 18: case 19: case 20: case 21: case 22: return (uint16_t)(hash(d->serial, id) & 0xFFFF);
+        }
+        return 0;
+    }
     switch (id) {
     case 2: return (uint16_t)(st->data_mode ? finger(zy_now_ms(), &x, &y) : 0);
     case 0: case 224: case 225: return finger(zy_now_ms(), &x, &y) ? 300 : 10;  /* signal levels */
@@ -237,10 +269,10 @@ static uint16_t status_value(const zy_dev *d, const zy_state *st, int id)
     case 4: return live_wires(m->ny);                                         /* live rows, columns */
     case 5: return live_wires(m->nx);
     case 6: return (uint16_t)(1000000 / ((m->nx + m->ny) * ZY_WIRE_SCAN_US)); /* raw frames per second */
-    case 8: return 0;
-    case 9: return m->nx - 1;
-    case 10: return 0;
-    case 11: return m->ny - 1;
+    case 8: return 1;                                                         /* connected wires, numbered from 1 */
+    case 9: return m->nx;
+    case 10: return 1;
+    case 11: return m->ny;
     case 15: return 68;
     case 16: return 62;
     case 17: case 18: case 19: case 20: case 21: case 22: return (uint16_t)(hash(d->serial, id) & 0xFFFF);
@@ -249,7 +281,8 @@ static uint16_t status_value(const zy_dev *d, const zy_state *st, int id)
     case 29: return (uint16_t)st->equalisations;
     case 30: return st->reset_code;
     case 213: return (uint16_t)st->flash_writes;
-    case 215: return 0x0012;
+    case 215: return 0x0012 | d->options;
+    case 35: return d->options & 0x0040 ? pressure(st, zy_now_ms()) : 0;     /* region weight */
     case 217: return m->ny;
     case 218: return m->nx;
     case 221: return up & 0xFFFF;

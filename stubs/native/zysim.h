@@ -10,7 +10,7 @@
 typedef struct {
     const char *name;          /* ZXY500 ... */
     uint16_t pid_app, pid_bl;
-    int family;                /* 0 multi-touch (ZXY500 style), 1 ZXY100 style */
+    int family;                /* 0 multi-touch (ZXY500 style), 1 ZXY100 style, 2 button controller (ZXYBC1) */
     const char *hw, *fw, *bl, *proc;
     uint8_t nx, ny;
 } zy_model;
@@ -41,6 +41,7 @@ typedef struct {
     char key[16];              /* instance key, e.g. 7&2e540b96 */
     char serial[25];
     char location[32];
+    uint16_t options;          /* option bits its firmware adds, e.g. 0x0040 pressure sensing (MODEL+pressure) */
 } zy_dev;
 
 /* Process-local bootloader / reply / stream state of one device. */
