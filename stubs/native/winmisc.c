@@ -2,7 +2,8 @@
  * GetPrivateProfileString / GetPrivateProfileSectionNames read real INI files;
  * EnumDisplayDevices / EnumDisplaySettings / ChangeDisplaySettings(Ex) report and keep the
  * modes of the X screens (one display per screen of $DISPLAY, e.g. Xvfb's, or per Xinerama screen
- * when Xinerama is on, as Mono's Screen.AllScreens lists them); enumerating a monitor seeds its
+ * when Xinerama is on, as Mono's Screen.AllScreens lists them; a monitor's DeviceString is Mono's
+ * name for its screen); enumerating a monitor seeds its
  * Enum\DISPLAY\<id>\<instance>\Device Parameters EDID in Mono's registry. */
 #define _GNU_SOURCE
 #include <stdio.h>
@@ -95,7 +96,7 @@ typedef struct {
 
 #define MAXSCREENS 8
 static struct { int w, h, x, y, orientation; } screens[MAXSCREENS];
-static int nscreens = -1;
+static int nscreens = -1, xinerama;
 
 int zy_reg_seed(const char *key, const char *values);          /* winapi.c */
 
@@ -107,7 +108,7 @@ static void probe(void)
     void *(*open_display)(const char *) = x11 ? (void *(*)(const char *))dlsym(x11, "XOpenDisplay") : NULL;
     void *dpy = open_display ? open_display(NULL) : NULL;
     int (*active)(void *) = xin ? (int (*)(void *))dlsym(xin, "XineramaIsActive") : NULL;
-    if (dpy && active && active(dpy)) {                      /* the screens Mono reports as "Display <n>" */
+    if (dpy && active && (xinerama = active(dpy))) {         /* the screens Mono reports as "Display <n>" */
         typedef struct { int number; short x, y, w, h; } xinerama_screen;
         xinerama_screen *(*query)(void *, int *) = (xinerama_screen *(*)(void *, int *))dlsym(xin, "XineramaQueryScreens");
         int n = 0;
@@ -184,7 +185,8 @@ int EnumDisplayDevices(const char *device, uint32_t index, DISPLAY_DEVICE *dd, u
     int s = screen_of(device);
     if (s < 0 || index > 0) return 0;                        /* one monitor per screen */
     snprintf(dd->DeviceName, 32, "%s\\Monitor0", device);
-    snprintf(dd->DeviceString, 128, "Generic PnP Monitor");
+    if (xinerama) snprintf(dd->DeviceString, 128, "Display %d", s);   /* the monitor is named as Mono names its screen */
+    else snprintf(dd->DeviceString, 128, s ? "X11 screen %d" : "Mono MWF Primary Display", s);
     dd->StateFlags = 1 | 2;                                  /* ACTIVE, ATTACHED */
     char id[16], instance[32];
     snprintf(id, sizeof id, "XSC%04d", s);

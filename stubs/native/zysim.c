@@ -97,6 +97,7 @@ static void defaults(const zy_dev *d, zy_state *st)
     } else {
         st->config[0] = 30; st->config[1] = 60; st->config[6] = 3; st->config[7] = 20;
         st->config[8] = 10; st->config[45] = 10; st->config[215] = 1;
+        st->config[58] = 1;                                  /* multi-sensor: one row of panels */
     }
 }
 
@@ -192,6 +193,16 @@ static int finger(int64_t t, uint16_t *x, uint16_t *y)
     return (t % 3000) < 2000;
 }
 
+/* Multi-sensor (EDGE): with several ZXY500s attached, the first is the primary and each drives a panel. */
+static int edge_panels(const zy_dev *d)
+{
+    zy_dev devs[ZY_MAXDEV];
+    int n = zy_attached(devs, ZY_MAXDEV), panels = 0, first = -1;
+    for (int i = 0; i < n; i++)
+        if (devs[i].model == d->model) { panels++; if (first < 0) first = i; }
+    return strcmp(zy_models[d->model].name, "ZXY500") == 0 && panels > 1 && devs[first].n == d->n ? panels : 0;
+}
+
 static uint16_t status_value(const zy_dev *d, const zy_state *st, int id)
 {
     const zy_model *m = &zy_models[d->model];
@@ -235,7 +246,12 @@ static uint16_t status_value(const zy_dev *d, const zy_state *st, int id)
     case 29: return (uint16_t)st->equalisations;
     case 30: return st->reset_code;
     case 213: return (uint16_t)st->flash_writes;
-    case 215: return 0x0012;
+    case 215: return 0x0012 | (edge_panels(d) ? 0x0200 : 0);                 /* option bits, 0x0200: video walls */
+    case 58: case 61: return edge_panels(d) > 0;                              /* CPU / panel options: the primary */
+    case 59: case 60: {                                                       /* panels down / across, config 58 rows */
+        int p = edge_panels(d), rows = p && st->config[58] && p % st->config[58] == 0 ? st->config[58] : 1;
+        return (uint16_t)(id == 59 ? (p ? rows : 0) : p / rows);
+    }
     case 217: return m->ny;
     case 218: return m->nx;
     case 221: return up & 0xFFFF;

@@ -68,7 +68,8 @@ namespace WelleRel
 
             string sizingString = "";
 
-            while (System.Windows.Forms.TextRenderer.MeasureText(sizingString, _control.Font).Width < _control.ClientSize.Width)
+            // the zero-width space ends the string, so renderers that trim trailing blanks (Mono) still measure the spaces
+            while (System.Windows.Forms.TextRenderer.MeasureText(sizingString + "\u200B", _control.Font).Width < _control.ClientSize.Width)
             {
                 sizingString = " " + sizingString;
             }
