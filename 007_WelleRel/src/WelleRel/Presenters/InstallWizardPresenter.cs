@@ -379,7 +379,7 @@ namespace WelleRel.Presenters
 
                 try
                 {
-                    String touchTestConsoleAppString = System.IO.Directory.GetCurrentDirectory() + "\\Applications" + "\\ZyTouchTest.exe";
+                    String touchTestConsoleAppString = Path.Combine(System.IO.Directory.GetCurrentDirectory(), "Applications", "ZyTouchTest.exe");
 
                     if ((File.Exists(touchTestConsoleAppString)))
                     {
