@@ -322,7 +322,62 @@ BOOL SetupDiGetDeviceInterfaceDetail(devset *set, SP_DEVICE_INTERFACE_DATA *data
 int SetupDiDestroyDeviceInfoList(devset *set) { free(set); return 1; }
 
 /* ---------------------------------------------------------------- user32.dll / kernel32.dll misc */
-void *RegisterDeviceNotification(void *hwnd, void *filter, int flags) { (void)filter; (void)flags; return hwnd ? hwnd : (void *)1; }
+/* RegisterDeviceNotification: as Windows does, the window gets WM_DEVICECHANGE (DBT_DEVICEARRIVAL /
+ * DBT_DEVICEREMOVECOMPLETE, lParam a DEV_BROADCAST_DEVICEINTERFACE naming the interface) when a simulated
+ * controller's interfaces come or go. A thread polls the bus and posts the message through Mono's
+ * WinForms (XplatUI.PostMessage) in the caller's application domain, until the window is gone. */
+static void *(*mono_fn(const char *name))() { return (void *(*)())dlsym(RTLD_DEFAULT, name); }
+static void *notifier(void *arg)
+{
+    void *hwnd = ((void **)arg)[0], *domain = ((void **)arg)[1], *thread = domain ? mono_fn("mono_thread_attach")(domain) : NULL;
+    free(arg);
+    void *image = thread ? mono_fn("mono_image_loaded")("System.Windows.Forms") : NULL, *exc = NULL;
+    if (!image) return NULL;
+    void *post = mono_fn("mono_class_get_method_from_name")(mono_fn("mono_class_from_name")(image, "System.Windows.Forms", "XplatUI"), "PostMessage", 4);
+    void *alive = mono_fn("mono_class_get_method_from_name")(mono_fn("mono_class_from_name")(image, "System.Windows.Forms", "Hwnd"), "ObjectFromHandle", 1);
+    iface now[ZY_MAXDEV * 7], *before = malloc(sizeof now);
+    pthread_mutex_lock(&lock);
+    int nb = enumerate(before, ZY_MAXDEV * 7);
+    pthread_mutex_unlock(&lock);
+    for (;;) {
+        usleep(300000);
+        void *args[1] = { &hwnd };
+        if (mono_fn("mono_runtime_invoke")(alive, NULL, args, &exc) == NULL) break;
+        pthread_mutex_lock(&lock);
+        int nn = enumerate(now, ZY_MAXDEV * 7);
+        pthread_mutex_unlock(&lock);
+        for (int pass = 0; pass < 2; pass++)   /* removals (in before, not now), then arrivals */
+            for (int i = 0; i < (pass ? nn : nb); i++) {
+                iface *a = pass ? &now[i] : &before[i], *b = pass ? before : now;
+                int k = 0, n = pass ? nb : nn;
+                while (k < n && strcmp(a->path, b[k].path)) k++;
+                if (k < n) continue;
+                size_t len = strlen(a->path);
+                uint8_t *bc = calloc(1, 28 + 2 * 256);      /* DEV_BROADCAST_DEVICEINTERFACE_W, kept: the window reads it later */
+                int32_t size = 28 + 2 * ((int32_t)len + 1), type = 5, msg = 0x0219;
+                memcpy(bc, &size, 4); memcpy(bc + 4, &type, 4); memcpy(bc + 12, &hid_guid, 16);
+                memcpy(bc + 28, a->path, len);   /* one byte a char: Mono marshals a ByValArray of Char so, whatever the CharSet */
+                intptr_t wparam = pass ? 0x8000 : 0x8004, lparam = (intptr_t)bc;
+                void *post_args[4] = { &hwnd, &msg, &wparam, &lparam };
+                mono_fn("mono_runtime_invoke")(post, NULL, post_args, &exc);
+            }
+        memcpy(before, now, sizeof now);
+        nb = nn;
+    }
+    free(before);
+    mono_fn("mono_thread_detach")(thread);
+    return NULL;
+}
+void *RegisterDeviceNotification(void *hwnd, void *filter, int flags)
+{
+    pthread_t t;
+    void **arg = malloc(2 * sizeof(void *));
+    (void)filter; (void)flags;
+    arg[0] = hwnd;
+    arg[1] = dlsym(RTLD_DEFAULT, "mono_domain_get") ? mono_fn("mono_domain_get")() : NULL;   /* the caller's application domain */
+    if (hwnd && pthread_create(&t, NULL, notifier, arg) == 0) pthread_detach(t);
+    return hwnd ? hwnd : (void *)1;
+}
 BOOL UnregisterDeviceNotification(void *h) { (void)h; return 1; }
 BOOL AttachConsole(int pid) { (void)pid; return isatty(1) || isatty(2); }   /* the terminal is already shared */
 BOOL SetProcessDPIAware(void) { return 1; }
