@@ -340,12 +340,13 @@ static void *notifier(void *arg)
     int nb = enumerate(before, ZY_MAXDEV * 7);
     pthread_mutex_unlock(&lock);
     for (;;) {
-        usleep(300000);
-        void *args[1] = { &hwnd };
-        if (mono_fn("mono_runtime_invoke")(alive, NULL, args, &exc) == NULL) break;
+        void *args[1] = { &hwnd }, *stack, *cookie = mono_fn("mono_threads_enter_gc_safe_region_unbalanced")(&stack);
+        usleep(300000);   /* polling, the thread is safe for Mono's garbage collector to run beside */
         pthread_mutex_lock(&lock);
         int nn = enumerate(now, ZY_MAXDEV * 7);
         pthread_mutex_unlock(&lock);
+        mono_fn("mono_threads_exit_gc_safe_region_unbalanced")(cookie, &stack);
+        if (mono_fn("mono_runtime_invoke")(alive, NULL, args, &exc) == NULL) break;
         for (int pass = 0; pass < 2; pass++)   /* removals (in before, not now), then arrivals */
             for (int i = 0; i < (pass ? nn : nb); i++) {
                 iface *a = pass ? &now[i] : &before[i], *b = pass ? before : now;
