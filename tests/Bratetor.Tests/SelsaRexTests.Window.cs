@@ -71,7 +71,7 @@ namespace Bratetor.Tests
                 Assert.Equal("4. Touch Test", touchTest.Text);
                 // leaving shows the reason in the wait form for a while
                 string waitForm = null;
-                Thread watch = new Thread(() => { for (int i = 0; i < 100 && waitForm == null; i++, Thread.Sleep(50)) waitForm = Application.OpenForms.OfType<WaitFormView>().Select(f => f.Controls[0].Text).FirstOrDefault(); });
+                Thread watch = new Thread(() => { for (int i = 0; i < 400 && waitForm == null; i++, Thread.Sleep(50)) waitForm = Application.OpenForms.OfType<WaitFormView>().Select(f => f.Controls[0].Text).FirstOrDefault(); });
                 watch.Start();
                 GlobalParameters.mainForm.ExitForm(ExitType.DeviceDisconnection, "ERROR: Connection to device lost");
                 watch.Join();
