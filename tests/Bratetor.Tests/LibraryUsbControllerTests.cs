@@ -113,11 +113,10 @@ namespace Bratetor.Tests
             Assert.NotNull(Connect("0005"));
         }
 
-        [Fact]
-        public void FirmwareDownloadThroughTheBootloaderSucceeds()
+        // A ZXY500 firmware image (.zyf) of random bytes that ends in its CRC-16 (CCITT), as the bootloader checks it
+        internal static string WriteFirmwareImage(string folder)
         {
-            TouchController tc = Connect("0016");
-            string file = Path.Combine(stateDir, "ZXY500_128w_04.09.31.zyf");
+            string file = Path.Combine(folder, "ZXY500_128w_04.09.31.zyf");
             byte[] image = new byte[3000];
             new Random(1).NextBytes(image);
             ushort crc = 0;
@@ -129,6 +128,14 @@ namespace Bratetor.Tests
             image[2998] = (byte)crc;
             image[2999] = (byte)(crc >> 8);
             File.WriteAllBytes(file, image);
+            return file;
+        }
+
+        [Fact]
+        public void FirmwareDownloadThroughTheBootloaderSucceeds()
+        {
+            TouchController tc = Connect("0016");
+            string file = WriteFirmwareImage(stateDir);
 
             Assert.Equal("", FirmwareUpdate.FirmwareUpdate_FileChecks(file, ref tc));
             FirmwareUpdate.runFirmwareUpdate(file, ref tc);

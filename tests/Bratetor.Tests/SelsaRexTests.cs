@@ -172,18 +172,7 @@ namespace Bratetor.Tests
         [Fact]
         public void Job18_FirmwareUpdateTabFlashesAZyfWithProgress()
         {
-            string file = Path.Combine(dir, "ZXY500_128w_04.09.31.zyf");
-            byte[] image = new byte[3000];
-            new Random(1).NextBytes(image);
-            ushort crc = 0;
-            for (int i = 0; i < image.Length - 4; i++)
-            {
-                crc ^= (ushort)(image[i] << 8);
-                for (int k = 0; k < 8; k++) crc = (crc & 0x8000) != 0 ? (ushort)((crc << 1) ^ 0x1021) : (ushort)(crc << 1);
-            }
-            image[2998] = (byte)crc;
-            image[2999] = (byte)(crc >> 8);
-            File.WriteAllBytes(file, image);
+            string file = LibraryUsbControllerTests.WriteFirmwareImage(dir);
             bool done = false;
             int progress = 0;
             Run(tc =>
