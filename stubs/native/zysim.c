@@ -189,9 +189,15 @@ static const char *version_string(const zy_dev *d, const zy_state *st, int id)
     return NULL;
 }
 
-/* A finger going round a circle: down for 2 s, up for 1 s. */
+/* The finger, as `zystub finger` left it in $ZYSTUB_DIR/finger: "down" holds it on the sensor's centre,
+ * "up" keeps it off, "auto" (or no file) goes round a circle: down for 2 s, up for 1 s. */
 static int finger(int64_t t, uint16_t *x, uint16_t *y)
 {
+    char path[600], mode[8] = "auto";
+    snprintf(path, sizeof path, "%s/finger", zy_dir());
+    FILE *f = fopen(path, "r");
+    if (f) { if (!fgets(mode, sizeof mode, f)) mode[0] = 'a'; fclose(f); }
+    if (mode[0] == 'd' || mode[0] == 'u') { *x = *y = 2048; return mode[0] == 'd'; }
     double a = (t % 3000) / 2000.0 * 6.2831853;
     *x = (uint16_t)(2048 + 1200 * cos(a));
     *y = (uint16_t)(2048 + 1200 * sin(a));
@@ -515,7 +521,7 @@ int zy_stream(const zy_dev *d, zy_state *st, zy_session *s, int serial, uint8_t 
             int k = 0;
             for (int i = 0; i < wires; i++) {
                 int dist = i < m->nx ? abs(i - x * m->nx / 4096) : abs(i - m->nx - y * m->ny / 4096);
-                all[k++] = (uint8_t)(20 + (down && dist < 2 ? 100 : 0) + (s->frame + i) % 5);
+                all[k++] = (uint8_t)((down && dist < 2 ? 100 : 0) + (s->frame + i) % 5);
             }
             all[k++] = 100; all[k++] = 0; all[k++] = (uint8_t)down;
             int chunks = (k + 61) / 62, c = (int)(s->frame % chunks);

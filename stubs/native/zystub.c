@@ -3,6 +3,7 @@
  *   zystub unplug MODEL[:N] / zystub plug MODEL[:N]   hot-plug one of them
  *   zystub list                      show what is on the bus
  *   zystub forget                    drop the kept settings (back to factory state)
+ *   zystub finger down|up|auto       put the simulated finger down, lift it, or let it go round by itself
  *   zystub serial MODEL COMn         answer on a pseudo-terminal linked as ./COMn (and ./comn) */
 #define _GNU_SOURCE
 #include "zysim.h"
@@ -105,6 +106,13 @@ int main(int argc, char **argv)
             if (strstr(e->d_name, ".state")) unlink(path);
         }
         if (dir) closedir(dir);
+    } else if (!strcmp(cmd, "finger") && argc > 2 && (!strcmp(argv[2], "down") || !strcmp(argv[2], "up") || !strcmp(argv[2], "auto"))) {
+        char path[600];
+        snprintf(path, sizeof path, "%s/finger", zy_dir());
+        FILE *f = fopen(path, "w");
+        if (!f) { perror(path); return 1; }
+        fprintf(f, "%s\n", argv[2]);
+        fclose(f);
     } else if (!strcmp(cmd, "serial") && argc > 3) {
         return serve(argv[2], argv[3]);
     } else if (!strcmp(cmd, "list")) {
@@ -116,7 +124,7 @@ int main(int argc, char **argv)
                    devs[i].key, devs[i].serial, devs[i].location);
         }
     } else {
-        fprintf(stderr, "usage: zystub attach MODEL... | plug MODEL | unplug MODEL | list | forget | serial MODEL COMn\n");
+        fprintf(stderr, "usage: zystub attach MODEL... | plug MODEL | unplug MODEL | list | forget | finger down|up|auto | serial MODEL COMn\n");
         return 2;
     }
     return 0;
