@@ -20,6 +20,9 @@ namespace Bratetor.Comms
 		protected Win32HIDDevice USBInterfaceRaw;
 		protected Win32HIDDevice USBInterfaceBootloader;
 
+		// Set by the touch and raw mode commands sent: in touch mode input report 6 carries touch reports.
+		private bool TouchMode = false;
+
 		public CommsPortUSB()
 		{
 			CurrentMode = CommsPortMode.Disconnected;
@@ -191,7 +194,11 @@ namespace Bratetor.Comms
 							{
 								RxData = USBInterfaceRaw.ReadInputReport(0x06);
 
-								if (RxData != null && RawPacketEventIsHandled())
+								if (RxData != null && TouchMode)
+								{
+									ExtractTouchPointData(RxData);
+								}
+								else if (RxData != null && RawPacketEventIsHandled())
 								{
 									RawDataPacketEventArgs Args = new RawDataPacketEventArgs();
 									Args.DataBuffer = RxData;
@@ -232,6 +239,9 @@ namespace Bratetor.Comms
 		protected override bool SendProtocolPacketWorker(ProtocolPacketTX Packet)
 		{
 			if (USBInterfaceApplication == null) { return false; }
+
+			if (Packet.msgCode == MsgCmd.SET_TOUCH_MODE || (Packet.msgCode == MsgCmd.SET_RAW_MODE && Packet.RawPacketBuffer[4] != 0))
+				TouchMode = Packet.msgCode == MsgCmd.SET_TOUCH_MODE && Packet.RawPacketBuffer[4] != 0;
 
 			return USBInterfaceApplication.WriteFeatureReport(Packet.RawPacketBuffer, 0x05);
 		}

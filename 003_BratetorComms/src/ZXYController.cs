@@ -1246,6 +1246,7 @@ namespace Bratetor.Comms
                             default: s += "Unknown error."; break;
                         }
 
+                        e.PercentComplete = 100;
                         e.Message = s;
                         if (BootloaderProgressIsHandled())
                             OnBootloaderProgress(e);
@@ -1254,8 +1255,8 @@ namespace Bratetor.Comms
                 // we couldn't talk to bootloader
                 else
                 {
-                    // Progress is reported as 100 even on failure, so a handler must check the
-                    // message text or ControllerMode rather than the percentage.
+                    // Progress is reported as 100 on every ending, failures included, so a handler
+                    // must check the message text or ControllerMode rather than the percentage.
                     e.PercentComplete = 100;
                     e.Message = "Programming Failed. Please disconnect/reconnect your controller and start again.";
                     e.ControllerMode = commsPort.CurrentMode;
@@ -1270,6 +1271,7 @@ namespace Bratetor.Comms
             {
                 fs.Close();
 
+                e.PercentComplete = 100;
                 e.Message = "ZYF file has failed the CRC check. Either it is not in correct format or it has become corrupted.";
                 if (BootloaderProgressIsHandled())
                     OnBootloaderProgress(e);

@@ -92,6 +92,7 @@ static void defaults(const zy_dev *d, zy_state *st)
     st->boot_ms = zy_now_ms();
     st->reset_code = 1;
     snprintf(st->fw, sizeof st->fw, "%s", m->fw);
+    st->serial_number = hash(d->serial, 0);
     if (m->family == 1) {
         static const uint16_t c[] = { 1, 2, 20, 40, 4096, 4096, 3, 2, 3, 2, 20, 10, 1, 0, 1, 0, 0, 0, 0, 0, 4, 0, 10, 5, 0xFF };
         memcpy(st->config, c, sizeof c);
@@ -355,8 +356,7 @@ int zy_app_request(const zy_dev *d, zy_state *st, zy_session *s, const uint8_t *
         return frame(out, RESPONSE, 0x4A, p, 4);
     case 0x4B: { /* GET_ADVANCED_SETTINGS */
         static const uint8_t ids[19] = { 6, 7, 8, 10, 11, 18, 12, 14, 15, 16, 17, 0, 9, 19, 24, 21, 22, 23, 20 };
-        uint32_t sn = hash(d->serial, 0);
-        memcpy(p, &sn, 4); put16(p + 4, st->config[4]); put16(p + 6, st->config[5]);
+        memcpy(p, &st->serial_number, 4); put16(p + 4, st->config[4]); put16(p + 6, st->config[5]);
         for (int i = 0; i < 19; i++) p[8 + i] = (uint8_t)st->config[ids[i]];
         return frame(out, RESPONSE, 0x4B, p, 27);
     }
@@ -394,6 +394,9 @@ int zy_app_request(const zy_dev *d, zy_state *st, zy_session *s, const uint8_t *
     case 0x22: /* SSM320_SEND_VIA_SPI */
         if (n >= 3) st->asic[id] = (uint16_t)(in[1] | in[2] << 8);
         return ack(out, ACK, code);
+    case 0x3F: /* SET_TOUCH_MODE: the ZXY100 sends touch reports (and leaves raw mode) */
+        if (m->family != 1) return ack(out, ACK, code);
+        /* fall through */
     case 0x40: case 0x51: case 0x52: case 0x53: case 0x54: case 0x55: case 0x56: case 0x57: /* data modes */
         if (id) st->data_mode = code; else if (st->data_mode == code) st->data_mode = 0;
         return ack(out, ACK, code);
@@ -418,6 +421,7 @@ int zy_app_request(const zy_dev *d, zy_state *st, zy_session *s, const uint8_t *
         defaults(d, st);
         st->boots = keep.boots; st->boot_ms = keep.boot_ms; st->flash_writes = keep.flash_writes + 1;
         snprintf(st->fw, sizeof st->fw, "%s", keep.fw);
+        st->serial_number = keep.serial_number;
         return ack(out, ACK, code);
     }
     case 0x2E: st->config[0] = id; return ack(out, ACK, code);                     /* SET_DEVICE_MODE */
@@ -426,6 +430,22 @@ int zy_app_request(const zy_dev *d, zy_state *st, zy_session *s, const uint8_t *
     case 0x38: st->config[6] = id; return ack(out, ACK, code);                     /* SET_FLEXI_TAIL_POSITION */
     case 0x39: st->config[15] = id; st->config[16] = n > 1 ? in[1] : 0; return ack(out, ACK, code);
     case 0x3B: st->config[18] = id; return ack(out, ACK, code);                    /* SET_POINT_CLICK_MODE */
+    case 0x2C: case 0x2D: case 0x2F: case 0x30: case 0x32: case 0x36: case 0x3A:  /* ZXY100 setters of one byte */
+        if (m->family != 1) break;
+        st->config[code == 0x2C ? 7 : code == 0x2D ? 8 : code == 0x2F ? 10 : code == 0x30 ? 11 : code == 0x32 ? 12 : code == 0x36 ? 9 : 17] = id;
+        return ack(out, ACK, code);
+    case 0x28: /* SET_FRAME_AVERAGING_SAMPLES: custom averaging on/off, samples */
+        if (m->family != 1 || n < 2) break;
+        st->config[19] = id; st->config[20] = in[1];
+        return ack(out, ACK, code);
+    case 0x33: case 0x34: /* SET_X_RESOLUTION, SET_Y_RESOLUTION */
+        if (m->family != 1 || n < 2) break;
+        st->config[code == 0x33 ? 4 : 5] = (uint16_t)(in[0] | in[1] << 8);
+        return ack(out, ACK, code);
+    case 0x35: /* SET_SERIAL_NUMBER: two shorts, low first */
+        if (m->family != 1 || n < 4) break;
+        st->serial_number = (uint32_t)(in[0] | in[1] << 8 | in[2] << 16 | (uint32_t)in[3] << 24);
+        return ack(out, ACK, code);
     case 0x3C: st->config[24] = id; return ack(out, ACK, code);                    /* SET_NOISE_FILTER_MASK */
     case 0x67: /* SET_TOUCH_CALIBRATION_DATA: 8 x u16 into the calibration params */
         for (int i = 0; i + 1 < n && i < 16; i += 2)
@@ -452,7 +472,7 @@ int zy_app_request(const zy_dev *d, zy_state *st, zy_session *s, const uint8_t *
         rebooting(st, 300, 3);
         st->bl_mode = 1;
         return 0;
-    case 0x3F: case 0x43: case 0x6F: case 0x78: case 0x79: case 0x82: case 0x83: case 0x84:
+    case 0x43: case 0x6F: case 0x78: case 0x79: case 0x82: case 0x83: case 0x84:
     case 0xB4: case 0xB5: case 0xB6: case 0xB7: case 0xB8: case 0xB9: case 0xBA:
         if (code == 0x84) st->flash_writes++;
         return ack(out, ACK, code);
@@ -535,7 +555,7 @@ int zy_stream(const zy_dev *d, zy_state *st, zy_session *s, int serial, uint8_t 
                 p[3 + r] = (uint8_t)(30 + (near ? 150 : 0) + ripple(s->frame, r));
             }
         }
-    } else if (m->family == 1 && st->data_mode != 0x53 && st->data_mode) { /* scanned: [frameNo][u16 per wire] */
+    } else if (m->family == 1 && st->data_mode != 0x53 && st->data_mode != 0x3F && st->data_mode) { /* scanned: [frameNo][u16 per wire] */
         p[0] = (uint8_t)s->frame;
         for (int i = 0; i < 31 && i < wires; i++) put16(p + 1 + 2 * i, (uint16_t)(500 + (s->frame + i) % 9));
     } else if (st->data_mode || serial) {                                    /* touch report */

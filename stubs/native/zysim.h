@@ -33,6 +33,7 @@ typedef struct {
     uint8_t  touchpad[10];
     uint8_t  vbuttons[16][14];
     char     fw[24];           /* application firmware version string */
+    uint32_t serial_number;    /* the ZXY100's serial number (SET_SERIAL_NUMBER, advanced settings report) */
 } zy_state;
 
 typedef struct {

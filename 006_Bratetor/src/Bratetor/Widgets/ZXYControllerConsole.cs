@@ -21,6 +21,7 @@ namespace Bratetor.Widgets
         /// at 100 percent, which releases the wait loop in zyConsole.
         /// </summary>
         private bool FWUpdate = false;
+        private bool FWUpdateOK = false;
         private bool FWUpdateEnabled = true;
         /// <summary>
         /// Passing false makes FIRMWARE_UPDATE print a refusal instead of uploading. The refusal
@@ -44,10 +45,13 @@ namespace Bratetor.Widgets
         void TouchController_BootloaderProgress(object sender, Bratetor.Comms.BootloaderProgressEventArgs e)
         {
             System.Console.Write("\r" + e.Message + "\t\t\t\t");
-            // Only an exact 100 ends the wait. If progress never reaches 100, the FIRMWARE_UPDATE
-            // loop spins forever.
+            // Only an exact 100 ends the wait; every ending of the upload reports it, and only
+            // the successful one with this message.
             if (e.PercentComplete == 100)
-                FWUpdate = false;            
+            {
+                FWUpdateOK = e.Message == "Programming Successful.";
+                FWUpdate = false;
+            }
         }
         /// <summary>
         /// Parses and runs one command. It always returns false, including on success, so callers
@@ -142,19 +146,16 @@ namespace Bratetor.Widgets
                                 else
                                 {
                                     // Needs exactly one path argument, so a path containing spaces
-                                    // is rejected. On the failure branches success stays false,
-                                    // and on the upload path it is never set, so even a completed
-                                    // upload reports "Invalid command or command failed."
+                                    // is rejected. On the failure branches success stays false;
+                                    // the upload succeeds when its last progress report does.
                                     if (split1.Length == 2)
                                         if (System.IO.File.Exists(split1[1]))
                                         {
-                                            // The progress handler is attached only after the
-                                            // upload call returns. Messages raised before that are
-                                            // missed, and a repeated update adds another handler
-                                            // on top of the old one.
-                                            TouchController.UploadNewFirmware(split1[1]);
+                                            // The progress handler is attached before the upload
+                                            // starts, so no message is missed.
                                             FWUpdate = true;
                                             TouchController.BootloaderProgress += new Comms.ZXYController.NewBootloaderProgressMessage(TouchController_BootloaderProgress);
+                                            TouchController.UploadNewFirmware(split1[1]);
 
                                             /// Pause until update is complete.
                                             while (FWUpdate)
@@ -163,6 +164,8 @@ namespace Bratetor.Widgets
                                                 // arrive and clear FWUpdate while this thread waits.
                                                 System.Windows.Forms.Application.DoEvents();
                                             }
+                                            TouchController.BootloaderProgress -= new Comms.ZXYController.NewBootloaderProgressMessage(TouchController_BootloaderProgress);
+                                            success = FWUpdateOK;
 
                                         }
                                         else
