@@ -12,9 +12,16 @@ namespace Bratetor.SolriTro
             get { return Environment.OSVersion.Platform == PlatformID.Win32NT ? "Windows" : Environment.OSVersion.Platform.ToString(); }
         }
 
+        /// <summary>
+        /// The edition Windows records (EditionID, e.g. "Professional"); empty where the system records none.
+        /// </summary>
         public static string Edition
         {
-            get { return ""; }
+            get
+            {
+                using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows NT\CurrentVersion"))
+                    return key?.GetValue("EditionID") as string ?? "";
+            }
         }
 
         public static string ServicePack

@@ -81,10 +81,6 @@ namespace Bratetor.Comms
         /// </summary>
         public enum FlexiPosition { FromTheLeft = 1, FromTheTop, FromTheRight, FromTheBottom };
 
-        /// <summary>
-        /// The numeric enum values are the glass thickness constants above, within
-        /// GLASS_THICKNESS_MIN (1) to GLASS_THICKNESS_MAX (4).
-        /// </summary>
         /// <summary>Status (read-only) parameters of the multi-touch controllers (ZXY200) read by their install checks.</summary>
         public enum StatusParameterID
         {
@@ -97,6 +93,10 @@ namespace Bratetor.Comms
         /// <summary>Flash (config) parameters of the multi-touch controllers (ZXY200).</summary>
         public enum FlashParameterID { FirstTouchMode = 9, FirstTouchOffThreshold = 237, FirstTouchOnThreshold = 238 }
 
+        /// <summary>
+        /// The numeric enum values are the glass thickness constants above, within
+        /// GLASS_THICKNESS_MIN (1) to GLASS_THICKNESS_MAX (4).
+        /// </summary>
         public enum GlassType { Thin = GLASS_THIN, Medium = GLASS_MEDIUM, Thick = GLASS_THICK, ExtraThick = GLASS_EXTRATHICK };
 
         #endregion

@@ -65,20 +65,20 @@ namespace ZXY100_Config_Tool
             AddRow(this.tabPage_Settings, this.label_NoiseFilterMask, this.checkBox_NoiseFilterMask_7, this.checkBox_NoiseFilterMask_6, this.checkBox_NoiseFilterMask_5, this.checkBox_NoiseFilterMask_4, this.checkBox_NoiseFilterMask_3, this.checkBox_NoiseFilterMask_2, this.checkBox_NoiseFilterMask_1, this.checkBox_NoiseFilterMask_0);
             AddRow(this.tabPage_Settings, new Label() { Text = "Resample averaging", AutoSize = true }, this.numericUpDown_ResampleAveraging, this.button_XYLogging_StartNewFile);
 
-            // ASIC registers: TEST, CONFIG 2 and CONFIG 1 words for the Master and Slave chips
+            // ASIC registers: TEST, CONFIG 2 and CONFIG 1 words for the Master and Slave chips; the boxes start as the default words (spiRegisterInit) have them
             this.checkBox_SPI_INCI_1_Master = new CheckBox() { Text = "INCI_1", AutoSize = true };
             this.checkBox_SPI_INCI_1_Master.CheckedChanged += new EventHandler(this.checkBox_SPI_INCI_1_CheckedChanged);
             this.checkBox_SPI_INCI_0_Master = new CheckBox() { Text = "INCI_0", AutoSize = true };
             this.checkBox_SPI_INCI_0_Master.CheckedChanged += new EventHandler(this.checkBox_SPI_INCI_0_Master_CheckedChanged);
             this.checkBox_SPI_DIV1_Master = new CheckBox() { Text = "DIV1", AutoSize = true };
             this.checkBox_SPI_DIV1_Master.CheckedChanged += new EventHandler(this.checkBox_SPI_DIV1_Master_CheckedChanged);
-            this.checkBox_SPI_AMPA_Master = new CheckBox() { Text = "AMPA", AutoSize = true };
+            this.checkBox_SPI_AMPA_Master = new CheckBox() { Text = "AMPA", AutoSize = true, Checked = true };
             this.checkBox_SPI_AMPA_Master.CheckedChanged += new EventHandler(this.checkBox_SPI_AMPA_Master_CheckedChanged);
             this.checkBox_SPI_OSCI_Master = new CheckBox() { Text = "OSCI", AutoSize = true };
             this.checkBox_SPI_OSCI_Master.CheckedChanged += new EventHandler(this.checkBox_SPI_OSCI_Master_CheckedChanged);
-            this.checkBox_SPI_ROSC_Master = new CheckBox() { Text = "ROSC", AutoSize = true };
+            this.checkBox_SPI_ROSC_Master = new CheckBox() { Text = "ROSC", AutoSize = true, Checked = true };
             this.checkBox_SPI_ROSC_Master.CheckedChanged += new EventHandler(this.checkBox_SPI_ROSC_Master_CheckedChanged);
-            this.checkBox_SPI_RCTR_Master = new CheckBox() { Text = "RCTR", AutoSize = true };
+            this.checkBox_SPI_RCTR_Master = new CheckBox() { Text = "RCTR", AutoSize = true, Checked = true };
             this.checkBox_SPI_RCTR_Master.CheckedChanged += new EventHandler(this.checkBox_SPI_RCTR_Master_CheckedChanged);
             this.label_SpiRegister_TEST_Master = new Label() { AutoSize = true };
             this.button_SpiRegister_TEST_Master_Save = new Button() { Text = "Save", AutoSize = true };
@@ -100,7 +100,7 @@ namespace ZXY100_Config_Tool
             this.checkBox_SPI_DIV_2_Master.CheckedChanged += new EventHandler(this.checkBox_SPI_DIV_2_Master_CheckedChanged);
             this.checkBox_SPI_DIV_1_Master = new CheckBox() { Text = "DIV_1", AutoSize = true };
             this.checkBox_SPI_DIV_1_Master.CheckedChanged += new EventHandler(this.checkBox_SPI_DIV_1_Master_CheckedChanged);
-            this.checkBox_SPI_DIV_0_Master = new CheckBox() { Text = "DIV_0", AutoSize = true };
+            this.checkBox_SPI_DIV_0_Master = new CheckBox() { Text = "DIV_0", AutoSize = true, Checked = true };
             this.checkBox_SPI_DIV_0_Master.CheckedChanged += new EventHandler(this.checkBox_SPI_DIV_0_Master_CheckedChanged);
             this.checkBox_SPI_DADD_2_Master = new CheckBox() { Text = "DADD_2", AutoSize = true };
             this.checkBox_SPI_DADD_2_Master.CheckedChanged += new EventHandler(this.checkBox_SPI_DADD_2_Master_CheckedChanged);
@@ -132,13 +132,13 @@ namespace ZXY100_Config_Tool
             this.checkBox_SPI_INCI_0_Slave.CheckedChanged += new EventHandler(this.checkBox_SPI_INCI_0_Slave_CheckedChanged);
             this.checkBox_SPI_DIV1_Slave = new CheckBox() { Text = "DIV1", AutoSize = true };
             this.checkBox_SPI_DIV1_Slave.CheckedChanged += new EventHandler(this.checkBox_SPI_DIV1_Slave_CheckedChanged);
-            this.checkBox_SPI_AMPA_Slave = new CheckBox() { Text = "AMPA", AutoSize = true };
+            this.checkBox_SPI_AMPA_Slave = new CheckBox() { Text = "AMPA", AutoSize = true, Checked = true };
             this.checkBox_SPI_AMPA_Slave.CheckedChanged += new EventHandler(this.checkBox_SPI_AMPA_Slave_CheckedChanged);
             this.checkBox_SPI_OSCI_Slave = new CheckBox() { Text = "OSCI", AutoSize = true };
             this.checkBox_SPI_OSCI_Slave.CheckedChanged += new EventHandler(this.checkBox_SPI_OSCI_Slave_CheckedChanged);
-            this.checkBox_SPI_ROSC_Slave = new CheckBox() { Text = "ROSC", AutoSize = true };
+            this.checkBox_SPI_ROSC_Slave = new CheckBox() { Text = "ROSC", AutoSize = true, Checked = true };
             this.checkBox_SPI_ROSC_Slave.CheckedChanged += new EventHandler(this.checkBox_SPI_ROSC_Slave_CheckedChanged);
-            this.checkBox_SPI_RCTR_Slave = new CheckBox() { Text = "RCTR", AutoSize = true };
+            this.checkBox_SPI_RCTR_Slave = new CheckBox() { Text = "RCTR", AutoSize = true, Checked = true };
             this.checkBox_SPI_RCTR_Slave.CheckedChanged += new EventHandler(this.checkBox_SPI_RCTR_Slave_CheckedChanged);
             this.label_SpiRegister_TEST_Slave = new Label() { AutoSize = true };
             this.button_SpiRegister_TEST_Slave_Save = new Button() { Text = "Save", AutoSize = true };
@@ -166,7 +166,7 @@ namespace ZXY100_Config_Tool
             this.checkBox_SPI_DADD_2_Slave.CheckedChanged += new EventHandler(this.checkBox_SPI_DADD_2_Slave_CheckedChanged);
             this.checkBox_SPI_DADD_1_Slave = new CheckBox() { Text = "DADD_1", AutoSize = true };
             this.checkBox_SPI_DADD_1_Slave.CheckedChanged += new EventHandler(this.checkBox_SPI_DADD_1_Slave_CheckedChanged);
-            this.checkBox_SPI_DADD_0_Slave = new CheckBox() { Text = "DADD_0", AutoSize = true };
+            this.checkBox_SPI_DADD_0_Slave = new CheckBox() { Text = "DADD_0", AutoSize = true, Checked = true };
             this.checkBox_SPI_DADD_0_Slave.CheckedChanged += new EventHandler(this.checkBox_SPI_DADD_0_Slave_CheckedChanged);
             this.label_SpiRegister_Config_2_Slave = new Label() { AutoSize = true };
             this.button_SpiRegister_Config_2_Slave_Save = new Button() { Text = "Save", AutoSize = true };
@@ -174,11 +174,11 @@ namespace ZXY100_Config_Tool
             AddRow(this.tabPage_AsicRegisters, new Label() { Text = "Slave CONFIG 2", AutoSize = true }, this.label_SpiRegister_Config_2_Slave, this.checkBox_SPI_SIS_Slave, this.checkBox_SPI_SYNC_1_Slave, this.checkBox_SPI_SYNC_0_Slave, this.checkBox_SPI_ACRS_1_Slave, this.checkBox_SPI_ACRS_0_Slave, this.checkBox_SPI_AUTO_Slave, this.checkBox_SPI_DIV_2_Slave, this.checkBox_SPI_DIV_1_Slave, this.checkBox_SPI_DIV_0_Slave, this.checkBox_SPI_DADD_2_Slave, this.checkBox_SPI_DADD_1_Slave, this.checkBox_SPI_DADD_0_Slave, this.button_SpiRegister_Config_2_Slave_Save);
             this.checkBox_SPI_DIVZ_Slave = new CheckBox() { Text = "DIVZ", AutoSize = true };
             this.checkBox_SPI_DIVZ_Slave.CheckedChanged += new EventHandler(this.checkBox_SPI_DIVZ_Slave_CheckedChanged);
-            this.checkBox_SPI_PST_Slave = new CheckBox() { Text = "PST", AutoSize = true };
+            this.checkBox_SPI_PST_Slave = new CheckBox() { Text = "PST", AutoSize = true, Checked = true };
             this.checkBox_SPI_PST_Slave.CheckedChanged += new EventHandler(this.checkBox_SPI_PST_Slave_CheckedChanged);
             this.checkBox_SPI_BST_Slave = new CheckBox() { Text = "BST", AutoSize = true };
             this.checkBox_SPI_BST_Slave.CheckedChanged += new EventHandler(this.checkBox_SPI_BST_Slave_CheckedChanged);
-            this.checkBox_SPI_OST_Slave = new CheckBox() { Text = "OST", AutoSize = true };
+            this.checkBox_SPI_OST_Slave = new CheckBox() { Text = "OST", AutoSize = true, Checked = true };
             this.checkBox_SPI_OST_Slave.CheckedChanged += new EventHandler(this.checkBox_SPI_OST_Slave_CheckedChanged);
             this.checkBox_SPI_AST_Slave = new CheckBox() { Text = "AST", AutoSize = true };
             this.checkBox_SPI_AST_Slave.CheckedChanged += new EventHandler(this.checkBox_SPI_AST_Slave_CheckedChanged);

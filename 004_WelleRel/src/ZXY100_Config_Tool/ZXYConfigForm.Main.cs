@@ -88,6 +88,10 @@ namespace ZXY100_Config_Tool
             // when the value differs.
             SetWhenDifferent(trackBarNoScanTimer, TouchController.GetFlashParam(32));
             SetWhenDifferent(trackBarNoScanMultiplier, TouchController.GetFlashParam(33));
+            // A value equal to the control's default changes nothing, so the labels are written here too.
+            label_BaseNoScanTimer.Text = "Base no-scan timer: " + trackBarNoScanTimer.Value.ToString("D2") + "us";
+            label_NoScanTimerMultiplier.Text = "No-scan timer multiplier: " + trackBarNoScanMultiplier.Value.ToString() + "x";
+            label_NoiseFilterMask.Text = "Noise Filter Mask: 0x" + mask.ToString("X2");
             p = TouchController.GetFlashParam(36);
             if (p != null && p.Value != numericUpDown_ResampleAveraging.Value && p.Value <= numericUpDown_ResampleAveraging.Maximum)
                 numericUpDown_ResampleAveraging.Value = p.Value;

@@ -178,6 +178,7 @@ namespace Bratetor.Widgets
                           ControlStyles.AllPaintingInWmPaint |
                           ControlStyles.DoubleBuffer,
                           true);
+            this.Resize += wireLevelDisplay_Resize;
         }
 
         public void RecalculateWirePositions()
@@ -479,8 +480,10 @@ namespace Bratetor.Widgets
                     {
                         xLabel = "•";
                     }
-                    g.DrawString(xLabel, textFont, Brushes.Blue, new PointF(xLocation - 2, X_WIRE_INDEX_TEXT_OFFSET), strFormat);
-                    g.DrawString(xWiresRotated[i].ToString(""), textFont, Brushes.Green, new PointF(xLocation - 2, X_WIRE_VALUE_TEXT_OFFSET), strFormat);
+                    if (ShowWireIndexes)
+                        g.DrawString(xLabel, textFont, Brushes.Blue, new PointF(xLocation - 2, X_WIRE_INDEX_TEXT_OFFSET), strFormat);
+                    if (ShowDataValues)
+                        g.DrawString(xWiresRotated[i].ToString(""), textFont, Brushes.Green, new PointF(xLocation - 2, X_WIRE_VALUE_TEXT_OFFSET), strFormat);
                     if (xWiresRotated[i] > 0)
                     {
                         g.DrawLine(xWirePen, xLocation + wireThickness, X_WIRE_VALUE_DRAW_OFFSET, xLocation + wireThickness, X_WIRE_VALUE_DRAW_OFFSET + hTickCount * ((float)xWiresRotated[i] - xMin)); //scale to min values
@@ -519,8 +522,10 @@ namespace Bratetor.Widgets
                     {
                         yLabel = "•";
                     }
-                    g.DrawString(yLabel, textFont, Brushes.Blue, new PointF(Y_WIRE_INDEX_TEXT_OFFSET, yLocation - 2), strFormat);
-                    g.DrawString(yWiresRotated[i].ToString(""), textFont, Brushes.Green, new PointF(Y_WIRE_VALUE_TEXT_OFFSET, yLocation - 2), strFormat);
+                    if (ShowWireIndexes)
+                        g.DrawString(yLabel, textFont, Brushes.Blue, new PointF(Y_WIRE_INDEX_TEXT_OFFSET, yLocation - 2), strFormat);
+                    if (ShowDataValues)
+                        g.DrawString(yWiresRotated[i].ToString(""), textFont, Brushes.Green, new PointF(Y_WIRE_VALUE_TEXT_OFFSET, yLocation - 2), strFormat);
                     if (yWiresRotated[i] > 0)
                     {
                         g.DrawLine(yWirePen, Y_WIRE_VALUE_DRAW_OFFSET, yLocation + wireThickness, Y_WIRE_VALUE_DRAW_OFFSET + wTickCount * ((float)yWiresRotated[i] - yMin), yLocation + wireThickness); //scale to min values
