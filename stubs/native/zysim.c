@@ -229,7 +229,7 @@ static uint16_t pressure(const zy_state *st, int64_t t)
     for (int k = 0; k < frames; k++)
         if (finger(t - 10 * k, &x, &y)) sum += 9 * 150 * sin((t - 10 * k) % 3000 / 2000.0 * 3.14159265);
     double w = sum / frames * st->config[29] / 100;
-    return (uint16_t)(w > 65535 ? 65535 : w);
+    return (uint16_t)(w > 65535 ? 65535 : w < 0 ? 0 : w);
 }
 
 /* Multi-sensor (EDGE): with several ZXY500s attached, the first is the primary and each drives a panel. */
