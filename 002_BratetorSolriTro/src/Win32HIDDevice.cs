@@ -272,6 +272,13 @@ namespace Bratetor.SolriTro
             string USBSerialNumber = "UNKNOWN";
             int MemberIndex = 0;
             bool found = false;
+            // get the device info for this GUID
+            localDeviceInfoSet = Win32SetupAPI.SetupDiGetClassDevs(ref hidGuid, null, 0, Win32SetupAPI.DIGCF_PRESENT | Win32SetupAPI.DIGCF_INTERFACEDEVICE);
+
+            // clear the device info data
+            localDeviceInterfaceData = new Win32SetupAPI.SP_DEVICE_INTERFACE_DATA();
+            localDeviceInterfaceData.cbSize = Marshal.SizeOf(localDeviceInterfaceData);
+
             while (GetDevicePathName(MemberIndex++) && !found)
             {
                 // Do something with the data
@@ -303,6 +310,8 @@ namespace Bratetor.SolriTro
                 } // if (deviceDetails) 
             }
 
+            Win32SetupAPI.SetupDiDestroyDeviceInfoList(localDeviceInfoSet);
+
             W32HD_tsLog("GetDeviceInstanceIdString: END");
             return deviceInstanceId;
         }
@@ -316,6 +325,13 @@ namespace Bratetor.SolriTro
             String USBSerialNumber = "UNKNOWN";
             int MemberIndex = 0;
             bool found = false;
+            // get the device info for this GUID
+            localDeviceInfoSet = Win32SetupAPI.SetupDiGetClassDevs(ref hidGuid, null, 0, Win32SetupAPI.DIGCF_PRESENT | Win32SetupAPI.DIGCF_INTERFACEDEVICE);
+
+            // clear the device info data
+            localDeviceInterfaceData = new Win32SetupAPI.SP_DEVICE_INTERFACE_DATA();
+            localDeviceInterfaceData.cbSize = Marshal.SizeOf(localDeviceInterfaceData);
+
             while (GetDevicePathName(MemberIndex++) && !found)
             {
                 W32HD_tsLog("globalDeviceInterfaceDetailData.DevicePath="+globalDeviceInterfaceDetailData.DevicePath);
@@ -343,6 +359,8 @@ namespace Bratetor.SolriTro
                     CloseDeviceHandle(deviceHandle);
                 } // if (deviceDetails) 
             }
+
+            Win32SetupAPI.SetupDiDestroyDeviceInfoList(localDeviceInfoSet);
 
             W32HD_tsLog("GetUSBSerialNumberString: END");
             return USBSerialNumber;

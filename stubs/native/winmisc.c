@@ -3,7 +3,8 @@
  * EnumDisplayDevices / EnumDisplaySettings / ChangeDisplaySettings(Ex) report and keep the
  * modes of the X screens (one display per screen of $DISPLAY, e.g. Xvfb's, or per Xinerama screen
  * when Xinerama is on, as Mono's Screen.AllScreens lists them; a monitor's DeviceString is Mono's
- * name for its screen); enumerating a monitor seeds its
+ * name for its screen, and with Xinerama its DeviceName begins with that name, so that Screen.DeviceName
+ * finds it as on Windows); enumerating a monitor seeds its
  * Enum\DISPLAY\<id>\<instance>\Device Parameters EDID in Mono's registry. */
 #define _GNU_SOURCE
 #include <stdio.h>
@@ -184,7 +185,9 @@ int EnumDisplayDevices(const char *device, uint32_t index, DISPLAY_DEVICE *dd, u
     }
     int s = screen_of(device);
     if (s < 0 || index > 0) return 0;                        /* one monitor per screen */
-    snprintf(dd->DeviceName, 32, "%s\\Monitor0", device);
+    if (xinerama)                                            /* it begins with Mono's name for its screen, as on Windows with the screen's */
+        snprintf(dd->DeviceName, 32, "Display %d\\\\.\\DISPLAY%d\\Monitor0", s, s + 1);
+    else snprintf(dd->DeviceName, 32, "%s\\Monitor0", device);
     if (xinerama) snprintf(dd->DeviceString, 128, "Display %d", s);   /* the monitor is named as Mono names its screen */
     else snprintf(dd->DeviceString, 128, s ? "X11 screen %d" : "Mono MWF Primary Display", s);
     dd->StateFlags = 1 | 2;                                  /* ACTIVE, ATTACHED */

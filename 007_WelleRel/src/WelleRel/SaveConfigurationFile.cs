@@ -96,6 +96,10 @@ namespace WelleRel
                     this.temp_filename = generateTempFileDirectory(_fileName);
                 }
             }
+            else
+            {
+                this.temp_filename = "tmp_" + filename;
+            }
 
             if (filename.EndsWith(".zys", StringComparison.CurrentCultureIgnoreCase) == false)
             {

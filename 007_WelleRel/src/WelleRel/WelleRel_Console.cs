@@ -117,6 +117,7 @@ namespace WelleRel
                             arguments[i] = "FORCE_EQUALIZATION";
                             break;
                         case "FW_UPDATE":
+                        case "FWU":
                             arguments[i] = "FIRMWARE_UPDATE";
                             break;
                         case "RESET":
@@ -203,6 +204,11 @@ namespace WelleRel
             {
                 deviceDetails = "ZXY500 " + arguments[1];
                 arguments.RemoveAt(0);
+                arguments.RemoveAt(0);
+            }
+            else if (a.StartsWith("COM"))
+            {
+                deviceDetails = a;
                 arguments.RemoveAt(0);
             }
             ElroNia.tsLog(2, "#2) deviceDetails=" + deviceDetails);

@@ -664,7 +664,7 @@ namespace Bratetor.SolriTro
         {
             TouchController touchController = null;
 
-            if (newDeviceDetails.StartsWith("ZXY100 COM") == true)
+            if (newDeviceDetails.StartsWith("ZXY100 COM") == true || newDeviceDetails.StartsWith("COM") == true)
             {
                 ZXY100 zxy100 = new ZXY100();
                 touchController = zxy100;

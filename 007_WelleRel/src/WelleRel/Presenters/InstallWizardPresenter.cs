@@ -394,7 +394,7 @@ namespace WelleRel.Presenters
                         }
                         else if (_touchController.commsPort.commsPortType == CommsPort.CommsPortType.SERIAL)
                         {
-                            portValue = GlobalParameters.controller.SerialDeviceCOMPort + " BAUD=" + CommsUtils.GetFirmwareBaudRate();
+                            portValue = GlobalParameters.controller.SerialDeviceCOMPort.Replace(_touchController.touchControllerType + " ", "") + " BAUD=" + CommsUtils.GetFirmwareBaudRate();
                             arguments += "SERIAL " + _touchController.touchControllerType + " " + portValue + " ";
                             _touchController.DisconnectCommsPort();
                         }
