@@ -1067,6 +1067,7 @@ namespace WelleRel
             }
             // clone and migrate run several commands in one process: the next one lists the controllers afresh
             CommsUtils.clearList();
+            CommsUtils.defineTouchControllerSupport(GlobalParameters.controllerSupportMode);
 
             if (consoleResult == ConsoleResult.FAIL)
             {

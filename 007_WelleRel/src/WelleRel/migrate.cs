@@ -844,6 +844,9 @@ namespace WelleRel
                             thisTc.Disconnect();
                             thisTc.Dispose();
                             thisTc = null;
+                            // the SelsaRexCLI commands below list the controllers afresh
+                            CommsUtils.clearList();
+                            CommsUtils.defineTouchControllerSupport(GlobalParameters.controllerSupportMode);
 
                             migrationLogFile.WriteLine("STEP2-2: Determine newFirmwareVersion, oldFirmwareVersion='" + oldFirmwareVersion + "' ...");
 
