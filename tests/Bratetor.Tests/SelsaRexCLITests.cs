@@ -9,7 +9,7 @@ namespace Bratetor.Tests
 {
     // SelsaRexCLI's start (ProgramCLI) and its CLI_CommandHandler, against the simulated controllers
     [Collection("simulated controllers")]
-    public class SelsaRexCLITests : IDisposable
+    public partial class SelsaRexCLITests : IDisposable
     {
         readonly string dir = Path.Combine(Path.GetTempPath(), "selsarexcli_" + Guid.NewGuid().ToString("N"));
 

@@ -1,0 +1,60 @@
+extern alias SelsaRexCLI;
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Text.RegularExpressions;
+using Bratetor.SolriTro;
+using Xunit;
+using SelsaRexCLI::WelleRel;
+
+namespace Bratetor.Tests
+{
+    // Issues 14 and 18: Save with no name, the legacy COM<n> first argument, FWU, a controller's USB serial number
+    public partial class SelsaRexCLITests
+    {
+        [Fact]
+        public void Issue14_SaveWithNoNameWritesTheDefaultFile()
+        {
+            string cwd = Directory.GetCurrentDirectory();
+            Directory.SetCurrentDirectory(dir);
+            try { Assert.Contains("saved (", Run("USB", "Controller=ZXY500", "Save")); }
+            finally { Directory.SetCurrentDirectory(cwd); }
+            Assert.Single(Directory.GetFiles(dir, "ZXY500__*.zys"));
+        }
+
+        [Fact]
+        public void Issue14_FwuUpdatesTheFirmware()
+        {
+            Assert.Contains("Update Successful", Run("USB", "Controller=ZXY500", "FWU", LibraryUsbControllerTests.WriteFirmwareImage(dir)));
+        }
+
+        // Mono lists no COM<n>, so the serial connect ends in "Specified device not found" (101) once it has tried the port
+        [Fact]
+        public void Issue14_18_LegacyComFirstArgumentReachesTheSerialConnect()
+        {
+            foreach (string exeAndArgs in new[] { "SelsaRexCLI.exe COM97 GET 0", "SelsaRex.exe COM98 V", "SelsaRex.exe SERIAL=COM99 V" })
+            {
+                string[] split = exeAndArgs.Split(new[] { ' ' }, 2);
+                var psi = new ProcessStartInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, split[0]), split[1]) { UseShellExecute = false, RedirectStandardOutput = true };
+                psi.EnvironmentVariables["ZYSTUB_DIR"] = dir;
+                using (Process p = Process.Start(psi))
+                {
+                    string output = p.StandardOutput.ReadToEnd();
+                    p.WaitForExit();
+                    Assert.True(p.ExitCode == 101 && output.Contains("Specified device not found"), exeAndArgs + ": " + p.ExitCode + " " + output);
+                }
+            }
+        }
+
+        // clone INIT / APPLY look a controller's USB serial number and device path up through these two
+        [Fact]
+        public void Issue14_UsbSerialNumberAndDevicePathOfAController()
+        {
+            string zxy500 = CommsUtils.createListOfConnectedTouchControllers(true).Find(s => s.StartsWith("ZXY500"));
+            string sn = Regex.Match(zxy500, @"\[sn=(\w+)\]").Groups[1].Value;
+            string path = new Win32HIDDevice(0, 0, 0, "hid#vid_14c8&pid_0016&col04").GetDeviceInstanceIdString(sn);
+            Assert.Contains("hid#vid_14c8&pid_0016&col04#", path);
+            Assert.Equal(sn, new Win32HIDDevice().GetUSBSerialNumberString(path));
+        }
+    }
+}
