@@ -1,7 +1,9 @@
 extern alias SelsaRexCLI;
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Text;
 using System.Text.RegularExpressions;
 using Bratetor.SolriTro;
 using Xunit;
@@ -9,7 +11,7 @@ using SelsaRexCLI::WelleRel;
 
 namespace Bratetor.Tests
 {
-    // Issues 14 and 18: Save with no name, the legacy COM<n> first argument, FWU, a controller's USB serial number
+    // Issues 14 and 18: Save with no name, the legacy COM<n> first argument, FWU, a controller's USB serial number, migrate
     public partial class SelsaRexCLITests
     {
         [Fact]
@@ -55,6 +57,35 @@ namespace Bratetor.Tests
             string path = new Win32HIDDevice(0, 0, 0, "hid#vid_14c8&pid_0016&col04").GetDeviceInstanceIdString(sn);
             Assert.Contains("hid#vid_14c8&pid_0016&col04#", path);
             Assert.Equal(sn, new Win32HIDDevice().GetUSBSerialNumberString(path));
+        }
+
+        [Fact]
+        public void Issue14_MigrateOnALiveZxy100RunsToItsEnd()
+        {
+            Environment.SetEnvironmentVariable("ZYSTUB_DEVICES", "ZXY100");
+            string sn = Regex.Match(CommsUtils.createListOfConnectedTouchControllers(true)[0], @"\[sn=(\w+)\]").Groups[1].Value;
+            CommsUtils.clearList();
+            CommsUtils.defineTouchControllerSupport(GlobalParameters.controllerSupportMode);
+            // firmware 556.21 (built-in on-board calibration): migrate restores the defaults and binds the display
+            string state = Path.Combine(dir, "ZXY100_1.state");
+            File.WriteAllBytes(state, Encoding.ASCII.GetBytes(Encoding.ASCII.GetString(File.ReadAllBytes(state)).Replace("501.35", "556.21")));
+            File.WriteAllText(Path.Combine(dir, "ZXY100_FWU_APPFW_556.21_391F.zyf"), "");
+
+            System.Drawing.Rectangle desk = System.Windows.Forms.SystemInformation.VirtualScreen;
+            List<string> ini = new List<string> { "[updd]", "primary monitor left=0x0", "primary monitor top=0x0", "[updd\\parameters]", "monitorsetupmetrics=0:0:" + (desk.Height - 1) + ":" + (desk.Width - 1), "[updd\\parameters\\1]" };
+            Dictionary<string, string> values = new Dictionary<string, string> { { "controllerbindkey", "USB:0x14c8:0x0005:0:0:" + sn }, { "logical desktop segment", "Whole desktop" }, { "logically deleted", "0x0" }, { "rotate", "0x0" }, { "calibration points", "0x2" } };
+            foreach (string key in IniControllerData.keyList) { ini.Add(key + "=" + (values.ContainsKey(key) ? values[key] : "0x1")); }
+            File.WriteAllLines(Path.Combine(dir, "tbupdd.ini"), ini);
+
+            string cwd = Directory.GetCurrentDirectory();
+            Directory.SetCurrentDirectory(dir);
+            string output;
+            try { output = Run("migrate", "tbupdd.ini"); }
+            finally { Directory.SetCurrentDirectory(cwd); }
+            Assert.Contains("Matches SerialNo " + sn, output);
+            Assert.Contains("RestoreDefaults", output);
+            Assert.Contains("STEP3:", output);
+            Assert.Contains("END-MIGRATION-RUN", output);
         }
     }
 }
