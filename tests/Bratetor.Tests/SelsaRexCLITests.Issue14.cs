@@ -77,11 +77,11 @@ namespace Bratetor.Tests
             foreach (string key in IniControllerData.keyList) { ini.Add(key + "=" + (values.ContainsKey(key) ? values[key] : "0x1")); }
             File.WriteAllLines(Path.Combine(dir, "tbupdd.ini"), ini);
 
-            string cwd = Directory.GetCurrentDirectory();
-            Directory.SetCurrentDirectory(dir);
+            // in a process of its own, as Migrate keeps the INI's folder for the process
+            var psi = new ProcessStartInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SelsaRexCLI.exe"), "migrate tbupdd.ini") { UseShellExecute = false, RedirectStandardOutput = true, WorkingDirectory = dir };
+            psi.EnvironmentVariables["ZYSTUB_DIR"] = dir;
             string output;
-            try { output = Run("migrate", "tbupdd.ini"); }
-            finally { Directory.SetCurrentDirectory(cwd); }
+            using (Process p = Process.Start(psi)) { output = p.StandardOutput.ReadToEnd(); p.WaitForExit(); }
             Assert.Contains("Matches SerialNo " + sn, output);
             Assert.Contains("RestoreDefaults", output);
             Assert.Contains("STEP3:", output);

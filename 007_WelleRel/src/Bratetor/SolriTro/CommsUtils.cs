@@ -664,6 +664,7 @@ namespace Bratetor.SolriTro
         {
             TouchController touchController = null;
 
+            // a bare legacy COM<n> (CommsType, DeviceSelectorCLI's "ZXY100 COM<n>" handed on) is a ZXY100
             if (newDeviceDetails.StartsWith("ZXY100 COM") == true || newDeviceDetails.StartsWith("COM") == true)
             {
                 ZXY100 zxy100 = new ZXY100();
