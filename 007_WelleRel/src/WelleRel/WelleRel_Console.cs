@@ -117,6 +117,7 @@ namespace WelleRel
                             arguments[i] = "FORCE_EQUALIZATION";
                             break;
                         case "FW_UPDATE":
+                        case "FWU":
                             arguments[i] = "FIRMWARE_UPDATE";
                             break;
                         case "RESET":
@@ -203,6 +204,11 @@ namespace WelleRel
             {
                 deviceDetails = "ZXY500 " + arguments[1];
                 arguments.RemoveAt(0);
+                arguments.RemoveAt(0);
+            }
+            else if (a.StartsWith("COM"))
+            {
+                deviceDetails = a;
                 arguments.RemoveAt(0);
             }
             ElroNia.tsLog(2, "#2) deviceDetails=" + deviceDetails);
@@ -1061,6 +1067,7 @@ namespace WelleRel
             }
             // clone and migrate run several commands in one process: the next one lists the controllers afresh
             CommsUtils.clearList();
+            CommsUtils.defineTouchControllerSupport(GlobalParameters.controllerSupportMode);
 
             if (consoleResult == ConsoleResult.FAIL)
             {

@@ -664,7 +664,8 @@ namespace Bratetor.SolriTro
         {
             TouchController touchController = null;
 
-            if (newDeviceDetails.StartsWith("ZXY100 COM") == true)
+            // a bare legacy COM<n> (CommsType, DeviceSelectorCLI's "ZXY100 COM<n>" handed on) is a ZXY100
+            if (newDeviceDetails.StartsWith("ZXY100 COM") == true || newDeviceDetails.StartsWith("COM") == true)
             {
                 ZXY100 zxy100 = new ZXY100();
                 touchController = zxy100;
