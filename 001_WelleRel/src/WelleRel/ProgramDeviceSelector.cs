@@ -242,13 +242,13 @@ namespace WelleRel
                 ElroNia.createNewLogFile(args);
 
                 // Walking backwards keeps the indices still to be visited valid after each
-                // two-entry removal.
+                // removal; a last LOG entry, which has no value after it, is removed alone.
                 for (int i = argumentsContainer.Count - 1; i >= 0; i--)
                 {
                     if (argumentsContainer[i].ToUpper().StartsWith("LOG"))
                     {
                         // remove the next string below value, '-log value' etc.
-                        argumentsContainer.RemoveRange(i, 2);
+                        argumentsContainer.RemoveRange(i, Math.Min(2, argumentsContainer.Count - i));
                     }
                 }
             }
