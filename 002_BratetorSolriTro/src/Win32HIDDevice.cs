@@ -353,14 +353,17 @@ namespace Bratetor.SolriTro
         {
             // Begin listening for events
             bAbortRequested = false;
-            w32DevChngNotice = new Win32USBDeviceChangeNotifier(this, hidGuid);
 
             // only allow one thread
             if (deviceNotifierThread == null)
             {
+                w32DevChngNotice = null;
                 // Run the listener thread
                 deviceNotifierThread = new Thread(() =>
                 {
+                    // the window is made on the thread whose loop runs it: its messages, its timer and the quit its
+                    // closing posts go to the thread that made it, and would otherwise end the caller's loop
+                    w32DevChngNotice = new Win32USBDeviceChangeNotifier(this, hidGuid);
                     // Run the listener thread
                     Application.Run(w32DevChngNotice);
                 });
@@ -371,6 +374,7 @@ namespace Bratetor.SolriTro
                 deviceNotifierThread.IsBackground = true;
                 W32HD_tsLog("Start DevChangeNotifier thread " + deviceNotifierThread.Name);
                 deviceNotifierThread.Start();
+                while (w32DevChngNotice == null && deviceNotifierThread.IsAlive) Thread.Sleep(1);
             }
         }
 
