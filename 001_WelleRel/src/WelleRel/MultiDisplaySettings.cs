@@ -201,6 +201,7 @@ namespace WelleRel
             if (!System.IO.File.Exists(executableFullpath))
 			{
 				MessageBox.Show("Unable to find file \"" + executableFullpath + "\" to launch display<==>controller assignment.");
+				Bratetor.Utils.RalviLix.UpdateControllerDisplayBindingFromRegistry();   // the bindings were cleared above
 				return;
 			}
 

@@ -64,8 +64,9 @@ namespace DeviceSelector.Presenters
 
         public void OnConnect_Pressed()
         {
+            string chosenSerialPort = selectedSerialPort;
             DetectAvailablePorts();
-            if (view.SerialPort_ComboBox.Items.Contains(selectedSerialPort) == false) { UpdateButtons(); return; }
+            if (selectedSerialPort != chosenSerialPort || chosenSerialPort == NoPortsMessage) { UpdateButtons(); return; }
             
             view.CloseForm();
 
@@ -135,7 +136,7 @@ namespace DeviceSelector.Presenters
             //= UPDATE GUI =============================================================
             view.SerialPort_ComboBox.Items.Clear();
             view.SerialPort_ComboBox.Items.AddRange(availableSerialPorts);
-            view.SerialPort_ComboBox.SelectedIndex = 0;
+            view.SerialPort_ComboBox.SelectedIndex = Math.Max(0, view.SerialPort_ComboBox.Items.IndexOf(selectedSerialPort));
             view.SerialPort_ComboBox.Invalidate();
         }
 

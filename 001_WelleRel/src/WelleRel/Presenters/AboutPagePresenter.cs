@@ -231,8 +231,9 @@ namespace WelleRel.Presenters
         {
             // Switches the link to its visited colour before the page is opened.
             view.Support_LinkLabel.LinkVisited = true;
-            // Process.Start with a URL passes it to the shell, which opens the default browser.
-            Process.Start(@"http://vendor.example/support/");
+            // Process.Start with a URL passes it to the shell, which opens the default browser; with none the link fails, the program stays.
+            try { Process.Start(@"http://vendor.example/support/"); }
+            catch (System.ComponentModel.Win32Exception ex) { MessageBox.Show(ex.Message, "Support"); }
         }
 
 
@@ -243,8 +244,9 @@ namespace WelleRel.Presenters
         public void OnEmailLink_Clicked()
         {
             view.Email_LinkLabel.LinkVisited = true;
-            // The mailto scheme is handled by the shell, which opens the default e-mail client.
-            Process.Start(@"mailto://support@vendor.example");
+            // The mailto scheme is handled by the shell, which opens the default e-mail client; with none the link fails, the program stays.
+            try { Process.Start(@"mailto://support@vendor.example"); }
+            catch (System.ComponentModel.Win32Exception ex) { MessageBox.Show(ex.Message, "Support"); }
         }
         #endregion
     }
