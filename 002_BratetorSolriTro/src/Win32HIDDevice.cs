@@ -370,7 +370,7 @@ namespace Bratetor.SolriTro
 
                 // Naming a thread
                 deviceNotifierThread.Name = "Worker for PID:" + PID.ToString("X2") + " DevChngNotifier";
-                // a listener left running (Mono does not close its form from another thread) must not keep the program alive
+                // a listener whose device is never disconnected must not keep the program alive
                 deviceNotifierThread.IsBackground = true;
                 W32HD_tsLog("Start DevChangeNotifier thread " + deviceNotifierThread.Name);
                 deviceNotifierThread.Start();
