@@ -371,24 +371,28 @@ namespace Bratetor.SolriTro
         {
             // Begin listening for events
             bAbortRequested = false;
-            w32DevChngNotice = new Win32USBDeviceChangeNotifier(this, hidGuid);
 
             // only allow one thread
             if (deviceNotifierThread == null)
             {
+                w32DevChngNotice = null;
                 // Run the listener thread
                 deviceNotifierThread = new Thread(() =>
                 {
+                    // the window is made on the thread whose loop runs it: its messages, its timer and the quit its
+                    // closing posts go to the thread that made it, and would otherwise end the caller's loop
+                    w32DevChngNotice = new Win32USBDeviceChangeNotifier(this, hidGuid);
                     // Run the listener thread
                     Application.Run(w32DevChngNotice);
                 });
 
                 // Naming a thread
                 deviceNotifierThread.Name = "Worker for PID:" + PID.ToString("X2") + " DevChngNotifier";
-                // a listener left running (Mono does not close its form from another thread) must not keep the program alive
+                // a listener whose device is never disconnected must not keep the program alive
                 deviceNotifierThread.IsBackground = true;
                 W32HD_tsLog("Start DevChangeNotifier thread " + deviceNotifierThread.Name);
                 deviceNotifierThread.Start();
+                while (w32DevChngNotice == null && deviceNotifierThread.IsAlive) Thread.Sleep(1);
             }
         }
 
