@@ -100,12 +100,14 @@ namespace WelleRel.Presenters
         public void OnSupportLink_Clicked()
         {
             view.Support_LinkLabel.LinkVisited = true;
-            Process.Start("http://www.displays.example/support/");
+            try { Process.Start("http://www.displays.example/support/"); }
+            catch (System.ComponentModel.Win32Exception ex) { MessageBox.Show(ex.Message, "Support"); }   // no browser / mail client: the link fails, the program stays
         }
         public void OnEmailLink_Clicked()
         {
             view.Email_LinkLabel.LinkVisited = true;
-            Process.Start("mailto:support@displays.example");
+            try { Process.Start("mailto:support@displays.example"); }
+            catch (System.ComponentModel.Win32Exception ex) { MessageBox.Show(ex.Message, "Support"); }   // no browser / mail client: the link fails, the program stays
         }
     }
 }
