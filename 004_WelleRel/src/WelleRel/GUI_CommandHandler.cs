@@ -253,7 +253,7 @@ namespace WelleRel
                     {
                         //Generate Command List
                         List<string> commandList = new List<string>();
-                        for (int i = 0; i < _userCommand.args.Count; i++) { commandList.Add(_userCommand.args[i].argument); }
+                        for (int i = 0; i < _userCommand.args.Count; i++) { commandList.Add(_userCommand.args[i].argument + (_userCommand.args[i].containsOptions ? optionsCharacter + String.Join(",", _userCommand.args[i].options) : "")); }
                         string[] commands = commandList.ToArray();
 
                         _commDetails.cmd = commands[0];
@@ -425,7 +425,7 @@ namespace WelleRel
             {
                 //Generate Command List
                 List<string> commandList = new List<string>();
-                for (int i = 0; i < _userCommand.args.Count; i++) { commandList.Add(_userCommand.args[i].argument); }
+                for (int i = 0; i < _userCommand.args.Count; i++) { commandList.Add(_userCommand.args[i].argument + (_userCommand.args[i].containsOptions ? optionsCharacter + String.Join(",", _userCommand.args[i].options) : "")); }
                 string[] commands = commandList.ToArray();
 
                 _commDetails.cmd = commands[0];

@@ -357,7 +357,7 @@ namespace WelleRel.Presenters
                 try
                 {
                     UpdateDataBuffer(e);
-                    cellDisplay.Invalidate();
+                    cellDisplay.BeginInvoke((MethodInvoker)cellDisplay.Invalidate);   // repainted on the window's thread, not this reader's
 
                     // Check if sensor is CleanedSparePart
                     if (Customizations.thisCustomization == Customizations.CustomizationOptions.BRATETOR_SPARE && (cleanedCellsCounter > 0 && cleanedCellsCounter >= totalNumCells))
@@ -373,7 +373,8 @@ namespace WelleRel.Presenters
                 }
                 catch (Exception)
                 {
-                    cellDisplay.Invalidate();
+                    if (cellDisplay.IsHandleCreated)
+                        cellDisplay.BeginInvoke((MethodInvoker)cellDisplay.Invalidate);
                 }
             }
         }
