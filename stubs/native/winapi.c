@@ -327,9 +327,9 @@ int SetupDiDestroyDeviceInfoList(devset *set) { free(set); return 1; }
 /* RegisterDeviceNotification: as Windows does, the window gets WM_DEVICECHANGE (DBT_DEVICEARRIVAL /
  * DBT_DEVICEREMOVECOMPLETE, lParam a DEV_BROADCAST_DEVICEINTERFACE naming the interface) when a simulated
  * controller's interfaces come or go. A thread polls the bus and posts the message through Mono's
- * WinForms (XplatUI.PostMessage) in the caller's application domain, until a change finds the window gone
- * or the runtime shuts down. It enters the runtime only for a change: Environment.Exit suspends the other
- * threads, and one stopped inside WinForms (holding or awaiting its locks) would hang the exit. */
+ * WinForms (XplatUI.PostMessage) in the caller's application domain, until the window is gone or the runtime
+ * shuts down: then it calls in no more (Environment.Exit suspends the other threads, and one stopped inside
+ * WinForms, holding or awaiting its locks, could hang the exit) and leaves the runtime. */
 static void *(*mono_fn(const char *name))() { return (void *(*)())dlsym(RTLD_DEFAULT, name); }
 static void *notifier(void *arg)
 {
@@ -350,15 +350,13 @@ static void *notifier(void *arg)
         int nn = enumerate(now, ZY_MAXDEV * 7);
         pthread_mutex_unlock(&lock);
         mono_fn("mono_threads_exit_gc_safe_region_unbalanced")(cookie, &stack);
-        if (((int (*)(void))mono_fn("mono_runtime_is_shutting_down"))()) goto gone;   /* leave it: its shutdown waits for every thread it knows */
-        int asked = 0;
+        if (((int (*)(void))mono_fn("mono_runtime_is_shutting_down"))() || mono_fn("mono_runtime_invoke")(alive, NULL, args, &exc) == NULL) break;
         for (int pass = 0; pass < 2; pass++)   /* removals (in before, not now), then arrivals */
             for (int i = 0; i < (pass ? nn : nb); i++) {
                 iface *a = pass ? &now[i] : &before[i], *b = pass ? before : now;
                 int k = 0, n = pass ? nb : nn;
                 while (k < n && strcmp(a->path, b[k].path)) k++;
                 if (k < n) continue;
-                if (!asked++ && mono_fn("mono_runtime_invoke")(alive, NULL, args, &exc) == NULL) goto gone;
                 size_t len = strlen(a->path);
                 uint8_t *bc = calloc(1, 28 + 2 * 256);      /* DEV_BROADCAST_DEVICEINTERFACE_W, kept: the window reads it later */
                 int32_t size = 28 + 2 * ((int32_t)len + 1), type = 5, msg = 0x0219;
@@ -371,7 +369,6 @@ static void *notifier(void *arg)
         memcpy(before, now, sizeof now);
         nb = nn;
     }
-gone:
     free(before);
     mono_fn("mono_thread_detach")(thread);
     return NULL;
