@@ -508,9 +508,9 @@ namespace WelleRel.Presenters
             {
                 // closed from the window's own message loop once idle: a device notification arrives inside a nested
                 // one (Application.DoEvents), which would take the quit message the close posts, and the program would not end
-                EventHandler close = null;
-                close = (s, e) => { if (!view.MainForm.InvokeRequired) { Application.Idle -= close; view.CloseForm(); } };
+                EventHandler close = (s, e) => { if (!view.MainForm.InvokeRequired) view.CloseForm(); };
                 Application.Idle += close;
+                view.MainForm.FormClosed += (s, e) => Application.Idle -= close;
             }
             else
             {
