@@ -327,9 +327,7 @@ int SetupDiDestroyDeviceInfoList(devset *set) { free(set); return 1; }
 /* RegisterDeviceNotification: as Windows does, the window gets WM_DEVICECHANGE (DBT_DEVICEARRIVAL /
  * DBT_DEVICEREMOVECOMPLETE, lParam a DEV_BROADCAST_DEVICEINTERFACE naming the interface) when a simulated
  * controller's interfaces come or go. A thread polls the bus and posts the message through Mono's
- * WinForms (XplatUI.PostMessage) in the caller's application domain, until the window is gone or the runtime
- * shuts down: then it calls in no more (Environment.Exit suspends the other threads, and one stopped inside
- * WinForms, holding or awaiting its locks, could hang the exit) and leaves the runtime. */
+ * WinForms (XplatUI.PostMessage) in the caller's application domain, until the window is gone. */
 static void *(*mono_fn(const char *name))() { return (void *(*)())dlsym(RTLD_DEFAULT, name); }
 static void *notifier(void *arg)
 {
@@ -350,7 +348,7 @@ static void *notifier(void *arg)
         int nn = enumerate(now, ZY_MAXDEV * 7);
         pthread_mutex_unlock(&lock);
         mono_fn("mono_threads_exit_gc_safe_region_unbalanced")(cookie, &stack);
-        if (((int (*)(void))mono_fn("mono_runtime_is_shutting_down"))() || mono_fn("mono_runtime_invoke")(alive, NULL, args, &exc) == NULL) break;
+        if (mono_fn("mono_runtime_invoke")(alive, NULL, args, &exc) == NULL) break;
         for (int pass = 0; pass < 2; pass++)   /* removals (in before, not now), then arrivals */
             for (int i = 0; i < (pass ? nn : nb); i++) {
                 iface *a = pass ? &now[i] : &before[i], *b = pass ? before : now;

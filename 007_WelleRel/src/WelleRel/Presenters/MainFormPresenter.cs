@@ -504,14 +504,6 @@ namespace WelleRel.Presenters
             {
                 Environment.Exit((int)this.ExitReason);
             }
-            else if (view.MainForm.IsHandleCreated)
-            {
-                // closed from the window's own message loop once idle: a device notification arrives inside a nested
-                // one (Application.DoEvents), which would take the quit message the close posts, and the program would not end
-                EventHandler close = (s, e) => { if (!view.MainForm.InvokeRequired) view.CloseForm(); };
-                Application.Idle += close;
-                view.MainForm.FormClosed += (s, e) => Application.Idle -= close;
-            }
             else
             {
                 view.CloseForm();

@@ -357,7 +357,7 @@ namespace WelleRel.Presenters
                 try
                 {
                     UpdateDataBuffer(e);
-                    cellDisplay.BeginInvoke((MethodInvoker)cellDisplay.Invalidate);   // repainted on the window's thread, not this reader's
+                    cellDisplay.Invalidate();
 
                     // Check if sensor is CleanedSparePart
                     if (Customizations.thisCustomization == Customizations.CustomizationOptions.BRATETOR_SPARE && (cleanedCellsCounter > 0 && cleanedCellsCounter >= totalNumCells))
@@ -373,8 +373,7 @@ namespace WelleRel.Presenters
                 }
                 catch (Exception)
                 {
-                    if (cellDisplay.IsHandleCreated)
-                        cellDisplay.BeginInvoke((MethodInvoker)cellDisplay.Invalidate);
+                    cellDisplay.Invalidate();
                 }
             }
         }
