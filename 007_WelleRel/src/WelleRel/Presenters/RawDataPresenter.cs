@@ -357,7 +357,7 @@ namespace WelleRel.Presenters
                 try
                 {
                     UpdateDataBuffer(e);
-                    cellDisplay.Invalidate();
+                    RepaintCells();
 
                     // Check if sensor is CleanedSparePart
                     if (Customizations.thisCustomization == Customizations.CustomizationOptions.BRATETOR_SPARE && (cleanedCellsCounter > 0 && cleanedCellsCounter >= totalNumCells))
@@ -373,9 +373,19 @@ namespace WelleRel.Presenters
                 }
                 catch (Exception)
                 {
-                    cellDisplay.Invalidate();
+                    RepaintCells();
                 }
             }
+        }
+
+        // Repaints the heat map on the window's thread, not this reader's; one repaint waits at a time, so packets that
+        // come faster than the window paints do not pile up in its message queue
+        private volatile bool repaintWaiting;
+        private void RepaintCells()
+        {
+            if (repaintWaiting || !cellDisplay.IsHandleCreated) return;
+            repaintWaiting = true;
+            cellDisplay.BeginInvoke((MethodInvoker)delegate { cellDisplay.Refresh(); repaintWaiting = false; });
         }
 
         /// <summary>
