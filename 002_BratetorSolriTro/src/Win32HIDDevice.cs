@@ -497,12 +497,16 @@ namespace Bratetor.SolriTro
         public void DisconnectDevice()
         {
             W32HD_tsLog("DisconnectDevice");
+            Thread listener = deviceNotifierThread;
             stop_ListenerThread_WM_DEVICECHANGE();
             if (DeviceConnected == true)
             {
                 CloseDevice();
                 CloseDeviceHandle(deviceHandle);
                 DeviceConnected = false;
+                // the listener's window closes on its own thread: let it end before going on (Mono could hang a program
+                // that exits while that window is still closing)
+                if (listener != null && listener != Thread.CurrentThread) listener.Join(1000);
             }
         }
 

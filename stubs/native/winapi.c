@@ -327,12 +327,16 @@ int SetupDiDestroyDeviceInfoList(devset *set) { free(set); return 1; }
 /* RegisterDeviceNotification: as Windows does, the window gets WM_DEVICECHANGE (DBT_DEVICEARRIVAL /
  * DBT_DEVICEREMOVECOMPLETE, lParam a DEV_BROADCAST_DEVICEINTERFACE naming the interface) when a simulated
  * controller's interfaces come or go. A thread polls the bus and posts the message through Mono's
- * WinForms (XplatUI.PostMessage) in the caller's application domain, until the window is gone. */
+ * WinForms (XplatUI.PostMessage) in the caller's application domain, until the window is gone. The runtime does
+ * not wait for the thread when the program ends (Windows' own poster is none of the program's threads), and once
+ * it shuts down the thread calls in no more and leaves it. */
 static void *(*mono_fn(const char *name))() { return (void *(*)())dlsym(RTLD_DEFAULT, name); }
+static int not_waited_for(void *thread) { (void)thread; return 0; }
 static void *notifier(void *arg)
 {
     void *hwnd = ((void **)arg)[0], *domain = ((void **)arg)[1], *thread = domain ? mono_fn("mono_thread_attach")(domain) : NULL;
     free(arg);
+    if (thread) mono_fn("mono_thread_set_manage_callback")(thread, not_waited_for);
     void *image = thread ? mono_fn("mono_image_loaded")("System.Windows.Forms") : NULL, *exc = NULL;
     if (!image) return NULL;
     void *post = mono_fn("mono_class_get_method_from_name")(mono_fn("mono_class_from_name")(image, "System.Windows.Forms", "XplatUI"), "PostMessage", 4);
@@ -348,7 +352,7 @@ static void *notifier(void *arg)
         int nn = enumerate(now, ZY_MAXDEV * 7);
         pthread_mutex_unlock(&lock);
         mono_fn("mono_threads_exit_gc_safe_region_unbalanced")(cookie, &stack);
-        if (mono_fn("mono_runtime_invoke")(alive, NULL, args, &exc) == NULL) break;
+        if (((int (*)(void))mono_fn("mono_runtime_is_shutting_down"))() || mono_fn("mono_runtime_invoke")(alive, NULL, args, &exc) == NULL) break;
         for (int pass = 0; pass < 2; pass++)   /* removals (in before, not now), then arrivals */
             for (int i = 0; i < (pass ? nn : nb); i++) {
                 iface *a = pass ? &now[i] : &before[i], *b = pass ? before : now;
