@@ -511,6 +511,12 @@ namespace Bratetor.SolriTro
                     {
                         dictionaryOfConnectedTouchControllers.Add(newString, touchController);
                     }
+                    else
+                    {
+                        // the controller is held from an earlier listing: this second connection is let go, as clearList lets go of the held ones
+                        touchController.Disconnect();
+                        touchController.Dispose();
+                    }
                     returnListOfConnectedControllers.Add(newDeviceDetail);
                 }
             }
