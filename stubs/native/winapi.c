@@ -332,6 +332,8 @@ int SetupDiDestroyDeviceInfoList(devset *set) { free(set); return 1; }
  * it shuts down the thread calls in no more and leaves it. */
 static void *(*mono_fn(const char *name))() { return (void *(*)())dlsym(RTLD_DEFAULT, name); }
 static int not_waited_for(void *thread) { (void)thread; return 0; }
+static pthread_mutex_t calling_in = PTHREAD_MUTEX_INITIALIZER;   /* one poster at a time in the runtime: two that wait on one
+                                                                   * of WinForms' locks as the program exits can hang Mono */
 static void *notifier(void *arg)
 {
     void *hwnd = ((void **)arg)[0], *domain = ((void **)arg)[1], *thread = domain ? mono_fn("mono_thread_attach")(domain) : NULL;
@@ -351,9 +353,10 @@ static void *notifier(void *arg)
         pthread_mutex_lock(&lock);
         int nn = enumerate(now, ZY_MAXDEV * 7);
         pthread_mutex_unlock(&lock);
+        pthread_mutex_lock(&calling_in);
         mono_fn("mono_threads_exit_gc_safe_region_unbalanced")(cookie, &stack);
-        if (((int (*)(void))mono_fn("mono_runtime_is_shutting_down"))() || mono_fn("mono_runtime_invoke")(alive, NULL, args, &exc) == NULL) break;
-        for (int pass = 0; pass < 2; pass++)   /* removals (in before, not now), then arrivals */
+        int gone = ((int (*)(void))mono_fn("mono_runtime_is_shutting_down"))() || mono_fn("mono_runtime_invoke")(alive, NULL, args, &exc) == NULL;
+        for (int pass = 0; pass < 2 && !gone; pass++)   /* removals (in before, not now), then arrivals */
             for (int i = 0; i < (pass ? nn : nb); i++) {
                 iface *a = pass ? &now[i] : &before[i], *b = pass ? before : now;
                 int k = 0, n = pass ? nb : nn;
@@ -368,6 +371,8 @@ static void *notifier(void *arg)
                 void *post_args[4] = { &hwnd, &msg, &wparam, &lparam };
                 mono_fn("mono_runtime_invoke")(post, NULL, post_args, &exc);
             }
+        pthread_mutex_unlock(&calling_in);
+        if (gone) break;
         memcpy(before, now, sizeof now);
         nb = nn;
     }
