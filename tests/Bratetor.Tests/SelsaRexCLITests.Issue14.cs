@@ -39,6 +39,7 @@ namespace Bratetor.Tests
                 string[] split = exeAndArgs.Split(new[] { ' ' }, 2);
                 var psi = new ProcessStartInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, split[0]), split[1]) { UseShellExecute = false, RedirectStandardOutput = true };
                 psi.EnvironmentVariables["ZYSTUB_DIR"] = dir;
+                psi.EnvironmentVariables["ZYSTUB_DEVICES"] = "none";   // no USB controller, so no listener loops run as it exits (README: Mono's exit)
                 using (Process p = Process.Start(psi))
                 {
                     string output = p.StandardOutput.ReadToEnd();
