@@ -253,7 +253,7 @@ namespace WelleRel
                     {
                         //Generate Command List
                         List<string> commandList = new List<string>();
-                        for (int i = 0; i < _userCommand.args.Count; i++) { commandList.Add(_userCommand.args[i].argument + (_userCommand.args[i].containsOptions ? optionsCharacter + String.Join(",", _userCommand.args[i].options) : "")); }
+                        for (int i = 0; i < _userCommand.args.Count; i++) { commandList.Add(ArgumentWithOptions(_userCommand.args[i])); }
                         string[] commands = commandList.ToArray();
 
                         _commDetails.cmd = commands[0];
@@ -425,7 +425,7 @@ namespace WelleRel
             {
                 //Generate Command List
                 List<string> commandList = new List<string>();
-                for (int i = 0; i < _userCommand.args.Count; i++) { commandList.Add(_userCommand.args[i].argument + (_userCommand.args[i].containsOptions ? optionsCharacter + String.Join(",", _userCommand.args[i].options) : "")); }
+                for (int i = 0; i < _userCommand.args.Count; i++) { commandList.Add(ArgumentWithOptions(_userCommand.args[i])); }
                 string[] commands = commandList.ToArray();
 
                 _commDetails.cmd = commands[0];
@@ -539,6 +539,12 @@ namespace WelleRel
             }
             else
                 { ExitConsole(ExitCode.ERROR_FAILED_TO_CONNECT, "No Controllers Found!"); }
+        }
+
+        // An argument as the user typed it, its options after the '=' (the command after a USB / Serial selection reads them so)
+        private string ArgumentWithOptions(Argument _argument)
+        {
+            return _argument.argument + (_argument.containsOptions ? optionsCharacter + String.Join(",", _argument.options) : "");
         }
 
         private void Execute_TouchTest(CommsDetails _commDetails, UserCommand _userCommand)
