@@ -158,7 +158,7 @@ namespace Bratetor.Tests
             presenter.SetDeviceList(Bratetor.SolriTro.CommsUtils.createListOfConnectedTouchControllers(true));
             Assert.Equal(2, view.ControllerList_ListBox.Items.Count);
 
-            Process.Start(new ProcessStartInfo(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "zystub"), "unplug ZXY100") { UseShellExecute = false }).WaitForExit();
+            LibraryUsbControllerTests.Zystub("unplug ZXY100");
             for (int i = 0; i < 50 && !DeviceDetectionHandler.deviceListChanged; i++) System.Threading.Thread.Sleep(100);
             presenter.RelaunchTimer_Tick();
             Assert.Single(view.ControllerList_ListBox.Items);

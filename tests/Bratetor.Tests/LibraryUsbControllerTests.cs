@@ -113,6 +113,12 @@ namespace Bratetor.Tests
             Assert.NotNull(Connect("0005"));
         }
 
+        // Runs the stand-in's command (zystub unplug|plug|finger …) against the simulated controllers of this process's ZYSTUB_DIR
+        internal static void Zystub(string args)
+        {
+            Process.Start(new ProcessStartInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "zystub"), args) { UseShellExecute = false }).WaitForExit();
+        }
+
         // A ZXY500 firmware image (.zyf) of random bytes that ends in its CRC-16 (CCITT), as the bootloader checks it
         internal static string WriteFirmwareImage(string folder)
         {

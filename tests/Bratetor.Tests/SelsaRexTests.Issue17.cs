@@ -1,7 +1,6 @@
 extern alias SelsaRex;
 using System;
 using System.Diagnostics;
-using System.IO;
 using System.Windows.Forms;
 using Xunit;
 using SelsaRex::WelleRel;
@@ -31,7 +30,7 @@ namespace Bratetor.Tests
                 else if (!unplugged && MVPContainer.AboutPage_Presenter != null && GlobalParameters.controller != null && GlobalParameters.controller.isConnected)
                 {
                     unplugged = true;
-                    Process.Start(new ProcessStartInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "zystub"), "unplug ZXY500") { UseShellExecute = false }).WaitForExit();
+                    LibraryUsbControllerTests.Zystub("unplug ZXY500");
                 }
             };
             timer.Start();

@@ -87,7 +87,7 @@ namespace Bratetor.Tests
             TouchController tc = CommsUtils.getTouchControllerFromListOfConnectedControllers(CommsUtils.createListOfConnectedTouchControllers(true)[0]);
             bool removed = false;
             tc.tc_applicationDeviceRemovedEvent += (s, e) => removed = true;
-            Process.Start(new ProcessStartInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "zystub"), "unplug ZXY500") { UseShellExecute = false }).WaitForExit();
+            LibraryUsbControllerTests.Zystub("unplug ZXY500");
             for (int i = 0; i < 50 && !removed; i++) { Thread.Sleep(100); Application.DoEvents(); }
             Assert.True(removed);
         }

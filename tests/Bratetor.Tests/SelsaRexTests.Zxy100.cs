@@ -1,7 +1,5 @@
 extern alias SelsaRex;
 using System;
-using System.Diagnostics;
-using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
@@ -25,7 +23,7 @@ namespace Bratetor.Tests
                 if (f == finger) return;
                 finger = f;
                 touches += f == "down" ? 1 : 0;
-                Process.Start(new ProcessStartInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "zystub"), "finger " + f) { UseShellExecute = false }).WaitForExit();
+                LibraryUsbControllerTests.Zystub("finger " + f);
             };
             set("up");
             Drive(() =>

@@ -28,7 +28,7 @@ public class Zxy100ConfigToolIssue16Tests : IDisposable
     [Fact]
     public void Window_logs_the_touch_reports_that_come_over_USB()
     {
-        Process.Start(new ProcessStartInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "zystub"), "finger down") { UseShellExecute = false }).WaitForExit();
+        Bratetor.Tests.LibraryUsbControllerTests.Zystub("finger down");
         var form = new ZXY100_Config_Tool.ZXYConfigForm("USB");
         FieldInfo log = typeof(ZXY100_Config_Tool.ZXYConfigForm).GetField("xyLoggingFilename", BindingFlags.NonPublic | BindingFlags.Instance);
         string file = Path.Combine(dir, "XYLog.txt");
