@@ -11,7 +11,7 @@ using SelsaRexCLI::WelleRel;
 
 namespace Bratetor.Tests
 {
-    // Issues 14 and 18: Save with no name, the legacy COM<n> first argument, FWU, a controller's USB serial number, migrate
+    // Issues 14, 18 and 23: Save with no name, the legacy COM<n> first argument, FWU, a controller's USB serial number, migrate, the exit after LS
     public partial class SelsaRexCLITests
     {
         [Fact]
@@ -46,6 +46,25 @@ namespace Bratetor.Tests
                     p.WaitForExit();
                     Assert.True(p.ExitCode == 101 && output.Contains("Specified device not found"), exeAndArgs + ": " + p.ExitCode + " " + output);
                 }
+            }
+        }
+
+        // LS exits with the listing's controllers connected: every run ends (Mono's exit could hang on their listener loops)
+        [Fact]
+        public void Issue23_ListEndsWithTheListingsControllersConnected()
+        {
+            List<Process> runs = new List<Process>();
+            for (int i = 0; i < 6; i++)
+            {
+                var psi = new ProcessStartInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SelsaRexCLI.exe"), "LS") { UseShellExecute = false, RedirectStandardOutput = true };
+                psi.EnvironmentVariables["ZYSTUB_DIR"] = dir;
+                runs.Add(Process.Start(psi));
+            }
+            foreach (Process p in runs)
+            {
+                bool ended = p.WaitForExit(40000);
+                if (!ended) p.Kill();
+                Assert.True(ended && p.ExitCode == 0, "SelsaRexCLI.exe LS " + (ended ? "ended " + p.ExitCode : "still running"));
             }
         }
 

@@ -37,6 +37,8 @@ namespace WelleRel
             CommsDetails commDetails = InitialiseCommsDetails();
 
             AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler(AssemblyEmbed_Json); //line added *here* to main program before other functions are run
+            // every exit lets the controllers go first, so that no listener loop still runs as Mono exits
+            AppDomain.CurrentDomain.ProcessExit += (sender, e) => CommsUtils.clearList();
             if (GlobalParameters.enableDPIAwareness && GlobalFunctions.OSVersionMajorCheck(6)) //windows Vista = 6
             {
                 SetProcessDPIAware();  //Reads 12px as 12px even if in use with 150% setting, makes things nice and crisp

@@ -20,6 +20,8 @@ namespace WelleRel
             CommsUtils.defineTouchControllerSupport(GlobalParameters.controllerSupportMode);
 
             AppDomain.CurrentDomain.AssemblyResolve += AssemblyEmbed_Json;
+            // every exit lets the controllers go first, so that no listener loop still runs as Mono exits
+            AppDomain.CurrentDomain.ProcessExit += (sender, e) => CommsUtils.clearList();
 
             try
             {
