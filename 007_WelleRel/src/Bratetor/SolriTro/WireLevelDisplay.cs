@@ -516,6 +516,7 @@ namespace Bratetor.SolriTro {
             }
         }
 
+        private volatile bool repaintWaiting;
         public void UpdateWireLevelsGraphic(ushort[] XWireUnscaled, ushort[] YWireUnscaled) {
             XPeak = 0;
             YPeak = 0;
@@ -537,8 +538,11 @@ namespace Bratetor.SolriTro {
                 }
             }
             mvAvgYPeak.enqueue(YPeak);
-            if(Visible)
-               Invalidate();
+            // the raw data comes on the reader's thread: repaint on the window's, one repaint waiting at a time
+            if (Visible && IsHandleCreated && !repaintWaiting) {
+                repaintWaiting = true;
+                BeginInvoke((MethodInvoker)delegate { Refresh(); repaintWaiting = false; });
+            }
 
             if (Customizations.thisCustomization == Customizations.CustomizationOptions.MELTAREX_AND_LANDAVEX
                 && checkBox_LogData != null) {

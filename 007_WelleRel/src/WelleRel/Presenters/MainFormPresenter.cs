@@ -110,7 +110,8 @@ namespace WelleRel.Presenters
 				GlobalParameters.controller.SearchForNewDevices();
 			}
 
-			//Make the Form visible
+			//Make the Form visible, unless the search found no controller and closed it
+			if ( view.MainForm.IsDisposed ) return;
 			view.MainForm.Visible = true;
 
 			view.LoadingOverlay_PictureBox.SendToBack();    //Move the overlay from foreground display.
