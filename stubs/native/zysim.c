@@ -205,6 +205,16 @@ static int finger(int64_t t, uint16_t *x, uint16_t *y)
     return (t % 3000) < 2000;
 }
 
+/* The sensor, as `zystub sensor` left it in $ZYSTUB_DIR/sensor: "off" loses it (the controller goes fail-safe). */
+static int sensor_off(void)
+{
+    char path[600], mode[8] = "on";
+    snprintf(path, sizeof path, "%s/sensor", zy_dir());
+    FILE *f = fopen(path, "r");
+    if (f) { if (!fgets(mode, sizeof mode, f)) mode[1] = 'n'; fclose(f); }
+    return strncmp(mode, "off", 3) == 0;
+}
+
 /* The sensor's noise: a ripple of a few counts on every raw value. A wire is live (noisy) when its
  * ripple reaches the noise threshold; a frame scans every wire once, so the frame rate follows the wire count. */
 #define ZY_NOISE_THRESHOLD 10
@@ -301,6 +311,8 @@ static uint16_t status_value(const zy_dev *d, const zy_state *st, int id)
     case 213: return (uint16_t)st->flash_writes;
     case 215: return 0x0012 | d->options | (edge_panels(d) ? 0x0200 : 0);     /* option bits, 0x0200: video walls */
     case 35: return d->options & 0x0040 ? pressure(st, zy_now_ms()) : 0;     /* region weight */
+    case 223: return 0x0002 | (sensor_off() ? 0x0004 : finger(zy_now_ms(), &x, &y) ? 1 << 7 : 0);  /* indicators: touch (bits 7-9 = 1: touched), fail-safe (bit 2) */
+    case 34: return sensor_off() ? 0x0200 : 0;                               /* fail-safe reason: NO_SENSOR */
     case 58: case 61: return edge_panels(d) > 0;                              /* CPU / panel options: the primary */
     case 59: case 60: {                                                       /* panels down / across, config 58 rows */
         int p = edge_panels(d), rows = p && st->config[58] && p % st->config[58] == 0 ? st->config[58] : 1;

@@ -4,6 +4,7 @@
  *   zystub list                      show what is on the bus
  *   zystub forget                    drop the kept settings (back to factory state)
  *   zystub finger down|up|auto       put the simulated finger down, lift it, or let it go round by itself
+ *   zystub sensor off|on             lose the sensor (the multi-touch controllers go fail-safe, NO_SENSOR) or find it again
  *   zystub serial MODEL COMn         answer on a pseudo-terminal linked as ./COMn (and ./comn) */
 #define _GNU_SOURCE
 #include "zysim.h"
@@ -106,9 +107,10 @@ int main(int argc, char **argv)
             if (strstr(e->d_name, ".state")) unlink(path);
         }
         if (dir) closedir(dir);
-    } else if (!strcmp(cmd, "finger") && argc > 2 && (!strcmp(argv[2], "down") || !strcmp(argv[2], "up") || !strcmp(argv[2], "auto"))) {
+    } else if ((!strcmp(cmd, "finger") && argc > 2 && (!strcmp(argv[2], "down") || !strcmp(argv[2], "up") || !strcmp(argv[2], "auto")))
+               || (!strcmp(cmd, "sensor") && argc > 2 && (!strcmp(argv[2], "off") || !strcmp(argv[2], "on")))) {
         char path[600];
-        snprintf(path, sizeof path, "%s/finger", zy_dir());
+        snprintf(path, sizeof path, "%s/%s", zy_dir(), cmd);
         FILE *f = fopen(path, "w");
         if (!f) { perror(path); return 1; }
         fprintf(f, "%s\n", argv[2]);
@@ -124,7 +126,7 @@ int main(int argc, char **argv)
                    devs[i].key, devs[i].serial, devs[i].location);
         }
     } else {
-        fprintf(stderr, "usage: zystub attach MODEL... | plug MODEL | unplug MODEL | list | forget | finger down|up|auto | serial MODEL COMn\n");
+        fprintf(stderr, "usage: zystub attach MODEL... | plug MODEL | unplug MODEL | list | forget | finger down|up|auto | sensor off|on | serial MODEL COMn\n");
         return 2;
     }
     return 0;
