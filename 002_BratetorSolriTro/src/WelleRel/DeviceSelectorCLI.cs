@@ -426,8 +426,9 @@ namespace WelleRel {
       }
 
       /// <summary>
-      /// Joins the arguments with single spaces. The argument right after FIRMWARE_UPDATE, HBR,
-      /// LOAD, SAVE or SILENT is quoted and keeps its case, while all others are upper-cased. For
+      /// Joins the arguments with single spaces. The argument right after FIRMWARE_UPDATE,
+      /// FIRMWARE_VERSION_TEST, HBR, LOAD, MIGRATE, SAVE or SILENT is quoted and keeps its case,
+      /// while all others are upper-cased. For
       /// example ["load", "My File.zys"] gives: LOAD "My File.zys".
       /// </summary>
       static String build_argString(String[] args) {
@@ -442,8 +443,10 @@ namespace WelleRel {
             string uArg = s.ToUpper();
             if (
                uArg == "FIRMWARE_UPDATE" ||
+               uArg == "FIRMWARE_VERSION_TEST" ||
                uArg == "HBR" ||
                uArg == "LOAD" ||
+               uArg == "MIGRATE" ||
                uArg == "SAVE" ||
                uArg == "SILENT"
                ) {

@@ -131,6 +131,7 @@ namespace WelleRel
                     switch (arguments[i])
                     {
                         case "FIRMWARE_UPDATE":
+                        case "FIRMWARE_VERSION_TEST":
                         case "HBR":
                         case "LOAD":
                         case "SAVE":

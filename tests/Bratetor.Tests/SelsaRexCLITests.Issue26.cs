@@ -1,0 +1,26 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+namespace Bratetor.Tests
+{
+    // Issue 26: the file named after FIRMWARE_VERSION_TEST keeps its case on a case-sensitive file system
+    public partial class SelsaRexCLITests
+    {
+        [Fact]
+        public void Issue26_FirmwareVersionTestFindsItsFileAsNamed()
+        {
+            string file = Path.Combine(dir, "ZXY100_FWU_APPFW_501.36_aaaa.zyf");
+            File.Move(LibraryUsbControllerTests.WriteFirmwareImage(dir), file);
+            var psi = new ProcessStartInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SelsaRexCLI.exe"), "USB Controller=ZXY100 FIRMWARE_VERSION_TEST " + Path.GetFileName(file)) { UseShellExecute = false, RedirectStandardOutput = true, WorkingDirectory = dir };
+            psi.EnvironmentVariables["ZYSTUB_DIR"] = dir;
+            using (Process p = Process.Start(psi))
+            {
+                string output = p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
+                Assert.True(p.ExitCode == 1 && output.Contains("'501.36' is NEWER"), p.ExitCode + " " + output);
+            }
+        }
+    }
+}
