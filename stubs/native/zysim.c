@@ -211,7 +211,7 @@ static int sensor_off(void)
     char path[600], mode[8] = "on";
     snprintf(path, sizeof path, "%s/sensor", zy_dir());
     FILE *f = fopen(path, "r");
-    if (f) { if (!fgets(mode, sizeof mode, f)) mode[1] = 'n'; fclose(f); }
+    if (f) { if (!fgets(mode, sizeof mode, f)) mode[0] = 0; fclose(f); }
     return strncmp(mode, "off", 3) == 0;
 }
 
