@@ -27,6 +27,7 @@ namespace Bratetor.Tests
             CommsUtils.defineTouchControllerSupport(GlobalParameters.controllerSupportMode);
             foreach (var f in typeof(MVPContainer).GetFields()) f.SetValue(null, null);   // each run of the program starts without a window (nor its tabs' views)
             GlobalParameters.mainForm = null;
+            GlobalParameters.exitTriggered = false;
         }
 
         public void Dispose() { Directory.Delete(dir, true); }
