@@ -34,13 +34,10 @@ namespace Bratetor.Tests
         [Fact]
         public void Issue14_18_LegacyComFirstArgumentReachesTheSerialConnect()
         {
+            Environment.SetEnvironmentVariable("ZYSTUB_DEVICES", "none");   // no USB controller, so no listener loops run as it exits (README: Mono's exit)
             foreach (string exeAndArgs in new[] { "SelsaRexCLI.exe COM97 GET 0", "SelsaRex.exe COM98 V", "SelsaRex.exe SERIAL=COM99 V" })
             {
-                string[] split = exeAndArgs.Split(new[] { ' ' }, 2);
-                var psi = new ProcessStartInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, split[0]), split[1]) { UseShellExecute = false, RedirectStandardOutput = true };
-                psi.EnvironmentVariables["ZYSTUB_DIR"] = dir;
-                psi.EnvironmentVariables["ZYSTUB_DEVICES"] = "none";   // no USB controller, so no listener loops run as it exits (README: Mono's exit)
-                using (Process p = Process.Start(psi))
+                using (Process p = StartProgram(exeAndArgs))
                 {
                     string output = p.StandardOutput.ReadToEnd();
                     p.WaitForExit();
@@ -54,12 +51,7 @@ namespace Bratetor.Tests
         public void Issue23_ListEndsWithTheListingsControllersConnected()
         {
             List<Process> runs = new List<Process>();
-            for (int i = 0; i < 6; i++)
-            {
-                var psi = new ProcessStartInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SelsaRexCLI.exe"), "LS") { UseShellExecute = false, RedirectStandardOutput = true };
-                psi.EnvironmentVariables["ZYSTUB_DIR"] = dir;
-                runs.Add(Process.Start(psi));
-            }
+            for (int i = 0; i < 6; i++) runs.Add(StartProgram("SelsaRexCLI.exe LS"));
             foreach (Process p in runs)
             {
                 bool ended = p.WaitForExit(40000);

@@ -1,4 +1,3 @@
-using System;
 using System.Diagnostics;
 using System.IO;
 using Xunit;
@@ -13,9 +12,7 @@ namespace Bratetor.Tests
         {
             string file = Path.Combine(dir, "ZXY100_FWU_APPFW_501.36_aaaa.zyf");
             File.Move(LibraryUsbControllerTests.WriteFirmwareImage(dir), file);
-            var psi = new ProcessStartInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SelsaRexCLI.exe"), "USB Controller=ZXY100 FIRMWARE_VERSION_TEST " + Path.GetFileName(file)) { UseShellExecute = false, RedirectStandardOutput = true, WorkingDirectory = dir };
-            psi.EnvironmentVariables["ZYSTUB_DIR"] = dir;
-            using (Process p = Process.Start(psi))
+            using (Process p = StartProgram("SelsaRexCLI.exe USB Controller=ZXY100 FIRMWARE_VERSION_TEST " + Path.GetFileName(file)))
             {
                 string output = p.StandardOutput.ReadToEnd();
                 p.WaitForExit();

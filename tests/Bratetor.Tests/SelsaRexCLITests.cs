@@ -1,6 +1,7 @@
 extern alias SelsaRexCLI;
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using Xunit;
 using SelsaRexCLI::WelleRel;
@@ -34,6 +35,15 @@ namespace Bratetor.Tests
             try { ProgramCLI.ExecuteArguments(new CLI_CommandHandler(cd), args, container, cd); }
             finally { Console.SetOut(console); }
             return output.ToString();
+        }
+
+        // Starts a program (exe and its command line) as its own process, on this test's simulated controllers, in this test's folder
+        Process StartProgram(string exeAndArgs)
+        {
+            string[] split = exeAndArgs.Split(new[] { ' ' }, 2);
+            var psi = new ProcessStartInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, split[0]), split[1]) { UseShellExecute = false, RedirectStandardOutput = true, WorkingDirectory = dir };
+            psi.EnvironmentVariables["ZYSTUB_DIR"] = dir;
+            return Process.Start(psi);
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 extern alias SelsaRex;
 using System;
 using System.Diagnostics;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -20,19 +21,13 @@ namespace Bratetor.Tests
             bool offThread = false;
             Run(tc =>
             {
-                Control wires = FindWireLevels(Open<RawDataView>());
+                Control wires = Open<RawDataView>().Controls.Find("wireLevelDisplay", true).Single();
                 Thread window = Thread.CurrentThread;
                 wires.Invalidated += (s, e) => offThread |= Thread.CurrentThread != window;
                 wires.Paint += (s, e) => paints++;
                 for (Stopwatch time = Stopwatch.StartNew(); time.ElapsedMilliseconds < 2000; Thread.Sleep(20)) Application.DoEvents();
             }, "USB", "Controller=ZXY100", "Test_Sensor");
             Assert.True(paints >= 10 && !offThread, paints + " repaints in 2 s");
-        }
-
-        static Control FindWireLevels(Control parent)
-        {
-            foreach (Control c in parent.Controls) { if (c is Bratetor.SolriTro.WireLevelDisplay) return c; Control found = FindWireLevels(c); if (found != null) return found; }
-            return null;
         }
 
         [Fact]
