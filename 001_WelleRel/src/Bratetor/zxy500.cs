@@ -162,7 +162,8 @@ namespace Bratetor
             public bool isEqualizing()
             {
                 bool equalizing = false;
-                if ((GetStatusValue(223).Value >> LED1_REASON_CODE_BIT & 7) == 4)
+                TouchController.StatusValue status = GetStatusValue(223);
+                if (status != null && (status.Value >> LED1_REASON_CODE_BIT & 7) == 4)
                 {
                     equalizing = true;
                 }
@@ -172,7 +173,8 @@ namespace Bratetor
             public bool isInFailSafe()
             {
                 bool inFailSafe = false;
-                if ((GetStatusValue(223).Value & 1 << LED3_ON_BIT) != 0)
+                TouchController.StatusValue status = GetStatusValue(223);
+                if (status != null && (status.Value & 1 << LED3_ON_BIT) != 0)
                 {
                     inFailSafe = true;
                 }
@@ -182,9 +184,13 @@ namespace Bratetor
             public bool isInFailSafe_NoSensorMode()
             {
                 bool noSensor = false;
-                if (isInFailSafe() && GetStatusValue(34).Value == (ushort)FailSafeReasonCodes.NO_SENSOR)
+                if (isInFailSafe())
                 {
-                    noSensor = true;
+                    TouchController.StatusValue code = GetStatusValue(34);
+                    if (code != null && code.Value == (ushort)FailSafeReasonCodes.NO_SENSOR)
+                    {
+                        noSensor = true;
+                    }
                 }
                 return noSensor;
             }
