@@ -41,8 +41,8 @@ namespace DeviceSelector
                 // throwing.
                 b = false;
                 ElroNia.tsLog(ElroNia.LogLevel.Warning, "USB Watcher : " + e.Message);
-                if (w1 != null)
-                    w1.Stop();                
+                if (mew != null)
+                    mew.Stop();                
             }
 
             return b;
