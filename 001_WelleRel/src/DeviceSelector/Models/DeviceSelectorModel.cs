@@ -93,6 +93,7 @@ namespace DeviceSelector.Models
 
                 ElroNia.tsLog(LOG.INFO, "Client return code: " + clientExitCode);
                 ElroNia.tsLog(LOG.INFO, aExecutable_directory + " -- STOPPED, exitCode=" + cProcess.ExitCode);
+                cProcess.Dispose();
             }
             else
             {
