@@ -261,6 +261,7 @@ namespace DeviceSelector.Presenters
             SerialConnection_Presenter = new SerialConnectionPresenter(SerialConnection_View);
             view.DeviceSelector_Form.Enabled = false;   // prevent receiving additional commands from main form when Serial Connection Form is active
             SerialConnection_View.ShowDialog();
+            SerialConnection_View.Dispose();
 
             view.DeviceSelector_Form.Enabled = true;
             // don't keep the view/presenter objects in memory...
@@ -513,7 +514,7 @@ namespace DeviceSelector.Presenters
             {
                 if (g_tickCounter == 10)
                 {
-                    ElroNia.tsLog(LOG.DEBUG, "relaunch for selected device" + view.ControllerList_ListBox.SelectedItem.ToString());
+                    ElroNia.tsLog(LOG.DEBUG, "relaunch for selected device" + view.ControllerList_ListBox.SelectedItem);
                     this.OnConfigureDevice_Pressed();
                 }
             }
