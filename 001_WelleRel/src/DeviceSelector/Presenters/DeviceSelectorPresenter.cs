@@ -528,7 +528,7 @@ namespace DeviceSelector.Presenters
                 view.ControllerList_ListBox.Enabled = true;
             }
             //=====================================================================
-            if (SerialPort.GetPortNames().Length > 1) { view.SerialConnection_Button.Enabled = true; view.SerialConnection_Button.Visible = true; }
+            if (SerialPort.GetPortNames().Any(p => p != "COM1")) { view.SerialConnection_Button.Enabled = true; view.SerialConnection_Button.Visible = true; }
             else { view.SerialConnection_Button.Enabled = false; view.SerialConnection_Button.Visible = false; }
         }
 

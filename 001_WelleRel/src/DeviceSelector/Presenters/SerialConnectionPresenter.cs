@@ -122,7 +122,7 @@ namespace DeviceSelector.Presenters
         {
             List<string> _availableSerialPorts = new List<string>();
 
-            if (SerialPort.GetPortNames().Length > 1)     // Remove COM1 from allowed options
+            if (SerialPort.GetPortNames().Length > 0)     // Remove COM1 from allowed options
             {
                 string[] ckArrayOfComPorts = SerialPort.GetPortNames();
                 foreach (String ckComPort in ckArrayOfComPorts) { _availableSerialPorts.Add(ckComPort); }
@@ -190,6 +190,7 @@ namespace DeviceSelector.Presenters
 
                 ElroNia.tsLog(LOG.INFO, "Client return code: " + clientExitCode);
                 ElroNia.tsLog(LOG.INFO, aExecutable_directory + " -- STOPPED, exitCode=" + cProcess.ExitCode);
+                cProcess.Dispose();
             }
             else
             {
