@@ -157,7 +157,13 @@ namespace DeviceSelector.Scripts.CustomControls
 
                 e.Graphics.DrawString(final_text, new_font, tbrush, r, sf1);
 
+                new_font.Dispose();
+                sf1.Dispose();
             }
+
+            pen.Dispose();
+            if (rbrush != itemSelectedColour)
+                rbrush.Dispose();
         }
 
         protected override void OnMouseLeave(EventArgs e)
