@@ -311,6 +311,8 @@ namespace WelleRel
             tabPage.TabIndex = 4;
             tabPage.Text = "About";
 
+            panel_AboutBottom.ResumeLayout(false);
+            panel_AboutTop.ResumeLayout(false);
             // Resumes layout on the page without forcing an immediate pass; the docking is applied
             // when the page is next laid out, such as when it is shown.
             tabPage.ResumeLayout(false);
