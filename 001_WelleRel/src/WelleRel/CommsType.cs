@@ -55,6 +55,7 @@ namespace WelleRel
         /// <returns>recognised string</returns>
         private static string GetCommsType(string _command)
         {
+            commsString = null;
             foreach (string type in searchStrings)
             {
                 if (_command.StartsWith(type))
