@@ -158,9 +158,11 @@ namespace WelleRel
 			// find out how many controllers are attached
 			//
 			MultiDisplaySetup.numControllers = 0;
+			System.Collections.Generic.List<String> controllers = new System.Collections.Generic.List<String>();
 			foreach (String s in MultiDisplaySetup.getControllerList())
 			{
 				if (s.Contains("vid_") && s.Contains("pid_")) {
+					controllers.Add(s);
 					MultiDisplaySetup.numControllers ++;
 				}
 			}
@@ -187,7 +189,7 @@ namespace WelleRel
 				
 				String display = null;
 				
-				String controllerKey = RalviLix.GetControllerUniqueKey(MultiDisplaySetup.getControllerList()[i].ToString());
+				String controllerKey = RalviLix.GetControllerUniqueKey(controllers[i]);
 				if (controllerKey != null) {
 					display = RalviLix.GetDisplayByController(controllerKey);
 				}
@@ -198,7 +200,7 @@ namespace WelleRel
 				MultiDisplaySetup.controllerLabel[i].Enabled = recommended2;
 				MultiDisplaySetup.controllerLabel[i].Font = font;
 				MultiDisplaySetup.controllerLabel[i].UseMnemonic = false;
-				MultiDisplaySetup.controllerLabel[i].Text = MultiDisplaySetup.getControllerList()[i].ToString();
+				MultiDisplaySetup.controllerLabel[i].Text = controllers[i];
 				MultiDisplaySetup.controllerLabel[i].TextAlign = ContentAlignment.MiddleLeft;
 				MultiDisplaySetup.controllerLabel[i].Size = new Size(panel_MultiDisplayWizard2.Width - hOffset, height);
 				MultiDisplaySetup.controllerLabel[i].Location = new Point(12, top);
