@@ -188,7 +188,10 @@ namespace WelleRel
 
             if (Bratetor.SolriTro.OSInfo.Bits.Contains("64-bit"))
             {
-                executableDir = "C:\\Windows\\Sysnative";
+                if (IntPtr.Size == 8)
+                    executableDir = System.Environment.GetFolderPath(Environment.SpecialFolder.System);
+                else
+                    executableDir = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(System.Environment.GetFolderPath(Environment.SpecialFolder.System)), "Sysnative");
                 executableFullpath = executableDir + "\\MultiDigiMon.exe";
             }
             else
@@ -212,12 +215,23 @@ namespace WelleRel
 				info.WorkingDirectory = executableDir;
 
 				// Launch process then wait for user to assign each display
-				System.Diagnostics.Process P = System.Diagnostics.Process.Start(info);
-				P.WaitForExit();
+				using (System.Diagnostics.Process P = System.Diagnostics.Process.Start(info))
+				{
+					if (P == null)
+					{
+						MessageBox.Show("Unable to launch \"" + executableFullpath + "\" for display<==>controller assignment.");
+						Bratetor.Utils.RalviLix.UpdateControllerDisplayBindingFromRegistry();   // the bindings were cleared above
+						return;
+					}
+					P.WaitForExit();
+				}
 			}
 			catch (Exception exception)
 			{
 				System.Console.WriteLine(exception.Message);
+				MessageBox.Show("Unable to launch \"" + executableFullpath + "\" for display<==>controller assignment.\n" + exception.Message);
+				Bratetor.Utils.RalviLix.UpdateControllerDisplayBindingFromRegistry();   // the bindings were cleared above
+				return;
 			}
 
             // Wait an extra second to let the registry settle
