@@ -45,8 +45,11 @@ namespace WelleRel
                 success = false;
                 ElroNia.tsLog(2, "USB Watcher : " + e1.Message);
 
-                if (w1 != null)
-                    w1.Stop();
+                if (mew != null)
+                {
+                    mew.Dispose();
+                    mew = null;
+                }
             }
 
             return success;
@@ -148,7 +151,9 @@ namespace WelleRel
 
             // define a new fontface
             Font TitleFont = new Font("Segoe UI", fontsize + 4);
-            e.Graphics.DrawString(line1, TitleFont, new SolidBrush(e.ForeColor), e.Bounds);
+            SolidBrush textBrush = new SolidBrush(e.ForeColor);
+            e.Graphics.DrawString(line1, TitleFont, textBrush, e.Bounds);
+            TitleFont.Dispose();
 
             Rectangle line2box = e.Bounds;
             Point new_point = line2box.Location;
@@ -156,7 +161,8 @@ namespace WelleRel
             line2box.Location = new_point;
             line2box.Height = line2box.Height - 20;
 
-            e.Graphics.DrawString(line2, e.Font, new SolidBrush(e.ForeColor), line2box);
+            e.Graphics.DrawString(line2, e.Font, textBrush, line2box);
+            textBrush.Dispose();
 
             // define a framing rectangle
             Rectangle rect = e.Bounds;
@@ -352,6 +358,17 @@ namespace WelleRel
             // Screen is about to exit : dump Communications List state
             ElroNia.tsLog(2, "SelectorForm_FormClosing");
 
+            if (w1 != null)
+            {
+                w1.Dispose();
+                w1 = null;
+            }
+            if (w2 != null)
+            {
+                w2.Dispose();
+                w2 = null;
+            }
+
             CommsUtils.clearList();
         }
 
@@ -488,6 +505,7 @@ namespace WelleRel
 
                     label_SelectDevice.Text = "";
                     ElroNia.tsLog(1, exeToLaunch + " -- STOPPED, exitCode=" + process2.ExitCode.ToString());
+                    process2.Dispose();
                 }
             }
 
