@@ -412,7 +412,7 @@ namespace WelleRel
 
                         if (_outputStatusData)
                         {
-                            for (byte i = 0; i < _statusIndexes.Count; i++)
+                            for (int i = 0; i < _statusIndexes.Count; i++)
                             {
                                 byte idx = _statusIndexes[i];
 
@@ -421,6 +421,7 @@ namespace WelleRel
                                 if (sv == null)
                                 {
                                     allStatusValues[idx].Add(NULL_DATA_MARKER);
+                                    logString = "*" + idx.ToString("D3") + " : NO DATA";
                                 }
                                 else
                                 {
@@ -433,6 +434,7 @@ namespace WelleRel
                                     ushort max = 0x0000;
                                     int cnt = allStatusValues[idx].Count;
                                     bool bDetectedNullData = false;
+                                    int validCnt = 0;
                                     // Each refresh rescans the whole history of the address,
                                     // skipping markers.
                                     for (int history = 0; history < cnt; history++)
@@ -456,12 +458,13 @@ namespace WelleRel
                                             }
 
                                             meanAccumulator += vlu;
+                                            validCnt++;
                                         }
                                     }
 
                                     // Integer division truncates, so values 10 and 11 give a mean
                                     // of 10.
-                                    meanAccumulator /= (uint)cnt;
+                                    meanAccumulator /= (uint)validCnt;
 
                                     logString = "";
                                     if (bDetectedNullData)
