@@ -91,6 +91,11 @@ namespace Bratetor.SolriTro
                                 {
                                     this.usbCollection_rawData = new Win32HIDDevice(vid, pid, 5, newDeviceDetails);
                                     usbSuccess = this.usbCollection_rawData.ConnectDevice();
+                                    if (!usbSuccess)
+                                    {
+                                        this.usbCollection_app.DisconnectDevice();
+                                        this.usbCollection_app = null;
+                                    }
                                     if (usbSuccess)
                                     {
                                         this.usbCollection_app.start_ListenerThread_WM_DEVICECHANGE();
@@ -157,7 +162,7 @@ namespace Bratetor.SolriTro
             ElroNia.tsLog(2, "  newVendorId=" + vid.ToString("x4"));
             ElroNia.tsLog(2, "  newProductId=" + pid.ToString("x4"));
 
-            this.portState = PortState.OPENED;
+            this.portState = usbSuccess ? PortState.OPENED : PortState.CLOSED;
             ElroNia.tsLog(2, "END of OpenPort(" + newCommsPortMode.ToString() + "), result is " + usbSuccess.ToString());
             return (usbSuccess);
         }
@@ -210,6 +215,12 @@ namespace Bratetor.SolriTro
                     {
                         this.usbCollection_rawData.DisconnectDevice();
                         this.usbCollection_rawData = null;
+                    }
+
+                    if (this.usbCollection_hbr != null)
+                    {
+                        this.usbCollection_hbr.DisconnectDevice();
+                        this.usbCollection_hbr = null;
                     }
 
                     if (this.usbCollection_bl != null)
@@ -560,7 +571,10 @@ namespace Bratetor.SolriTro
                         bootloaderProtocolPacket.FinalizePacket();
 
                         DateTime dtBeforeUsbWriteFeatureReport = DateTime.Now;
-                        bRet = this.usbCollection_app.WriteFeatureReport(bootloaderProtocolPacket.RawPacketBuffer, 5);
+                        lock (PortLock)
+                        {
+                            bRet = this.usbCollection_app.WriteFeatureReport(bootloaderProtocolPacket.RawPacketBuffer, 5);
+                        }
 
                         TimeSpan ts = DateTime.Now - dtBeforeUsbWriteFeatureReport;
                         if (ts.TotalMilliseconds > 4000)
