@@ -90,7 +90,7 @@ namespace Bratetor.SolriTro
                         tsLog(String.Format("--- id={0}, DeviceName={1}\n    DeviceString={2}\n    StateFlags={3}    \n\tDeviceID={4}\n    DeviceKey={5}",
                             monitorIndex, monitor.DeviceName, monitor.DeviceString, monitor.StateFlags, monitor.DeviceID, monitor.DeviceKey));
                         string description = monitor.DeviceString + " (DeviceName=" + monitor.DeviceName + ", DeviceID=" + monitor.DeviceID + ")";
-                        if (monitor.StateFlags.HasFlag(DisplayDeviceStateFlags.PrimaryDevice))
+                        if (adapter.StateFlags.HasFlag(DisplayDeviceStateFlags.PrimaryDevice))
                         {
                             devices.Insert(0, description);
                         }
@@ -235,6 +235,7 @@ namespace Bratetor.SolriTro
                     baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
                 }
                 RegistryKey displayKey = baseKey.OpenSubKey("SYSTEM\\CurrentControlSet\\Enum\\DISPLAY", false);
+                baseKey.Dispose();
                 if (displayKey == null)
                 {
                     return null;
@@ -262,11 +263,13 @@ namespace Bratetor.SolriTro
                             continue;
                         }
                         byte[] edid = (byte[])parameters.GetValue("EDID");
+                        parameters.Dispose();
                         if (edid == null)
                         {
                             continue;
                         }
                         char[] nameChars = new char[45];
+                        length = 0;
                         foreach (int offset in descriptorOffsets)
                         {
                             if (edid[offset] == 0xFC)
@@ -285,7 +288,9 @@ namespace Bratetor.SolriTro
                             break;
                         }
                     }
+                    modelKey.Dispose();
                 }
+                displayKey.Dispose();
                 if (edidName != null && edidName.Length > 0 && length > 0)
                 {
                     edidName = edidName.Substring(0, length - 1);
@@ -306,7 +311,7 @@ namespace Bratetor.SolriTro
                 devMode.dmDeviceName = new string(new char[32]);
                 devMode.dmFormName = new string(new char[32]);
                 devMode.dmSize = (short)Marshal.SizeOf(devMode);
-                while (!found)
+                if (!found)
                 {
                     found = EnumDisplaySettings(displayName, ENUM_CURRENT_SETTINGS, ref devMode);
                 }
@@ -352,8 +357,11 @@ namespace Bratetor.SolriTro
                 }
                 else
                 {
-                    mode.dmPelsWidth = height;
-                    mode.dmPelsHeight = width;
+                    if (((int)current.dmDisplayOrientation % 2) != ((int)so % 2))
+                    {
+                        mode.dmPelsWidth = height;
+                        mode.dmPelsHeight = width;
+                    }
                     mode.dmDisplayOrientation = so;
                     if (setDisplayMode(displayName, ref mode))
                     {
