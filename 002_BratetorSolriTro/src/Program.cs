@@ -321,7 +321,7 @@ namespace Bratetor.SolriTro
                     bootloaderResponseString = "";
 
                     // assign the value of the response string if not empty
-                    for (int j = 2; j < data.Length; j++)
+                    for (int j = 2; j < GetRxBufferSize(); j++)
                     {
                         if (rxBuffer[j] == 0)
                             break;
@@ -757,7 +757,9 @@ namespace Bratetor.SolriTro
                 catch (Exception ex)
                     {
                     ElroNia.tsLog(1, "WARNING: SBPW Exception, e=" + ex.ToString());
-                    throw new Exception();
+                    bWaitingForResponse = false;
+                    rxTransferType = previousRxTransferType;
+                    throw new Exception("SBPW Exception", ex);
                 }
             }
 
