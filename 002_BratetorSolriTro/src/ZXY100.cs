@@ -854,6 +854,7 @@ namespace Bratetor.SolriTro
                 }
                 else
                 {
+                    tries++;
                     ElroNia.tsLog(ElroNia.VerbosityLevels.Progress, "WARNING: 2 Failed to GetBasicSettingsReport, sleep ...");
                     Thread.Sleep(932);
                 }
@@ -888,6 +889,7 @@ namespace Bratetor.SolriTro
                 }
                 else
                 {
+                    tries++;
                     ElroNia.tsLog(ElroNia.VerbosityLevels.Progress, "WARNING: 2 Failed to GetAdvancedSettingsReport, sleep ...");
                     Thread.Sleep(932);
                 }
