@@ -32,6 +32,8 @@ namespace Bratetor.SolriTro
 
         BaseFirmwareRelease baseFirmwareRelease = BaseFirmwareRelease.UNKNOWN;
 
+        bool queryingBaseFirmwareRelease = false;
+
         /// <summary>
         /// Firmware release can be established from the application firmware version string ID.
         /// If hade already been determined the we don't need to redo this. 
@@ -40,6 +42,11 @@ namespace Bratetor.SolriTro
         /// </summary>
         public override void manageBaseFirmwareRelease()
         {
+            if (queryingBaseFirmwareRelease)
+            {
+                return;
+            }
+
             clearVersionStringIds();
 
             //check to see if we know it yet
@@ -48,7 +55,15 @@ namespace Bratetor.SolriTro
                 (versionStringIds.appFw == "UNKNOWN")) 
             {
                 // queries the device
-                GetVersionStringId(VersionStringId.APPLICATION_FIRMWARE_VERSION_STRING_ID);
+                queryingBaseFirmwareRelease = true;
+                try
+                {
+                    GetVersionStringId(VersionStringId.APPLICATION_FIRMWARE_VERSION_STRING_ID);
+                }
+                finally
+                {
+                    queryingBaseFirmwareRelease = false;
+                }
             }
 
             // Evaluate the existing version string Ids 
