@@ -64,7 +64,7 @@ public class ZXY500 : MultiTouchController
 
 	public string[] GetASICState(byte asic, byte useShadowRegister, bool showNames)
 	{
-		if (asic<0 || asic > MaxCountASIC)
+		if (asic<0 || asic >= MaxCountASIC)
 			return null;
 
 		string[] result;
