@@ -61,6 +61,8 @@ namespace Bratetor.SolriTro
                 fileLock = new Object();
             }
             string previousArg = "";
+            bool levelArgProblem = false;
+            bool folderProblem = false;
             for (int i = 0; i < args.Length; i++)
             {
                 switch (previousArg)
@@ -81,6 +83,7 @@ namespace Bratetor.SolriTro
                         {
                             logFileLevel = 0;
                             logFileSetupProblem = true;
+                            levelArgProblem = true;
                         }
                         previousArg = "";
                         continue;
@@ -134,6 +137,7 @@ namespace Bratetor.SolriTro
                     catch (Exception e)
                     {
                         bWriteFile = false;
+                        folderProblem = true;
                         Console.WriteLine("e=" + e.ToString());
                     }
                 }
@@ -161,7 +165,7 @@ namespace Bratetor.SolriTro
                 }
                 if (maxLogFileSizeInBytes <= 1000 && maxLogFileSizeInBytes > 0 && conversionFactor > 0)
                 {
-                    logFileSetupProblem = false;
+                    logFileSetupProblem = levelArgProblem;
                     maxLogFileSizeInBytes *= conversionFactor;
                 }
             }
@@ -171,7 +175,7 @@ namespace Bratetor.SolriTro
             }
             if (maxLogFileSizeInBytes > 0)
             {
-                bWriteFile = true;
+                bWriteFile = !folderProblem;
             }
 
 
@@ -279,7 +283,12 @@ namespace Bratetor.SolriTro
 
         public void Write(string s)
         {
-            AppendLine(s);
+            lock (sbLock)
+            {
+                flushIfBig();
+                s = prependTimeStamp(s);
+                sb.Append(s);
+            }
             appendToFile();
             holdoffTimeStamp = true;
         }
@@ -295,6 +304,10 @@ namespace Bratetor.SolriTro
         {
             if (!bWriteFile)
             {
+                lock (sbLock)
+                {
+                    sb.Clear();
+                }
                 return;
             }
             string writeToFile = "";
@@ -303,6 +316,7 @@ namespace Bratetor.SolriTro
                 if (sb.Length > 0)
                 {
                     writeToFile = sb.ToString();
+                    sb.Clear();
                 }
             }
             if (logFilePath != "")
@@ -316,18 +330,16 @@ namespace Bratetor.SolriTro
                 }
                 lock (fileLock)
                 {
-                    StreamWriter output = new StreamWriter(logFilePath, true, Encoding.UTF8);
-                    if (output.BaseStream.CanWrite)
+                    using (StreamWriter output = new StreamWriter(logFilePath, true, Encoding.UTF8))
                     {
-                        output.Write(writeToFile);
+                        if (output.BaseStream.CanWrite)
+                        {
+                            output.Write(writeToFile);
+                        }
+                        output.Close();
+                        output.Dispose();
                     }
-                    output.Close();
-                    output.Dispose();
                     timeOfLastFlush = DateTime.Now;
-                    lock(sbLock)
-                    {
-                        sb.Clear();
-                    }
                 }
             }
             if (consoleOutputEnabled)
