@@ -464,7 +464,7 @@ namespace Bratetor.Comms
 					bootloaderResponseString = "";
 
 					/* RESPONSES WITH STRING */
-					for (int afterResponseCodeByte = 2; afterResponseCodeByte < data.Length; afterResponseCodeByte++)
+					for (int afterResponseCodeByte = 2; afterResponseCodeByte < GetRxBufferSize(); afterResponseCodeByte++)
 					{
 						if (this.rxBuffer[afterResponseCodeByte] == 0x00)
 						{
@@ -717,10 +717,10 @@ namespace Bratetor.Comms
 
                 if (Packet.IsSaved)
 				{				
+					this.previousRxTransferType = this.rxTransferType;
 					for (int i=0; i < numTries; i++)
 					{
 						//Start-Set The Rx Type, then start polling (in subclass), then finish-reset the flag
-						this.previousRxTransferType = this.rxTransferType;
 						this.rxTransferType = RxTransferType.CONTROL;
 
 						bWaitingForResponse = true;
@@ -732,9 +732,11 @@ namespace Bratetor.Comms
 							tsLog(debugMessage);
 							sentResult = SendApplicationPacketWorker(Packet);
 						}
-						catch
+						catch (Exception ex)
 						{
-							this.tsLog("WARNING: SAPW Exception");
+							this.tsLog("WARNING: SAPW Exception, " + ex.Message);
+							this.rxTransferType = this.previousRxTransferType;
+							bWaitingForResponse = false;
 							return false;
 						}
 						
