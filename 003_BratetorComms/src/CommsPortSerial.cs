@@ -97,14 +97,25 @@ namespace Bratetor.Comms
 
 		private void serialPort_DataReceived(object sender, SerialDataReceivedEventArgs e)
 		{
+			// No PortLock here: SendApplicationPacket holds it while it waits for this reply.
+			// ClosePort may close the port between the check and the read, so a read on a closed port ends quietly.
 			if (serialPort.IsOpen)
 			{
-				var RxData = new byte[serialPort.BytesToRead];
+				byte[] RxData;
+				try
+				{
+					RxData = new byte[serialPort.BytesToRead];
+
+					if (RxData.Length > 0)
+					{
+						serialPort.Read(RxData, 0, RxData.Length);
+					}
+				}
+				catch (InvalidOperationException) { return; }
+				catch (System.IO.IOException) { return; }
 
 				if (RxData.Length > 0)
 				{
-					serialPort.Read(RxData, 0, RxData.Length);
-
 					switch (commsPortMode)
 					{
 						case CommsPortMode.APP:
