@@ -115,8 +115,7 @@ namespace Bratetor.Comms
 				Bratetor_ZXY110_Supported ||
 				Bratetor_ZXY150_Supported ||
 				Bratetor_ZXY200_Supported ||
-				Bratetor_ZXY300_Supported ||
-				Bratetor_ZXY500_Supported)
+				Bratetor_ZXY300_Supported)
 			{
 				if (OBVOTEC_ZXY100_Supported || T1_ZXY200_Supported || T1_ZXY300_Supported)
 				{
@@ -313,7 +312,7 @@ namespace Bratetor.Comms
 					rawDeviceDetail = getAlignedString(rawDeviceDetail, "BLFW:", indexMaxLocationForFwVersion);
 					rawDeviceDetail = getAlignedString(rawDeviceDetail, "[sn=", indexMaxLocationForBlVersion);
 					rawDeviceDetail = getAlignedString(rawDeviceDetail, "[loc=", indexMaxLocationForSerialNumber);
-					rawDeviceDetail = getAlignedString(rawDeviceDetail, "(vid_=", indexMaxLocationForLocation);
+					rawDeviceDetail = getAlignedString(rawDeviceDetail, "(vid_", indexMaxLocationForLocation);
 
 					connectedControllers[i] = rawDeviceDetail;
 				}
@@ -391,7 +390,7 @@ namespace Bratetor.Comms
 
 			if (indexof > 0)
 			{
-				indexof = indexof + 2;
+				indexof = Math.Min(indexof + 2, deviceDetail.Length);
 				result = deviceDetail.Substring(indexof);
 			}
 
