@@ -305,9 +305,15 @@ namespace Bratetor.Comms
                                                 this.ResponseOK = true;
                                             }
                                             // This release wakes a sender blocked in its second
-                                            // WaitOne. It is not guarded against
-                                            // SemaphoreFullException, unlike the bootloader path.
-                                            this.TransmitLock.Release();
+                                            // WaitOne. A full-semaphore exception is swallowed,
+                                            // as in the bootloader path.
+                                            try
+                                            {
+                                                this.TransmitLock.Release();
+                                            }
+                                            catch (SemaphoreFullException)
+                                            {
+                                            }
                                             break;
                                     }
 
@@ -487,8 +493,7 @@ namespace Bratetor.Comms
         {
             if (Packet.IsSaved)
             {
-                this.SendProtocolPacketWorker(Packet);
-                return true;
+                return this.SendProtocolPacketWorker(Packet);
             }
             throw new UnauthorizedAccessException("The current packet has not been finalized. Call the SAVE function to calculate the CRC and prepare the packet for transmission.");
         }
