@@ -186,7 +186,10 @@ namespace Bratetor.Comms
                     if (Id == VersionStringId.APPLICATION_FIRMWARE_VERSION_STRING_ID)
                     {
                         this.versionStringIds.appFw = retVal;
-                        this.manageBaseFirmwareRelease();
+                        if ((retVal != "") && (retVal != "UNKNOWN"))
+                        {
+                            this.manageBaseFirmwareRelease();
+                        }
                     }
                     break;
                 case (CommsPort.CommsPortMode.BL): // Bootload mode    
