@@ -532,6 +532,7 @@ namespace Bratetor.Comms
                     ui32NumNaks++;
                     ackNakName = (MsgCode)e.GetByte();
                     tsLog("CP_PP: NAKing " + ackNakName);
+                    OnAckOrNakEvent(new AcknowledgeEventArgs(false, false, ackNakName));
                     break;
 
                 default:
@@ -814,7 +815,7 @@ namespace Bratetor.Comms
             }
             else
             {
-                throw new Exception();
+                return "Selected file must be a .ZYF or .ZYFS file";
             }
 
             if (!ValidCRC(fileName))
@@ -949,6 +950,7 @@ namespace Bratetor.Comms
                     {
                         Progress.PercentComplete = 100;
                         Progress.Message = "ERROR-100: FW update failed after " + numTries + " attempts.";
+                        numTries++;
                     }
                     else
                     {
@@ -1084,6 +1086,8 @@ namespace Bratetor.Comms
                     Progress.Message = "FUW: CodeSize must be < 65536";
                     OnBootloaderProgressEvent(Progress);
 
+                    fileStream.Close();
+                    fwUpdateWatchdogTimer_Stop();
                     return false;
                 }
 
@@ -2064,7 +2068,10 @@ namespace Bratetor.Comms
                             tsLog("SA: PA() ...");
                             commsPort.commsPortMode = CommsPort.CommsPortMode.APP;
                             result = PingApplication(); // e.comms.PingApplication() will set e.comms.commsPortMode
-                            break;
+                            if (result)
+                            {
+                                break;
+                            }
                         }
 
                         if (result == true)
