@@ -9,6 +9,10 @@ namespace Bratetor.Comms
 	internal class Win32USBDeviceChangeNotifier : System.Windows.Forms.Form
 	{
 		private Win32HIDDevice	Device;
+		private IntPtr	DeviceNotificationHandle = IntPtr.Zero;
+
+		[DllImport("user32.dll", SetLastError = true)]
+		private static extern bool UnregisterDeviceNotification(IntPtr Handle);
 		public static Thread deviceChangeListenerThread;
 
 		private Win32USBDeviceChangeNotifier(Win32HIDDevice Sender, Guid HidGuid)
@@ -42,7 +46,7 @@ namespace Bratetor.Comms
 			Marshal.StructureToPtr(DeviceBroadcastHeader, DevBroadcastHeaderPtr, true);
 
 			//register a notification (the magic). arguments are this window HWND, a ref to the buffer, and a constant specifying this HWND only
-			Win32User32.RegisterDeviceNotification(this.Handle, DevBroadcastHeaderPtr, DEVICE_NOTIFY_WINDOW_HANDLE);
+			DeviceNotificationHandle = Win32User32.RegisterDeviceNotification(this.Handle, DevBroadcastHeaderPtr, DEVICE_NOTIFY_WINDOW_HANDLE);
 			Marshal.FreeHGlobal(DevBroadcastHeaderPtr);
 		}
 
@@ -53,6 +57,16 @@ namespace Bratetor.Comms
 				Application.Run(new Win32USBDeviceChangeNotifier(Sender, HidGuid));
 			});
 			deviceChangeListenerThread.Start();
+		}
+
+		protected override void OnHandleDestroyed(EventArgs e)
+		{
+			if (DeviceNotificationHandle != IntPtr.Zero)
+			{
+				UnregisterDeviceNotification(DeviceNotificationHandle);
+				DeviceNotificationHandle = IntPtr.Zero;
+			}
+			base.OnHandleDestroyed(e);
 		}
 
 		protected override void SetVisibleCore(bool value)
