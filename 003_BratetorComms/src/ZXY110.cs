@@ -282,7 +282,7 @@ namespace Bratetor.Comms
                                 Int32 idx = versionStringId.IndexOf(prefix);
                                 if (idx == 0)
                                 {
-                                    String s = versionStringId.Substring(prefix.Length, 3);
+                                    String s = versionStringId.Substring(prefix.Length, Math.Min(3, versionStringId.Length - prefix.Length));
                                     s = s.Trim(new char[] { '-' });
                                     UInt16 value = 0;
                                     if (UInt16.TryParse(s, out value))
@@ -360,7 +360,8 @@ namespace Bratetor.Comms
                 if (Id == VersionStringId.APPLICATION_FIRMWARE_VERSION_STRING_ID)
                 {
                     versionStringIds.appFw = resp;
-                    manageBaseFirmwareRelease();
+                    if (resp != "" && resp != "UNKNOWN")
+                        manageBaseFirmwareRelease();
                 }
             }
             else if (commsPort.commsPortMode == CommsPort.CommsPortMode.BL)
@@ -386,9 +387,9 @@ namespace Bratetor.Comms
         {
             StatusValue sv = GetStatusValue((UInt16)StatusValueIds.STATUS_VALUE_ID__NUM_LIVE_TOUCHES);
             Boolean touched = false;
-            if (statusValue != null)
+            if (sv != null)
             {
-                touched = statusValue.Value > 0;
+                touched = sv.Value > 0;
             }
             return (touched);
         }
