@@ -367,6 +367,7 @@ namespace Bratetor.SolriTro
             }
             //and adjust the size of the image
 
+            releaseBirdsEye();
             this.InitialiseSensorCellArray();
 
             this.reMap();
@@ -430,6 +431,9 @@ namespace Bratetor.SolriTro
             //here we re instance the MainRawDatabitmap 
             //we also remap the graphics backbuffer
 
+            if (gBackBuffer != null) gBackBuffer.Dispose();
+            if (mainRawDataBitmap != null) mainRawDataBitmap.Dispose();
+
             if (this.Width != 0 && this.Height != 0)
             {
                 mainRawDataBitmap = new Bitmap(Width, Height);
@@ -466,6 +470,14 @@ namespace Bratetor.SolriTro
                 default:
                     break;
             }
+            releaseBirdsEye();
+        }
+
+        private void releaseBirdsEye()
+        {
+            if (birdsEyeView_BmpBuffer != null) birdsEyeView_BmpBuffer.Dispose();
+            if (birdsEyeView_Bmp != null) birdsEyeView_Bmp.Dispose();
+            birdsEyeView_BmpBuffer = null;
             birdsEyeView_Bmp = null;
         }
 
@@ -682,6 +694,7 @@ namespace Bratetor.SolriTro
 
             if (Customizations.thisCustomization == Customizations.CustomizationOptions.TIMESTAMPED_NOISE_MODE)
             {
+                this.ResumeLayout();
                 return;
             }
 
@@ -751,7 +764,7 @@ namespace Bratetor.SolriTro
 
                         if (i % 8 == 0)
                         {
-                            birdsEyeView_BmpBuffer.DrawLine(new Pen(Color.Blue), drawingArea.Location, locationOffset);
+                            birdsEyeView_BmpBuffer.DrawLine(Pens.Blue, drawingArea.Location, locationOffset);
                         }
 
                         locationOffset = drawingArea.Location;
@@ -759,7 +772,7 @@ namespace Bratetor.SolriTro
 
                         if (j % 8 == 0)
                         {
-                            birdsEyeView_BmpBuffer.DrawLine(new Pen(Color.Blue), drawingArea.Location, locationOffset);
+                            birdsEyeView_BmpBuffer.DrawLine(Pens.Blue, drawingArea.Location, locationOffset);
                         }
 
                         //draw a rectangle on the regular graphics backbuffer if the cell about to be drawn in on screen
@@ -809,6 +822,7 @@ namespace Bratetor.SolriTro
                                 }
                             }
                         }
+                        shade.Dispose();
                     }
                 }
 
