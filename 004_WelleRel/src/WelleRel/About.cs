@@ -256,6 +256,10 @@ namespace WelleRel
             tabPage.TabIndex = 4;
             tabPage.Text = "About";
 
+            panel_AboutBottom.ResumeLayout(false);
+            panel_AboutBottom.PerformLayout();
+            panel_AboutTop.ResumeLayout(false);
+            panel_AboutTop.PerformLayout();
             tabPage.ResumeLayout(false);
         }
 
@@ -278,7 +282,7 @@ namespace WelleRel
         private static void email_label_support_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             link_label_email.LinkVisited = true;
-            System.Diagnostics.Process.Start("mailto://support@vendor.example");
+            System.Diagnostics.Process.Start("mailto:support@vendor.example");
         }
     }
 }
