@@ -135,6 +135,7 @@ namespace WelleRel
             int bdr = Math.Min(cx, cy) / 15;
 
             int radius = bdr - 1;
+            if (fontLrg != null) fontLrg.Dispose();
             fontLrg = new System.Drawing.Font("Arial Bold", 24);
 
             switch (t)
@@ -220,6 +221,7 @@ namespace WelleRel
 
                 g.FillPolygon(myBrush, ptsPolygon);
                 g.DrawPolygon(customPen, ptsPolygon);
+                customPen.Dispose();
             }
 
             StringFormat centre_format = new StringFormat(StringFormatFlags.NoClip);
@@ -229,6 +231,9 @@ namespace WelleRel
 
             String TargetNum = getTargetNum(t);
             g.DrawString(TargetNum, fontLrg, myBrush, ellipseRectangle, centre_format);
+            centre_format.Dispose();
+            myBrush.Dispose();
+            g.Dispose();
    
         }
 
