@@ -83,6 +83,7 @@ namespace WelleRel
       if ((touchController == null) || (touchController.touchControllerType == TouchController.TouchControllerType.NONE))
       {
         exitForm();
+        return;
       }
 
       try
@@ -93,6 +94,7 @@ namespace WelleRel
       {
         Console.WriteLine("e=" + eThrown.ToString());
         exitForm();
+        return;
       }
 
       basicSetupTickCounter++;
@@ -179,6 +181,7 @@ namespace WelleRel
                     if (exitCounter_100ms >= 20)
                     {
                         exitForm();
+                        return;
                     }
                 }
                 else
