@@ -204,7 +204,7 @@ namespace WelleRel
                             label_Guidance.Visible = false;
                             label_UserMessage.Visible = false;
 
-                            panel_Form.CreateGraphics().Clear(System.Drawing.Color.White);
+                            using (System.Drawing.Graphics g = panel_Form.CreateGraphics()) g.Clear(System.Drawing.Color.White);
 
                             String str = "";
 
@@ -343,7 +343,7 @@ namespace WelleRel
                             PlayTones(TonePattern.FingerDown);
                             label_Guidance.Visible = false;
 
-                            panel_Form.CreateGraphics().Clear(System.Drawing.Color.White);
+                            using (System.Drawing.Graphics g = panel_Form.CreateGraphics()) g.Clear(System.Drawing.Color.White);
 
                             if (target == TargetId.CENTRE)
                             {
@@ -405,7 +405,7 @@ namespace WelleRel
                             PlayTones(TonePattern.FingerUp);
                             label_Guidance.Visible = false;
 
-                            panel_Form.CreateGraphics().Clear(System.Drawing.Color.White);
+                            using (System.Drawing.Graphics g = panel_Form.CreateGraphics()) g.Clear(System.Drawing.Color.White);
 
                             label_Guidance.Text = "REMOVE FINGER FROM SENSOR";
                             label_Guidance.ForeColor = System.Drawing.Color.Red;
@@ -451,7 +451,7 @@ namespace WelleRel
                         {
                             label_Guidance.Visible = false;
 
-                            panel_Form.CreateGraphics().Clear(System.Drawing.Color.White);
+                            using (System.Drawing.Graphics g = panel_Form.CreateGraphics()) g.Clear(System.Drawing.Color.White);
 
                             label_Guidance.ForeColor = System.Drawing.Color.Blue;
                             label_Guidance.Text = "Basic Setup Complete\n\nUpdating controller ...";
@@ -481,7 +481,7 @@ namespace WelleRel
                 case States.FAILED_NOISE:
                 case States.FAILED_UNKNOWN_ERROR:
                     {
-                        panel_Form.CreateGraphics().Clear(System.Drawing.Color.White);
+                        using (System.Drawing.Graphics g = panel_Form.CreateGraphics()) g.Clear(System.Drawing.Color.White);
 
                         if (stateSeconds == 0)
                         {
