@@ -152,7 +152,7 @@ namespace WelleRel
 
             touchController.SaveTouchCalibrationData();
             touchController.DisableFlashWrite();
-            touchController.GetDeviceMode();
+            deviceMode = touchController.GetDeviceMode();
             touchController.SetDeviceMode(Bratetor.SolriTro.TouchController.DeviceMode.SINGLE_TOUCH);
             touchController.ResetTouchCalibration();
             touchController.EnableFlashWrite();
@@ -324,6 +324,7 @@ namespace WelleRel
             p1 = new Point(dx2, 0);
             p2 = new Point(dx2, screen_h);
             graph.DrawLine(blackPen, p1, p2);
+            blackPen.Dispose();
 
 
             // Label what's on the screen
@@ -348,7 +349,10 @@ namespace WelleRel
             {
                 fontsize = 10;
             }
-            label_Guidance.Font = new Font("Segoe UI", fontsize, System.Drawing.FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
+            if (label_Guidance.Font.Size != fontsize || label_Guidance.Font.Name != "Segoe UI" || !label_Guidance.Font.Bold)
+            {
+                label_Guidance.Font = new Font("Segoe UI", fontsize, System.Drawing.FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
+            }
         }
 
         internal string setScreen()
@@ -367,6 +371,10 @@ namespace WelleRel
                 this.WindowState = FormWindowState.Normal;
                 this.Location = new System.Drawing.Point(targetScreen.Bounds.Left, targetScreen.Bounds.Top);
                 this.WindowState = FormWindowState.Maximized;
+            }
+            else
+            {
+                targetScreen = System.Windows.Forms.Screen.PrimaryScreen;
             }
             return rtnString;
 	    }
