@@ -67,6 +67,7 @@ namespace WelleRel
 				bool primDevice = false;
 				if (EnumDisplayDevices(null, deviceNum, ref d, 0))
 				{
+					bNoMore = false;
 					if (d.StateFlags.HasFlag(DisplayDeviceStateFlags.AttachedToDesktop))
 					{
 						if (d.StateFlags.HasFlag(DisplayDeviceStateFlags.PrimaryDevice))
