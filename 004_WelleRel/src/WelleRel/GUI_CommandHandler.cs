@@ -279,7 +279,7 @@ namespace WelleRel
                     { ExitConsole(ExitCode.ERROR_BAD_SYNTAX, "Invalid Argument!"); }
             }
             else
-                { ExitConsole(ExitCode.ERROR_INVALID_CONTROLLER, _userCommand.args[0].argument + " is not a valid serial controller\nValid Serial Controllers: \n ZXY100\n ZXY500"); }
+                { ExitConsole(ExitCode.ERROR_INVALID_CONTROLLER, (_userCommand.args.Count > 0 ? _userCommand.args[0].argument : "<None>") + " is not a valid serial controller\nValid Serial Controllers: \n ZXY100\n ZXY500"); }
         }
 
         private void Execute_USBConnection(CommsDetails _commDetails, UserCommand _userCommand)
@@ -309,10 +309,13 @@ namespace WelleRel
 
                             if (index >= 0 && index < controllerList.Count) //Validate The Given Index
                                 { _commDetails.deviceDetails = controllerList[index]; }
+                            else
+                                { ExitConsole(ExitCode.ERROR_INVALID_CONTROLLER, "The entered controller index was invalid, run 'SelsaRexCLI LIST' to see a list of connected controllers and their indexes."); }
 
                             found_controller = true;
                         }
                         catch (FormatException) { ExitConsole(ExitCode.ERROR_INVALID_CONTROLLER, "The entered controller index was invalid, run 'SelsaRexCLI LIST' to see a list of connected controllers and their indexes."); }
+                        catch (OverflowException) { ExitConsole(ExitCode.ERROR_INVALID_CONTROLLER, "The entered controller index was invalid, run 'SelsaRexCLI LIST' to see a list of connected controllers and their indexes."); }
                     }
                     else
                         { ExitConsole(ExitCode.ERROR_BAD_SYNTAX, "No valid controller index was given."); }
@@ -557,6 +560,8 @@ namespace WelleRel
                     ConsoleLoading.RunWhileLoading(() => MVPContainer.InstallWizard_Presenter.Start_InstallWizard_TouchTest(GlobalParameters.controller.GetTouchController(), RunMode.Standard), ConsoleLoading.ConsoleSpinner);
                     Console.Write("\rTouch Test Exited.\n");
                 }
+                else
+                    { ExitConsole(ExitCode.ERROR_FAILED_TO_CONNECT, ""); }
             }
             else
                 { ExitConsole(ExitCode.ERROR_FAILED_TO_CONNECT, "No Controllers Found!"); }
