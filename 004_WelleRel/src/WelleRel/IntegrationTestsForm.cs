@@ -116,6 +116,7 @@ namespace WelleRel
                 label_Bottom.Text = "COMMS FAILURE - press \"ESC\" key";
                 label_Bottom.ForeColor = Color.Red;
                 startExitStateMachine();
+                return;
 
             }//end if the controller is null
 
@@ -259,7 +260,10 @@ namespace WelleRel
             centreTheGraphics();
 
             //restart the timer
-            exitStateMachineTimer.Enabled = true;
+            if (this.Visible && !this.IsDisposed)
+            {
+                exitStateMachineTimer.Enabled = true;
+            }
 
         }
 
