@@ -102,6 +102,9 @@ namespace WelleRel
 		[DllImport("user32.dll")]
 		public static extern int ChangeDisplaySettings(ref DEVMODE lpDevMode, int dwFlags);
 
+		[DllImport("user32.dll")]
+		private static extern int ChangeDisplaySettingsEx(string lpszDeviceName, ref DEVMODE lpDevMode, IntPtr hwnd, int dwflags, IntPtr lParam);
+
 		private static bool GetScreenDEVMODE(string displayName, ref DEVMODE vDevMode)
 		{
 			if (displayName != null)
@@ -159,7 +162,7 @@ namespace WelleRel
 							break;
 					}
 					dm.dmDisplayOrientation = so;
-					if (ChangeDisplaySettings(ref dm, 0) == 0) b = true;
+					if (ChangeDisplaySettingsEx(displayName, ref dm, IntPtr.Zero, 0, IntPtr.Zero) == 0) b = true;
 				}
 			}
 			return b;
