@@ -161,7 +161,7 @@ namespace WelleRel
             {
                 Console.WriteLine(value);
             }
-            return null;
+            return new List<SuggestedValueData>();
         }
 
         private List<SuggestedValueData> ReadJsonFromFile(string _fileName)
@@ -179,7 +179,7 @@ namespace WelleRel
             {
                 Console.WriteLine(ex.ToString());
             }
-            return null;
+            return new List<SuggestedValueData>();
         }
     }
 }
