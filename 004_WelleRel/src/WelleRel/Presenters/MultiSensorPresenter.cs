@@ -552,8 +552,9 @@ namespace WelleRel.Presenters
             {
                 _settings.VW_Columns = _touchController.GetStatusValue(VW_STATUS_NUM_PANELS_X).Value;
                 _settings.VW_Rows = _touchController.GetStatusValue(VW_STATUS_NUM_PANELS_Y).Value;
-                _settings.VW_NumSlaves = (currentSettings.VW_Rows * currentSettings.VW_Columns);
+                _settings.VW_NumSlaves = (_settings.VW_Rows * _settings.VW_Columns);
                 _settings.InternalSkipMask = 0xFFFFFFFFFFFFFFFF;
+                currentSettings = _settings;
             }
         }
 
@@ -722,14 +723,11 @@ namespace WelleRel.Presenters
             //create an internal skip mask from the stored skip mask. This is modified by the user
             ulong tempMask = 0xFFFFFFFFFFFFFFFF;
             tempMask <<= currentSettings.VW_NumSlaves;
-            if (outputValue != 0)
+            if (currentSettings.SkipMask != outputValue)
             {
-                if (currentSettings.SkipMask != outputValue)
-                {
-                    currentSettings.SkipMask = outputValue;
-                }
-                outputValue |= tempMask;
+                currentSettings.SkipMask = outputValue;
             }
+            outputValue |= tempMask;
 
             if (outputValue != currentSettings.InternalSkipMask)
             {
