@@ -75,8 +75,7 @@ namespace WelleRel
                     }
 					else
 					{
-						//If more then one instance is trying to be run at the same time, release mutex and throw up error message
-						mtx.ReleaseMutex();
+						//If more then one instance is trying to be run at the same time, throw up error message
 						MessageBox.Show("Running multiple instances of this program has been disabled", "ERROR", MessageBoxButtons.OK, MessageBoxIcon.Error);
 						commDetails.exitCode = ExitType.SingleInstanceOnly;
 					}
@@ -172,13 +171,24 @@ namespace WelleRel
         }
 
 
+        private static Assembly embeddedJsonAssembly;
+
         private static Assembly AssemblyEmbed_Json(object sender, ResolveEventArgs args)
         {
+            if (new AssemblyName(args.Name).Name != "Newtonsoft.Json")
+            {
+                return null;
+            }
+            if (embeddedJsonAssembly != null)
+            {
+                return embeddedJsonAssembly;
+            }
             using (Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream("WelleRel.EmbeddedAssemblies.Newtonsoft.Json.dll"))
             {
                 byte[] assemblyData = new byte[stream.Length];
                 stream.Read(assemblyData, 0, assemblyData.Length);
-                return Assembly.Load(assemblyData);
+                embeddedJsonAssembly = Assembly.Load(assemblyData);
+                return embeddedJsonAssembly;
             }
         }
 
@@ -215,7 +225,7 @@ namespace WelleRel
                 {
                     if (_argumentsContainer[i].ToUpper().StartsWith("LOG"))
                     {
-                        _argumentsContainer.RemoveRange(i, 2);
+                        _argumentsContainer.RemoveRange(i, Math.Min(2, _argumentsContainer.Count - i));
                     }
                 }
                 
@@ -332,6 +342,7 @@ namespace WelleRel
             catch (Exception ex)
             {
                 Console.WriteLine(ex.Message);
+                MessageBox.Show(ex.Message, "ERROR", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 added = false;
                 if (w1 != null)
                 {
@@ -369,6 +380,7 @@ namespace WelleRel
             catch (Exception ex)
             {
                 Console.WriteLine(ex.Message);
+                MessageBox.Show(ex.Message, "ERROR", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 added = false;
                 if (w2 != null)
                 {
