@@ -209,7 +209,7 @@ namespace WelleRel
             {
                 System.Console.WriteLine(e); //invalid
             }
-            return null;
+            return new List<SuggestedValueData>();
         }
 
         /*
@@ -232,7 +232,7 @@ namespace WelleRel
             {
                 System.Console.WriteLine(e.ToString());
             }
-            return null;
+            return new List<SuggestedValueData>();
         }
     }
 }
