@@ -259,6 +259,11 @@ namespace WelleRel
                         Thread.Sleep(ZXY110_PALM_REJECT_LIMIT_HIGH);
                         retryCount++;
                     }
+                    if (configParam == null)
+                    {
+                        touchController.commsOK = false;
+                        return false;
+                    }
                     DisableTrackBarControlAndUpdateValue(trackBar_NumberOfTouches, configParam.Value);
 
                     UpdateGraphics_NumberOfTouches();
@@ -458,6 +463,7 @@ namespace WelleRel
                 case Bratetor.SolriTro.MsgCode.GET_SINGLE_RAW_DATA:
                 case Bratetor.SolriTro.MsgCode.GET_SYSTEM_REPORT:
                 case Bratetor.SolriTro.MsgCode.GET_CONFIG_PARAM_VALUE:
+                case Bratetor.SolriTro.MsgCode.GET_STATUS_VALUE:
                 case Bratetor.SolriTro.MsgCode.SET_SCANNED_DATA_MODE:
                 case Bratetor.SolriTro.MsgCode.SET_SILENT_TOUCH_DATA_MODE:
                 case Bratetor.SolriTro.MsgCode.START_BOOTLOADER_FROM_APPLICATION:
