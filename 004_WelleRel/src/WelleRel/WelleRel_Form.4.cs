@@ -48,7 +48,15 @@ namespace WelleRel
 
                 LoadConfigurationFile lcf = null;
                 if (touchController != null) { lcf = new LoadConfigurationFile(od.FileName, ref touchController); }
-                if (lcf == null) { return; }
+                if (lcf == null)
+                {
+                    od.Dispose();
+                    pausePolling = false;
+                    no_GetFields = false;
+                    button_SaveConfiguration.Enabled = true;
+                    button_LoadConfiguration.Enabled = true;
+                    return;
+                }
                 lcf.readFile();
 
                 bool okToDownload = false;
@@ -103,6 +111,7 @@ namespace WelleRel
             no_GetFields = false;
             button_SaveConfiguration.Enabled = true;
             button_LoadConfiguration.Enabled = true;
+            od.Dispose();
 
         }
 
@@ -172,6 +181,7 @@ namespace WelleRel
             button_LoadConfiguration.Enabled = true;
             pausePolling = false;
             no_GetFields = false;
+            sd.Dispose();
         }
 
         #endregion LOAD AND SAVE CONFIGURATION BUTTONS
@@ -221,6 +231,10 @@ namespace WelleRel
                         {
                             label_LED_Touch.Visible = true;
                             label_LED_Touch.Text = "Touch";
+                        }
+                        else
+                        {
+                            label_LED_Touch.Visible = false;
                         }
 
                         if (noisy)
