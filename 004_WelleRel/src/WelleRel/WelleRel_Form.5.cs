@@ -579,6 +579,7 @@ namespace WelleRel {
                 frm.KeyPress -= new KeyPressEventHandler(SelsaRex_Screen_Ident_key);
                 frm.Close();
             }
+            this.KeyPress -= new KeyPressEventHandler(SelsaRex_Screen_Ident_key);
             bIdentifyDisplaysVisible = false;
         }//button_MultiDisplay_IdentifyDisplay_Click()
 
