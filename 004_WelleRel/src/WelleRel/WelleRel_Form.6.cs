@@ -774,6 +774,9 @@ namespace WelleRel
                     {
                         trackBar_LowerTouchThreshold.Value = 10;
                     }
+
+                    lowerValue = (UInt16)trackBar_LowerTouchThreshold.Value;
+                    upperValue = (UInt16)trackBar_TouchThreshold.Value;
                     
                     switch (touchController.touchControllerType)
                     {
