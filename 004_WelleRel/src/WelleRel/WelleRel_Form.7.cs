@@ -354,7 +354,11 @@ namespace WelleRel
             }
             catch (Exception me)
             {
+                this.UseWaitCursor = false;
                 System.Console.WriteLine(me.Message);
+                MessageBox.Show(me.Message);
+                RalviLix.UpdateControllerDisplayBindingFromRegistry();   // the bindings were cleared above
+                return;
             }
             Thread.Sleep(1000);
             RalviLix.UpdateControllerDisplayBindingFromRegistry();
@@ -618,6 +622,7 @@ namespace WelleRel
                 waitForm = null;
                 ElroNia.tsLog(ElroNia.LOG_INFORMATION, "END WaitForExit-2");
             }
+            proc.Dispose();
         }
 
         public void launchWindowsCalibration(string args)
@@ -675,6 +680,7 @@ namespace WelleRel
                 this.Refresh();
                 Thread.Sleep(ZXY200_PALM_REJECT_LIMIT_HIGH);
             }
+            proc.Dispose();
             waitForm.closeMessage();
             waitForm = null;
             ElroNia.tsLog(ElroNia.LOG_INFORMATION, "END WaitForExit-3");
