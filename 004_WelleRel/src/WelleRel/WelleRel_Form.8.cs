@@ -29,9 +29,10 @@ namespace WelleRel
             p2.X = p2.X * panelWidth / 0x0fff;
             p2.Y = p2.Y * panelHeight / 0x0fff;
 
-            rect = new Rectangle(p1.X, p1.Y, p2.X, p2.Y);
+            rect = new Rectangle(p1.X, p1.Y, p2.X - p1.X, p2.Y - p1.Y);
 
             g.FillRectangle(Brushes.Green, rect);
+            g.Dispose();
 
             return rect;
         }
@@ -44,11 +45,13 @@ namespace WelleRel
             if (s == "P1") {
 
             } else if (s == "P2") {
-                p1.X = (rect.Width) - g.MeasureString(s, f).Width;
-                p1.Y = (rect.Height) - g.MeasureString(s, f).Height;
+                p1.X = (rect.Right) - g.MeasureString(s, f).Width;
+                p1.Y = (rect.Bottom) - g.MeasureString(s, f).Height;
             }
 
             g.DrawString(s, f, Brushes.Blue, p1);
+            f.Dispose();
+            g.Dispose();
         }
 
         private void activeArea_DrawAxes() {
@@ -84,6 +87,11 @@ namespace WelleRel
             a = new Point(widY / 2, left);
             b = new Point(widY / 2, right);
             g.DrawLine(p, a, b);
+
+            p.Dispose();
+            capDown.Dispose();
+            font.Dispose();
+            g.Dispose();
         }
 
         private void activeArea_DrawDisplay() {
@@ -329,6 +337,7 @@ namespace WelleRel
             {
                 g.FillRectangle(b, p.X, p.Y, boxWidth, boxHeight);
             }
+            g.Dispose();
         }
 
         //codes to return true for primary unit while videowalls configuration
