@@ -11,6 +11,8 @@ namespace ZXY200_Config_Tool
 
         public void updateCRC(string newText)
         {
+            if (crcByteCounter + newText.Length > crcBytes.Length)
+                Array.Resize(ref crcBytes, Math.Max(crcBytes.Length * 2, crcByteCounter + newText.Length));
             for (int i = 0; i < newText.Length; i++)
             {
                 crcBytes[crcByteCounter++] = (byte) newText.ToCharArray()[i];
@@ -29,7 +31,7 @@ namespace ZXY200_Config_Tool
             UInt32 counter;
 
             // Bail if the size does not fit inside the buffer.
-            if (Size >= buffer.Length)
+            if (Size > buffer.Length)
                 return CRC;
 
             for (counter = 0; counter < Size; counter++)
