@@ -556,6 +556,7 @@ namespace ZXY200_Config_Tool
                 System.Drawing.PointF[] arrowhead = { ap, a1, a2 };
                 g.FillPolygon(blue, arrowhead);
                 g.DrawPolygon(blue2, arrowhead);
+                blue2.Dispose();
             }
 
 
@@ -564,6 +565,9 @@ namespace ZXY200_Config_Tool
             strFormat.LineAlignment = StringAlignment.Center;
             blue.Color = System.Drawing.Color.White;
             g.DrawString(getTargetNum(t), fontLrg, blue, circle, strFormat);
+            strFormat.Dispose();
+            blue.Dispose();
+            g.Dispose();
 
         }
 
@@ -615,7 +619,7 @@ namespace ZXY200_Config_Tool
                         panel_GuidedSetup.Visible = true;
                         label_UserMessages.Visible = false;
 
-                        CreateGraphics().Clear(Color.White);  // in case target is NOT centre
+                        using (Graphics gClear = CreateGraphics()) gClear.Clear(Color.White);  // in case target is NOT centre
 
                         label_UserMessages.Text = "Setting Factory Defaults\nand Equalizing Sensor\n\nDO NOT TOUCH THE SENSOR\n";
                         label_UserMessages.ForeColor = System.Drawing.Color.Red;
@@ -699,7 +703,7 @@ namespace ZXY200_Config_Tool
                     {
                         label_UserMessages.Visible = false;
 
-                        CreateGraphics().Clear(Color.White);  // in case target is NOT centre
+                        using (Graphics gClear = CreateGraphics()) gClear.Clear(Color.White);  // in case target is NOT centre
 
                         if (target == TargetID.CENTRE)
                         {
@@ -774,7 +778,7 @@ namespace ZXY200_Config_Tool
                         label_UserMessages.Visible = false;
                         label_HiddenMessages.Visible = false;
 
-                        CreateGraphics().Clear(Color.White);  // to remove the target circle
+                        using (Graphics gClear = CreateGraphics()) gClear.Clear(Color.White);  // to remove the target circle
 
                         label_UserMessages.Text = "REMOVE FINGER FROM SENSOR";
                         label_UserMessages.ForeColor = System.Drawing.Color.Red;
@@ -820,7 +824,7 @@ namespace ZXY200_Config_Tool
                     {
                         label_UserMessages.Visible = false;
 
-                        CreateGraphics().Clear(Color.White);  // in case target is NOT centre
+                        using (Graphics gClear = CreateGraphics()) gClear.Clear(Color.White);  // in case target is NOT centre
 
                         processData();
                         applySettings();
@@ -839,7 +843,7 @@ namespace ZXY200_Config_Tool
                     if (stateSeconds == 0)
                     {
                         label_UserMessages.Visible = false;
-                        panel_GuidedSetup.CreateGraphics().Clear(System.Drawing.Color.White);
+                        using (Graphics gClear = panel_GuidedSetup.CreateGraphics()) gClear.Clear(System.Drawing.Color.White);
 
                         label_UserMessages.Text = "ERROR. Unable to detect touch\n\n Please see Integration Manual\n\nPress \"ESC\" key to exit";
                         label_UserMessages.ForeColor = System.Drawing.Color.Red;
@@ -861,7 +865,7 @@ namespace ZXY200_Config_Tool
                     {
                         label_UserMessages.Visible = false;
 
-                        panel_GuidedSetup.CreateGraphics().Clear(System.Drawing.Color.White);
+                        using (Graphics gClear = panel_GuidedSetup.CreateGraphics()) gClear.Clear(System.Drawing.Color.White);
                         label_UserMessages.Text = "ERROR. Unable to confirm touch removal"
                             + "\n\nProbable noise issue\n\nPress \"ESC\" key to exit";
                         label_UserMessages.ForeColor = System.Drawing.Color.Red;
@@ -881,7 +885,7 @@ namespace ZXY200_Config_Tool
 
                     if (stateSeconds == 0)
                     {
-                        panel_GuidedSetup.CreateGraphics().Clear(System.Drawing.Color.White);
+                        using (Graphics gClear = panel_GuidedSetup.CreateGraphics()) gClear.Clear(System.Drawing.Color.White);
 
                         label_UserMessages.Text = "ERROR. Unexpected Fault\n\nPress \"ESC\" key to exit";
                         label_UserMessages.ForeColor = System.Drawing.Color.Red;
