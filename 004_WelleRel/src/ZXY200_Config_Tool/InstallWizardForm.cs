@@ -324,7 +324,7 @@ namespace ZXY200_Config_Tool
                     break;
 
                 case InstallCheckStates.SENSOR_DETECTED:
-                    numActiveCells = TouchController.GetStatusParam((byte)ZXYController.StatusParameterID.TouchActiveCells).Value;
+                    numActiveCells = TouchController.GetStatusParam((byte)ZXYController.StatusParameterID.TouchActiveCells)?.Value ?? 0;
                     if (numActiveCells == (ushort)0)
                     {
                         setResult(InstallCheckTests.SENSOR_DETECTED, "FAIL", "Check flexible cable connections between sensor and controller");
