@@ -126,15 +126,29 @@ namespace ZXY200_Config_Tool
             paramCount = 0;
             totalParams = 0;
 
-            while (!sr.EndOfStream)
+            try
             {
-                preprocessLineFromConfigFile();
+                while (!sr.EndOfStream)
+                {
+                    preprocessLineFromConfigFile();
+                }
+            }
+            catch (FormatException)
+            {
+                parseErrorsFound = true;    // a CONFIG or Validation value that is not hex
+            }
+            catch (OverflowException)
+            {
+                parseErrorsFound = true;
+            }
+            finally
+            {
+                sr.Close();
+                sr.Dispose();
             }
 
             totalParams = paramCount;
             paramCount = 0;
-            sr.Close();
-            sr.Dispose();
 
             int stage = 0;
             while (bAbort == false)
