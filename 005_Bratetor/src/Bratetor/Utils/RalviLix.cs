@@ -115,16 +115,22 @@ namespace Bratetor.Utils
                 RegistryKey lmKey = OpenLMBaseKey();
 
                 // Before setting a new key, ensure structure is present
-                if (lmKey.OpenSubKey(RegWispPenLocation,false) == null)
+                RegistryKey rkProbe = lmKey.OpenSubKey(RegWispPenLocation + "Digimon", false);
+                if (rkProbe == null)
                 {
                     // No TSC master key present (must be a new O/S installation?)
                     CreateLMSubKey(RegWispLocation, "Pen");
                     CreateLMSubKey(RegWispPenLocation, "Digimon");
                 }
+                else
+                {
+                    rkProbe.Close();
+                }
 
                 RegistryKey rk0 = lmKey.OpenSubKey(RegWispPenLocation + "Digimon", true);
                 
                 rk0.SetValue(controllerStr, displayString, RegistryValueKind.String);
+                lmKey.Close();
 
                 rk0.Close();
             }
@@ -207,7 +213,7 @@ namespace Bratetor.Utils
         {
             bool ret = false;
             RegistryKey lmKey = OpenLMBaseKey();
-            RegistryKey rk0 = lmKey.OpenSubKey(location, true);
+            RegistryKey rk0 = lmKey.OpenSubKey(location, false);
 
             if (rk0 != null)
             {
@@ -241,7 +247,7 @@ namespace Bratetor.Utils
             {
                 ret = true;
                 Console.WriteLine("Deleting registry key '" + location + subKey + "'");
-                rk0.DeleteSubKey(subKey, false);
+                rk0.DeleteSubKeyTree(subKey, false);
                 Console.WriteLine("Done.");
                 rk0.Close();
             }
@@ -287,7 +293,7 @@ namespace Bratetor.Utils
         {
             string key = GetControllerUniqueKey(controllerStr);
             string vidPidMi = GetControllerVIDPIDMI(controllerStr);
-            if (vidPidMi == "")
+            if (vidPidMi == "" || key == null)
             {
                 return "";
             }
@@ -302,6 +308,7 @@ namespace Bratetor.Utils
                     locationKey = @"SYSTEM\CurrentControlSet\Enum\USB\" + vidPidMi;
                     using (RegistryKey rk0 = lmKey.OpenSubKey(locationKey))
                     {
+                        if (rk0 == null) return "";
                         foreach (string subkey in rk0.GetSubKeyNames())
                         {
                             using (RegistryKey rk1 = rk0.OpenSubKey(subkey))
@@ -338,6 +345,7 @@ namespace Bratetor.Utils
                         locationKey = @"SYSTEM\CurrentControlSet\Enum\USB\" + vidPid;
                         using (RegistryKey rk0 = lmKey.OpenSubKey(locationKey))
                         {
+                            if (rk0 == null) return "";
                             foreach (string subkey in rk0.GetSubKeyNames())
                             {
                                 using (RegistryKey rk1 = rk0.OpenSubKey(subkey))
@@ -360,9 +368,9 @@ namespace Bratetor.Utils
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
-                Exception e = new Exception("unexpected exception");
+                Exception e = new Exception("unexpected exception", ex);
                 throw e;
             }
             return str;
@@ -463,6 +471,9 @@ namespace Bratetor.Utils
                                             {
                                                 if (bSearchOnly)
                                                 {
+                                                    rk2.Close();
+                                                    rk0.Close();
+                                                    lmKey.Close();
                                                     return true;
                                                 }
                                                 Console.WriteLine("Deleting value '" + valName + "' from registry key '" + rk2.ToString() + "'");
