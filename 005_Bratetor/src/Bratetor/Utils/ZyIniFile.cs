@@ -68,7 +68,7 @@ namespace Bratetor.Utils
         private void appendToFile(string s)
         {
             // We want 'newlines' to be valid in windows
-            string s2 = s.Replace("\n", "\r\n");
+            string s2 = s.Replace("\r\n", "\n").Replace("\n", "\r\n");
 
             using (StreamWriter w = File.AppendText(filePath))
             {
@@ -102,7 +102,7 @@ namespace Bratetor.Utils
         /// </summary>
         public void WriteDateLine()
         {
-            string DateOut = String.Format("{0:yyyy/MM/dd/MM HH:mm:ss}", DateTime.Now);
+            string DateOut = String.Format("{0:yyyy/MM/dd HH:mm:ss}", DateTime.Now);
             appendToFile(DateOut + "\r\n");
         }
     }
