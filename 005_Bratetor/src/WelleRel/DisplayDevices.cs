@@ -216,6 +216,7 @@ namespace WelleRel
                 bool isPrimaryDisplay = false;
                 if (EnumDisplayDevices(null, iDevNum, ref device, 0))
                 {
+                    allDone = false; // Keep going past unattached adapters
                     if (device.StateFlags.HasFlag(DisplayDeviceStateFlags.AttachedToDesktop))
                     {
                         if (device.StateFlags.HasFlag(DisplayDeviceStateFlags.PrimaryDevice))
@@ -419,6 +420,7 @@ namespace WelleRel
                 }
 
                 Microsoft.Win32.RegistryKey enumKey = lmKey.OpenSubKey(@"SYSTEM\CurrentControlSet\Enum\DISPLAY");
+                lmKey.Dispose();
                 if (enumKey == null)
                 {
                     return null;
@@ -426,11 +428,12 @@ namespace WelleRel
 
                 int len = 0;
 
+                using (enumKey)
                 foreach (string keyName in enumKey.GetSubKeyNames())
                 {
                     if (keyName.Contains(display))
                     {
-                        Microsoft.Win32.RegistryKey displayTypeKey = enumKey.OpenSubKey(keyName);
+                        using (Microsoft.Win32.RegistryKey displayTypeKey = enumKey.OpenSubKey(keyName))
                         foreach (string subkey in displayTypeKey.GetSubKeyNames())
                         {
                             if (subkey.Contains(code))
@@ -441,6 +444,7 @@ namespace WelleRel
                                 if (dataKey != null)
                                 {
                                     Byte[] edid = (Byte[])(dataKey.GetValue("EDID"));
+                                    dataKey.Dispose();
                                     if (edid != null)
                                     {
                                         System.Char[] cs = new System.Char[45];
