@@ -229,6 +229,13 @@ namespace Bratetor.Widgets
             }
             // The null check above makes a second call harmless once the timer has been cleared.
             TimeoutTimer = null;
+            foreach (var c in circle)
+            {
+                if (c != null)
+                {
+                    c.Dispose();
+                }
+            }
         }
         
         /// <summary>
@@ -287,8 +294,17 @@ namespace Bratetor.Widgets
                 CalibData = TouchController.GlobalCalibrationData;
             }
 
+            //get the values of the calibrated structure before any changes
+            var oldCalibZM1 = CalibData.lessThanHorzMeanScale;
+            var oldCalibZM2 = CalibData.lessThanVertMeanScale;
+            var oldCalibMM1 = CalibData.moreThanHorzMeanScale;
+            var oldCalibMM2 = CalibData.moreThanVertMeanScale;
+            var oldCentreHorizontal = CalibData.ScreenCenterHorizontal;
+            var oldCentreVertical = CalibData.ScreenCenterVertical;
+
             g = CreateGraphics();
             g.SmoothingMode = SmoothingMode.HighQuality;
+            g.Dispose();
             for (var i = 0; i < circle.Length; i++)
             {
                 // The circles are rebuilt on every call, so their positions follow the ScreenArea
@@ -327,6 +343,13 @@ namespace Bratetor.Widgets
                 p.Add(c.location);
             }
 
+            // calculateFrom writes into the formula objects, so fresh ones keep the formulas
+            // saved above intact for the restore below.
+            CalibData.lessThanHorzMeanScale = new SLFormula();
+            CalibData.lessThanVertMeanScale = new SLFormula();
+            CalibData.moreThanHorzMeanScale = new SLFormula();
+            CalibData.moreThanVertMeanScale = new SLFormula();
+
             // The ideal points are the circle centres in screen coordinates, given in the same
             // index order as the measured averages.
             Calibrate(p.ToArray(), CalculateAverageTouchCentres());
@@ -337,12 +360,18 @@ namespace Bratetor.Widgets
             //reset the calibration structure to the values before entering the CalibrationDialog
             if (result != DialogResult.Yes)
             {
-                // Only the global formulas are restored here. The screen centre values written by
-                // CalculateMouseScaling are not reset.
+                // The formulas and screen centre values written by CalculateMouseScaling are
+                // restored here.
                 TouchController.GlobalCalibrationData.lessThanHorzMeanScale = oldFormulaZM1;
                 TouchController.GlobalCalibrationData.lessThanVertMeanScale = oldFormulaZM2;
                 TouchController.GlobalCalibrationData.moreThanHorzMeanScale = oldFormulaMM1;
                 TouchController.GlobalCalibrationData.moreThanVertMeanScale = oldFormulaMM2;
+                CalibData.lessThanHorzMeanScale = oldCalibZM1;
+                CalibData.lessThanVertMeanScale = oldCalibZM2;
+                CalibData.moreThanHorzMeanScale = oldCalibMM1;
+                CalibData.moreThanVertMeanScale = oldCalibMM2;
+                CalibData.ScreenCenterHorizontal = oldCentreHorizontal;
+                CalibData.ScreenCenterVertical = oldCentreVertical;
             }
 
             // This runs whether the user answered Yes or No.
@@ -780,7 +809,10 @@ namespace Bratetor.Widgets
             public void DrawDone(Graphics g)
             {
                 Draw(g);
-                g.DrawString("OK", new Font("Arial", 14), Brushes.Green, location.X - 17, location.Y - 10);
+                using (var f = new Font("Arial", 14))
+                {
+                    g.DrawString("OK", f, Brushes.Green, location.X - 17, location.Y - 10);
+                }
             }
 
             /// <summary>
@@ -793,7 +825,20 @@ namespace Bratetor.Widgets
             public void DrawDoneAndAwaiting(Graphics g)
             {
                 Draw(g);
-                g.DrawString("OK", new Font("Arial", 14), Brushes.Green, location.X - 17, location.Y - 50);
+                using (var f = new Font("Arial", 14))
+                {
+                    g.DrawString("OK", f, Brushes.Green, location.X - 17, location.Y - 50);
+                }
+            }
+
+            /// <summary>
+            /// Releases the graphics resources of the <see cref="CalibrationCircle"/>
+            /// </summary>
+            public void Dispose()
+            {
+                pgb.Dispose();
+                pth.Dispose();
+                brSolid.Dispose();
             }
 
             /// <summary>
