@@ -46,7 +46,7 @@ namespace Bratetor.Widgets
             bool new_invertX,
             bool new_invertY,
             bool new_swapXY)            : this( numColumnsOnController,numRowsOnController,
-                                                (ushort) 0, numColumnsOnController, (ushort) 0, numRowsOnController,
+                                                (ushort) 1, numColumnsOnController, (ushort) 1, numRowsOnController,
                                                 new_invertX, new_invertY, new_swapXY)
         {
 
@@ -414,10 +414,10 @@ namespace Bratetor.Widgets
 
             for (int i = 0; i < numDisplayColumns; i++)
             {
-                if (baseRect.Width * i < x && baseRect.Width * i + baseRect.Width > x)
+                if ((baseRect.Width + CellPadding) * i < x && (baseRect.Width + CellPadding) * i + baseRect.Width > x)
                     for (int j = 0; j < numDisplayRows; j++)
                     {
-                        if (baseRect.Height * j < y && baseRect.Height * j + baseRect.Height > y)
+                        if ((baseRect.Height + CellPadding) * j < y && (baseRect.Height + CellPadding) * j + baseRect.Height > y)
                         {
                             return cell[i, j];
                         }   
@@ -472,6 +472,13 @@ namespace Bratetor.Widgets
 
             cellWidth = (ushort)cellWidthFloat;
             cellHeight = (ushort)cellHeightFloat;
+
+            if (gBackBuffer != null)
+                gBackBuffer.Dispose();
+            if (bmp != null)
+                bmp.Dispose();
+            if (stringFont != null)
+                stringFont.Dispose();
 
             if (this.Width != 0 && this.Height != 0)
                 bmp = new Bitmap(this.Width, this.Height);
@@ -605,7 +612,8 @@ namespace Bratetor.Widgets
 
                         rotateFunc(ref p);
 
-                        gBackBuffer.FillRectangle(cellBrush, cell[p.X, p.Y].rectangle);
+                        gBackBuffer.FillRectangle(cellBrush, cell[columnIndex, rowIndex].rectangle);
+                        cellBrush.Dispose();
 
                         if (ShowDataValues)
                             gBackBuffer.DrawString(thisCellValue.ToString(),
@@ -667,6 +675,7 @@ namespace Bratetor.Widgets
                             cellBrush = new SolidBrush(cellColor);
 
                             gBackBuffer.FillRectangle(cellBrush, cell[columnIndex, rowIndex].rectangle);
+                            cellBrush.Dispose();
 
                             if (ShowDataValues && myDataBuffer[p.Y, p.X] != 0)
                             {
@@ -697,6 +706,7 @@ namespace Bratetor.Widgets
                         }
                     }
                 }
+                gridPen.Dispose();
             }
 
             gFrontBuffer.DrawImageUnscaled(bmp, 0, 0);
