@@ -5,6 +5,7 @@
  */
 using System.Windows.Forms;
 using System.ComponentModel;
+using System.Threading;
 
 
 namespace Bratetor.Widgets
@@ -47,12 +48,12 @@ namespace Bratetor.Widgets
             InstanceID = NextInstanceID++;
 
             // Store the instance count
-            ClassInstanceCount++;
+            Interlocked.Increment(ref ClassInstanceCount);
         }
 
         ~FlexiTailSelector()
         {
-            ClassInstanceCount--;
+            Interlocked.Decrement(ref ClassInstanceCount);
         }
 
         #region Container Support Stuff
@@ -67,7 +68,7 @@ namespace Bratetor.Widgets
             InstanceID = NextInstanceID++;
 
             // Store the instance count
-            ClassInstanceCount++;
+            Interlocked.Increment(ref ClassInstanceCount);
         }
 
         private void InitializeComponent()
