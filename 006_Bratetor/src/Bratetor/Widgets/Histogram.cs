@@ -91,14 +91,14 @@ namespace Bratetor.Widgets
 
         public class HistogramForCells : Histogram
         {
-            public HistogramForCells() : this(100)
+            public HistogramForCells() : this(256)
             {
             }
 
             public HistogramForCells(int MaxValue)
             {
-                // 257 bins cover the values 0 to 256.
-                bin = new int[257];
+                // The + 1 gives MaxValue its own bin; the default of 256 gives 257 bins.
+                bin = new int[MaxValue + 1];
             }
 
             /// <summary>
@@ -108,9 +108,6 @@ namespace Bratetor.Widgets
             public void Count(double[,] data)
             {
                 if (!Acummulate) for (int i = 0; i < bin.Length; i++) bin[i] = 0;
-
-                for (int i = 0; i < bin.GetUpperBound(0) + 1; i++)
-                    bin[i] = 0;
 
                 for (int i = 0; i < data.GetUpperBound(0) + 1; i++)
                 {
@@ -130,9 +127,6 @@ namespace Bratetor.Widgets
             {
                 if (!Acummulate) for (int i = 0; i < bin.Length; i++) bin[i] = 0;
 
-                for(int i = 0; i < (bin.GetUpperBound(0) + 1); i++)
-                    bin[i] = 0;
-
                 for (int i = 0; i < data.GetUpperBound(0) + 1; i++)
                 {
                     for (int j = 0; j < data.GetUpperBound(1) + 1; j++)
@@ -145,10 +139,10 @@ namespace Bratetor.Widgets
                 if (this.Visible) this.Invalidate();
                 if (ShowCurrentTotal)
                 {
-                    // Example: a 48 by 80 array gives upper bounds 47 and 79, so the divisor is 47
-                    // * 79 * 255 = 946,815; with totalValue at 94,681 and a height of 100,
+                    // Example: a 48 by 80 array gives lengths 48 and 80, so the divisor is 48
+                    // * 80 * 255 = 979,200; with totalValue at 97,920 and a height of 100,
                     // totalHeight comes out as 10.
-                    totalHeight = (int)(this.Height * ((double)totalValue / (data.GetUpperBound(0) * data.GetUpperBound(1) * 255)));
+                    totalHeight = (int)(this.Height * ((double)totalValue / (data.GetLength(0) * data.GetLength(1) * 255)));
                     
                 }
             }
@@ -156,9 +150,6 @@ namespace Bratetor.Widgets
             public void Count(int[,] data)
             {
                 if (!Acummulate) for (int i = 0; i < bin.Length; i++) bin[i] = 0;
-
-                for (int i = 0; i < bin.GetUpperBound(0) + 1; i++)
-                    bin[i] = 0;
 
                 for (int i = 0; i < data.GetUpperBound(0) + 1; i++)
                 {
@@ -179,6 +170,10 @@ namespace Bratetor.Widgets
         /// Points of the totals trace, one per paint, reused in a ring.
         /// </summary>
         Point[] HistoryOfTotals = new Point[255];
+        /// <summary>
+        /// Marks which points of HistoryOfTotals have been written.
+        /// </summary>
+        bool[] HistorySet = new bool[255];
         /// <summary>
         /// Pixels of bar height per count in a bin; the totals trace is scaled by it too.
         /// </summary>
@@ -359,7 +354,8 @@ namespace Bratetor.Widgets
                 for (int i = 0; i < bin.Length; i++)
                 {
                     if(bin[i] > 0)
-                    g.DrawLine(new Pen(BinColorMap.Remap(i)), (i * ((float)Width / bin.Length)), Height - 2, (i * ((float)Width / bin.Length)), Height - bin[i] * Multiplier - 2);
+                    using (Pen mapPen = new Pen(BinColorMap.Remap(i)))
+                        g.DrawLine(mapPen, (i * ((float)Width / bin.Length)), Height - 2, (i * ((float)Width / bin.Length)), Height - bin[i] * Multiplier - 2);
                 }
             }
             else
@@ -384,7 +380,12 @@ namespace Bratetor.Widgets
                 // 200 cycles it through 1 to 199 and then 0, one step per paint.
                 FrameCounter = (FrameCounter + 1) % Math.Min(this.Width, HistoryOfTotals.Length);
                 HistoryOfTotals[FrameCounter] = new Point(FrameCounter, this.Height - (int)((totalHeight * multiplier)));
-                g.DrawLines(currentTotalPen, HistoryOfTotals);
+                HistorySet[FrameCounter] = true;
+                for (int i = 1; i < Math.Min(this.Width, HistoryOfTotals.Length); i++)
+                {
+                    if (HistorySet[i - 1] && HistorySet[i])
+                        g.DrawLine(currentTotalPen, HistoryOfTotals[i - 1], HistoryOfTotals[i]);
+                }
             }
         }
         #endregion
