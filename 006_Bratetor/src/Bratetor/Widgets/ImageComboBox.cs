@@ -47,6 +47,7 @@ namespace Bratetor.Widgets
             // drawn.
             Size imageSize = imageList.ImageSize;
             Rectangle bounds = ea.Bounds;
+            SolidBrush foreBrush = new SolidBrush(ea.ForeColor);
 
             try
             {
@@ -61,20 +62,24 @@ namespace Bratetor.Widgets
                     // Text starts one icon width to the right; with 16-pixel icons, it is 16
                     // pixels in from the left edge.
                     ea.Graphics.DrawString(item.Text,
-                        ea.Font, new SolidBrush(ea.ForeColor),
+                        ea.Font, foreBrush,
                         bounds.Left + imageSize.Width, bounds.Top);
                 }
                 else
                 {
-                    ea.Graphics.DrawString(item.Text, ea.Font, new SolidBrush(ea.ForeColor), bounds.Left, bounds.Top);
+                    ea.Graphics.DrawString(item.Text, ea.Font, foreBrush, bounds.Left, bounds.Top);
                 }
             }
             catch
             {
                 if (ea.Index != -1)
-                    ea.Graphics.DrawString(Items[ea.Index].ToString(), ea.Font, new SolidBrush(ea.ForeColor), bounds.Left, bounds.Top);
+                    ea.Graphics.DrawString(Items[ea.Index].ToString(), ea.Font, foreBrush, bounds.Left, bounds.Top);
                 else
-                    ea.Graphics.DrawString(Text, ea.Font, new SolidBrush(ea.ForeColor), bounds.Left, bounds.Top);
+                    ea.Graphics.DrawString(Text, ea.Font, foreBrush, bounds.Left, bounds.Top);
+            }
+            finally
+            {
+                foreBrush.Dispose();
             }
             base.OnDrawItem(ea);
         }
