@@ -157,6 +157,7 @@ namespace Bratetor.Widgets
             rotateWireValuesFunc = new rotateDelegateType(this.rotate0);
             mvAvgXPeak = new MovingAverage(MaxWireAvgCount);
             mvAvgYPeak = new MovingAverage(MaxWireAvgCount);
+            this.Resize += new EventHandler(wireLevelDisplay_Resize);
             NumberOfWiresX = newNumberOfWiresX;
             NumberOfWiresY = newNumberOfWiresY;
             this.FPS = 0;
@@ -178,7 +179,6 @@ namespace Bratetor.Widgets
                           ControlStyles.AllPaintingInWmPaint |
                           ControlStyles.DoubleBuffer,
                           true);
-            this.Resize += wireLevelDisplay_Resize;
         }
 
         public void RecalculateWirePositions()
@@ -209,9 +209,9 @@ namespace Bratetor.Widgets
         }
         private void rotate90()
         {
-            Array.Copy(yWires, xWiresRotated, xWires.Length);
+            Array.Copy(yWires, xWiresRotated, Math.Min(yWires.Length, xWiresRotated.Length));
             Array.Reverse(xWiresRotated);
-            Array.Copy(xWires, yWiresRotated, yWires.Length);
+            Array.Copy(xWires, yWiresRotated, Math.Min(xWires.Length, yWiresRotated.Length));
         }
 
         private void rotate180()
@@ -224,8 +224,8 @@ namespace Bratetor.Widgets
 
         private void rotate270()
         {
-            Array.Copy(yWires, xWiresRotated, xWires.Length);
-            Array.Copy(xWires, yWiresRotated, yWires.Length);
+            Array.Copy(yWires, xWiresRotated, Math.Min(yWires.Length, xWiresRotated.Length));
+            Array.Copy(xWires, yWiresRotated, Math.Min(xWires.Length, yWiresRotated.Length));
             Array.Reverse(yWiresRotated);
         }
 
@@ -443,7 +443,8 @@ namespace Bratetor.Widgets
         {
             base.OnPaint(pe);
             g = pe.Graphics;
-            axisPen = new Pen(Color.Black);
+            if (axisPen == null)
+                axisPen = new Pen(Color.Black);
 
             if (VerticalWiresPosition.Bottom == wirePositionsV)
                 g.Transform = new Matrix(1, 0, 0, -1, 0, this.Height - 2); //flip top/bottom if necessary
@@ -603,7 +604,7 @@ namespace Bratetor.Widgets
                 {
                     if (firstTouch)
                     {
-                        for (byte i = 0; i < (pressureHistoryLength - 1); i++)
+                        for (int i = 0; i < (pressureHistoryLength - 1); i++)
                         {
                             PointHistory_X[i].X = MaxPoint_X.X;
                             PointHistory_X[i].Y = MaxPoint_X.Y;
@@ -613,7 +614,7 @@ namespace Bratetor.Widgets
                     }
                     else
                     {
-                        for (byte i = 0; i < (pressureHistoryLength - 1); i++)
+                        for (int i = 0; i < (pressureHistoryLength - 1); i++)
                         {
                             PointHistory_X[i].X = PointHistory_X[i + 1].X;
                             PointHistory_X[i].Y = PointHistory_X[i + 1].Y;
@@ -625,7 +626,7 @@ namespace Bratetor.Widgets
                     PointHistory_X[pressureHistoryLength - 1].Y = MaxPoint_X.Y;
                     PointHistory_Y[pressureHistoryLength - 1].X = MaxPoint_Y.X;
                     PointHistory_Y[pressureHistoryLength - 1].Y = MaxPoint_Y.Y;
-                    for (byte i = 0; i < (pressureHistoryLength - 1); i++)
+                    for (int i = 0; i < (pressureHistoryLength - 1); i++)
                     {
                         g.DrawLine(pressurePen, PointHistory_X[i], PointHistory_X[i + 1]);
                         g.DrawLine(pressurePen, PointHistory_Y[i], PointHistory_Y[i + 1]);
