@@ -33,12 +33,12 @@ namespace Bratetor.Widgets
                 {
                     try
                     {
-                        if (CurrentLine < Lines.Length)
+                        if (Lines.Length > 0)
                         {
                             // Backspace is swallowed on an empty last line, so it cannot join the
-                            // line onto the one above. The second condition is always false, since
-                            // CurrentLine is the last line index.
-                            if (Lines[CurrentLine].Length == 0 || CurrentLine != Lines.Length - 1)
+                            // line onto the one above. The last logical line is used, since
+                            // display rows differ from logical lines when word wrap is on.
+                            if (Lines[Lines.Length - 1].Length == 0)
                             {
                                 return true;
                             }
@@ -64,10 +64,10 @@ namespace Bratetor.Widgets
                         /// Recall the last command entered.
                         /// 
                         if (lastCmd != "")
-                            if (Lines[Lines.Length-1] != lastCmd)
+                            if (Lines.Length == 0 || Lines[Lines.Length-1] != lastCmd)
                             {
                                 SuspendLayout();
-                                if(Lines[Lines.Length-1].Length>0)
+                                if(Lines.Length > 0 && Lines[Lines.Length-1].Length>0)
                                     Text = Text.Remove(Text.Length - Lines[Lines.Length - 1].Length);
                                 AppendText(lastCmd);
                                 SelectionStart = Text.Length;
@@ -82,7 +82,7 @@ namespace Bratetor.Widgets
                         /// Upon entry of the command carriage return.
                         /// Remember the command entered.
                         /// 
-                        lastCmd = Lines[Lines.Length - 1];
+                        lastCmd = Lines.Length > 0 ? Lines[Lines.Length - 1] : "";
                         break;
                 }
             }
