@@ -126,12 +126,16 @@ namespace ZXY200_Config_Tool
                 // Remove 'abberant' pixels until the width and height divide exactly
                 CellWidthPossible -= this.Width % (XWires + CellPadding);
                 CellHeightPossible -= this.Height % (YWires + CellPadding);
+                CellWidthPossible -= XWires * CellPadding;
+                CellHeightPossible -= YWires * CellPadding;
 
                 CellWidth = (int)(CellWidthPossible / XWires);
                 CellHeight = (int)(CellHeightPossible / YWires);
             }
 
             // Create a new back buffer
+            if (gBackBuffer != null) gBackBuffer.Dispose();
+            if (bmp != null) bmp.Dispose();
             if (this.Width != 0 && this.Height != 0)
             {
                 bmp = new Bitmap(this.Width, this.Height);
@@ -211,6 +215,7 @@ namespace ZXY200_Config_Tool
                         // Every label shows the fixed top value.
                         b = new SolidBrush(Color.FromArgb((int)(thisX * thisY * (255f / (XWires * YWires))), (int)(thisX * thisY * (255f / (XWires * YWires))), (int)(thisX * thisY * (255f / (XWires * YWires)))));
                         gBackBuffer.FillRectangle(b, cell[thisX, thisY]);
+                        b.Dispose();
                         if (ShowDataValues)
                         {
                             if (!DisplayHexidecimalValues)
@@ -249,6 +254,7 @@ namespace ZXY200_Config_Tool
                             // in that range or an ArgumentException is thrown.
                             b = new SolidBrush(Color.FromArgb(myDataBuffer[thisY, thisX], myDataBuffer[thisY, thisX], myDataBuffer[thisY, thisX]));
                             gBackBuffer.FillRectangle(b, cell[thisX, thisY]);
+                            b.Dispose();
                             // Write the data 
                             if (ShowDataValues)
                             {
@@ -293,6 +299,11 @@ namespace ZXY200_Config_Tool
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing)
+            {
+                if (gBackBuffer != null) gBackBuffer.Dispose();
+                if (bmp != null) bmp.Dispose();
             }
             base.Dispose(disposing);
         }
