@@ -66,7 +66,7 @@ namespace Bratetor.SolriTro
             string deviceLocation = stripBracketsFromDeviceDetails(keepThisController);
 
             
-            foreach (KeyValuePair<string, TouchController> kvp in dictionaryOfConnectedTouchControllers)
+            foreach (KeyValuePair<string, TouchController> kvp in new List<KeyValuePair<string, TouchController>>(dictionaryOfConnectedTouchControllers))
             {
                 TouchController tc = kvp.Value;
                 string deviceKey = kvp.Key;
@@ -77,6 +77,7 @@ namespace Bratetor.SolriTro
                         tc.Disconnect();
                         tc.Dispose();
                         tc = null;
+                        dictionaryOfConnectedTouchControllers.Remove(deviceKey);
 
 
                     }
@@ -402,7 +403,7 @@ namespace Bratetor.SolriTro
             if (listOfTouchControllersToSupport.Count == 0)
             {
                 //Just blank it, since we may want to return to the default list of controllers later.
-                listOfTouchControllersToSupport = null;
+                listOfTouchControllersToSupport = new List<TouchControllerDetails>();
             }
         }
 
@@ -548,7 +549,7 @@ namespace Bratetor.SolriTro
                         s = getAlignedString(s, "BLFW:", blFwMaxIndex);
                         s = getAlignedString(s, "[sn=", blFwNextMaxIndex);
                         s = getAlignedString(s, "[loc=", serialNumMaxIndex);
-                        s = getAlignedString(s, "(vid_=", devLocMaxIndex);
+                        s = getAlignedString(s, "(vid_", devLocMaxIndex);
                         returnListOfConnectedControllers[l] = s;
                     }
                 }
@@ -627,7 +628,7 @@ namespace Bratetor.SolriTro
             int lastIndexOfClosingBracket = deviceDetail.LastIndexOf(')');
             if (lastIndexOfClosingBracket > 0)
             {
-                lastIndexOfClosingBracket += ") ".Length;
+                lastIndexOfClosingBracket = Math.Min(lastIndexOfClosingBracket + ") ".Length, deviceDetail.Length);
                 serialNumber = deviceDetail.Substring(lastIndexOfClosingBracket);
             }
             return serialNumber;
