@@ -176,7 +176,7 @@ namespace Bratetor.SolriTro
                     {
                         tsLog(string.Format("--- id={0}, DeviceName={1}\n    DeviceString={2}\n    StateFlags={3}    \n\tDeviceID={4}\n    DeviceKey={5}", monNum, monDevice.DeviceName, monDevice.DeviceString, monDevice.StateFlags, monDevice.DeviceID, monDevice.DeviceKey));
                         String s = monDevice.DeviceString + " (DeviceName=" + monDevice.DeviceName + ", DeviceID=" + monDevice.DeviceID + ")";
-                        if (monDevice.StateFlags.HasFlag(DisplayDeviceStateFlags.PrimaryDevice))         // Make the primary come first.
+                        if (dispDevice.StateFlags.HasFlag(DisplayDeviceStateFlags.PrimaryDevice))         // Make the primary come first.
                         {
                             ddList.Insert(0, s);
                         }
@@ -367,7 +367,7 @@ namespace Bratetor.SolriTro
                 int i = 0;
                 foreach (string productCode in key.GetSubKeyNames())
                 {
-                    if (productCode.Contains(deviceName))
+                    if (rs == null && productCode.Contains(deviceName))
                     {
                         RegistryKey productKey = key.OpenSubKey(productCode);
                         foreach(string serialCode in productKey.GetSubKeyNames())
@@ -385,6 +385,7 @@ namespace Bratetor.SolriTro
                                         // The FriendlyName object is part of a 128-byte collection of objects surrounding the EDID byte string
                                         //  Each object is eighteen bytes in length and there are four object slots available.
                                         char[] deviceFriendlyName = new char[45];
+                                        i = 0;
                                         //  The first object starts seventy fifth byte (counting from zero) of the registry STRING.
                                         int EDIDOffset = 75;
                                         //  Look for a string containing the FriendlyName EDID tag (0xfc)
@@ -458,7 +459,7 @@ namespace Bratetor.SolriTro
                 devMode.dmDeviceName = new String(new char[32]);
                 devMode.dmFormName = new String(new char[32]);
                 devMode.dmSize = (short)Marshal.SizeOf(devMode);
-                while (!result)
+                if (!result)
                 {
                     result = EnumDisplaySettings((displayName), ENUM_CURRENT_SETTINGS, ref devMode);
                 }
@@ -516,8 +517,9 @@ namespace Bratetor.SolriTro
                     Console.WriteLine("Could not find specified mode");
                 } else
                 {
-                    DM.dmPelsWidth = cH;
-                    DM.dmPelsHeight = cW;
+                    bool swap = ((int)d.dmDisplayOrientation % 2) != ((int)so % 2);
+                    DM.dmPelsWidth = swap ? cH : cW;
+                    DM.dmPelsHeight = swap ? cW : cH;
                     DM.dmDisplayOrientation = so;
                     if (setDisplayMode(displayName, ref DM))
                     {
