@@ -97,8 +97,7 @@ namespace Bratetor.SolriTro
         public static bool StartBootloader( ref TouchController tc )
         {
             touchController = tc;
-            StartBootloader();
-            return false;
+            return StartBootloader();
         }
         public static bool StartBootloader()
         {
@@ -125,7 +124,7 @@ namespace Bratetor.SolriTro
                 if( touchController.commsPort.commsPortType == CommsPort.CommsPortType.SERIAL || touchController.commsPort.isElvezaHidEtsDevice() ) {
                     byte count = 0;
                     byte numTries = 10;
-                    while( count <= numTries ) {
+                    while( count < numTries ) {
                         count++;
                         CommsPort.CommsPortMode cpm = touchController.commsPort.commsPortMode;
                         tsLog( "SB, In app mode, sending 'Start Bl' ..., numTries: " + count.ToString() + "/" + numTries.ToString() );
@@ -228,7 +227,7 @@ namespace Bratetor.SolriTro
             string ZYFEXT = ".zyf";
             // H7: Validate video wall firmware on H4 devices only
             if( IsVideoWallController( touchController ) ) {
-                if( fileName.Contains( "04.09.24" ) &&
+                if( fileName != null && fileName.Contains( "04.09.24" ) &&
                     touchController.GetVersionStringId( VersionStringId.PROCESSOR_TYPE ).Contains( "07" ) ) {
                     return "Selected file is not compatible with this hardware";
                 }
@@ -395,6 +394,8 @@ namespace Bratetor.SolriTro
 
         #region FWU_Worker Methods and Support
         private static uint previousNumBytesToSend = 0, currentNumBytesToSend = 0, totalNumBytesSent = 0;
+        private static uint numSecondsRemainingShown = 1000;
+        private static bool firmwareUpdateCompleteResult = false;
 
         private static bool FirmwareUpdate_Worker( int tryNumber, int maxTries )
         {
@@ -598,6 +599,7 @@ namespace Bratetor.SolriTro
             }
 
             OnFirmwareUpdateComplete( fud );
+            fud.result = firmwareUpdateCompleteResult;
 
             CreateFirmwareUpdateSummary( tryNumber, fud.numStallErrors, touchController );
 
@@ -927,8 +929,9 @@ namespace Bratetor.SolriTro
         {
             previousNumBytesToSend = currentNumBytesToSend;
             currentNumBytesToSend = _firmwareUpdateDetails.zyfFileIndex;
-            if( currentNumBytesToSend == 64 ) {
-                previousNumBytesToSend = 0;
+            if( currentNumBytesToSend == JumpToStartOfZYFData( _firmwareUpdateDetails.allZyfBytes[_firmwareUpdateDetails.processorBeingUpdated] ) + 64 ) {
+                previousNumBytesToSend = currentNumBytesToSend - 64;
+                numSecondsRemainingShown = _numSecondsRemainingDisplayed;
             }
             totalNumBytesSent += (currentNumBytesToSend - previousNumBytesToSend);
             uint numMsToWriteTheseBytes = (uint)DateTime.Now.Subtract( _startTime ).TotalMilliseconds;
@@ -949,10 +952,10 @@ namespace Bratetor.SolriTro
             string messageString = "Complete: " + totalNumBytesSent.ToString( "D5" ) + "/" + totalBytesToSend.ToString( "D5" ) + " bytes (" + percentage.ToString( "D2" ) + "%)";
             ElroNia.tsLog( FWU_LOG_LEVEL, messageString + " nbs:" + totalNumBytesSent.ToString() + " nMSt:" + numMsToWriteTheseBytes.ToString() );
             if( percentage >= 10 ) {
-                if( numSecondsRemaining < _numSecondsRemainingDisplayed ) {
-                    _numSecondsRemainingDisplayed = numSecondsRemaining;
+                if( numSecondsRemaining < numSecondsRemainingShown ) {
+                    numSecondsRemainingShown = numSecondsRemaining;
                 }
-                messageString = messageString + " TimeLeft: " + _numSecondsRemainingDisplayed.ToString( "D2" ) + "s";
+                messageString = messageString + " TimeLeft: " + numSecondsRemainingShown.ToString( "D2" ) + "s";
             }
             if( _tryNumber > 1 ) {
                 messageString = messageString + " try=" + _tryNumber.ToString() + "/" + _maxTries.ToString();
@@ -1121,6 +1124,7 @@ namespace Bratetor.SolriTro
                 Progress.Message = progressMsg;
                 OnBootloaderProgressEvent( Progress );
             }
+            firmwareUpdateCompleteResult = _firmwareUpdateDetails.result;
         }
 
         private static FirmwareUpdateDetails HandleStallError( FirmwareUpdateDetails _firmwareUpdateDetails )
@@ -1191,6 +1195,9 @@ namespace Bratetor.SolriTro
         {
             byte[] zyfBytes = File.ReadAllBytes( zyfsFile );
             byte[] appFwVerStringBytes = ExtractApplicationVersionString( zyfBytes );
+            if( appFwVerStringBytes == null ) {
+                return "";
+            }
             for( int i = 0; i < appFwVerStringBytes.Length; i++ ) {
                 appFwVerStringBytes[i] = (byte)~appFwVerStringBytes[i];
             }
@@ -1229,7 +1236,9 @@ namespace Bratetor.SolriTro
                             tsLog( "SA: PA() ..." );
                             touchController.commsPort.commsPortMode = CommsPort.CommsPortMode.APP;
                             result = touchController.PingApplication();
-                            break;
+                            if( result ) {
+                                break;
+                            }
                         }
 
                         if( result ) {
