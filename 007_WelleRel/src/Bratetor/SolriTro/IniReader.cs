@@ -112,7 +112,7 @@ namespace Bratetor.SolriTro
                     {
                         string x = b[0].Trim();
                         string y = b[1].Trim();
-                        d.Add(x, y);
+                        d[x] = y;
                     }
                 }
             }
