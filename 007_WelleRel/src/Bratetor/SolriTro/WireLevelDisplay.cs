@@ -126,9 +126,9 @@ namespace Bratetor.SolriTro {
             Array.Copy(yWires, yWiresRotated, yWires.Length);
         }
         private void rotate90() {
-            Array.Copy(yWires, xWiresRotated, xWires.Length);
+            Array.Copy(yWires, xWiresRotated, Math.Min(yWires.Length, xWiresRotated.Length));
             Array.Reverse(xWiresRotated);
-            Array.Copy(xWires, yWiresRotated, yWires.Length);
+            Array.Copy(xWires, yWiresRotated, Math.Min(xWires.Length, yWiresRotated.Length));
         }
         private void rotate180() {
             Array.Copy(xWires, xWiresRotated, xWires.Length);
@@ -137,8 +137,8 @@ namespace Bratetor.SolriTro {
             Array.Reverse(yWiresRotated);
         }
         private void rotate270() {
-            Array.Copy(yWires, xWiresRotated, xWires.Length);
-            Array.Copy(xWires, yWiresRotated, yWires.Length);
+            Array.Copy(yWires, xWiresRotated, Math.Min(yWires.Length, xWiresRotated.Length));
+            Array.Copy(xWires, yWiresRotated, Math.Min(xWires.Length, yWiresRotated.Length));
             Array.Reverse(yWiresRotated);
         }
         private void rotateFuncPrint() {
@@ -184,6 +184,7 @@ namespace Bratetor.SolriTro {
             xWiresRotated = new ushort[newNumberOfWiresX];
             yWiresRotated = new ushort[newNumberOfWiresY];
 
+            this.Resize += wireLevelDisplay_Resize;
             BorderStyle = BorderStyle.FixedSingle;
             this.Width = this.Height;
 
@@ -318,7 +319,7 @@ namespace Bratetor.SolriTro {
             
             
 
-            axisPen = new Pen(Color.Black, 1);
+            if (axisPen == null) axisPen = new Pen(Color.Black, 1);
             if (wirePositionsV == VerticalWiresPosition.Top) {
                 g.ResetTransform();
             } else
@@ -334,7 +335,7 @@ namespace Bratetor.SolriTro {
 
             ushort MaxXDrawn = 0;
             if (xWiresRotated != null) {
-                g.DrawString("X-Axis Wires", titleFont, new SolidBrush(Color.Blue), new PointF(xWireLocations[0], 1));
+                g.DrawString("X-Axis Wires", titleFont, Brushes.Blue, new PointF(xWireLocations[0], 1));
                 ushort offset = 0;
                 if (AdjustGraphData) {
                     offset = UInt16.MaxValue;
@@ -359,6 +360,7 @@ namespace Bratetor.SolriTro {
                         MaxPoint_X.Y = (int)(70 + YDelta * (xWiresRotated[i] - offset));
                     }
                 }
+                drawFormat.Dispose();
             }
 
             ushort MaxYDrawn = 0;
@@ -371,7 +373,7 @@ namespace Bratetor.SolriTro {
                     }
                 }
                 StringFormat drawFormat = new StringFormat(StringFormatFlags.DirectionVertical);
-                g.DrawString("Y-Axis Wires", titleFont, new SolidBrush(Color.Blue), new PointF(1, 3 + yWireLocations[0]), drawFormat);
+                g.DrawString("Y-Axis Wires", titleFont, Brushes.Blue, new PointF(1, 3 + yWireLocations[0]), drawFormat);
                 drawFormat.Alignment = StringAlignment.Center;
                 drawFormat.FormatFlags ^= (StringFormatFlags.DirectionVertical);
 
@@ -390,6 +392,7 @@ namespace Bratetor.SolriTro {
                         MaxPoint_Y.Y = wireY + wireThickness;
                     }
                 }
+                drawFormat.Dispose();
             }
 
             if (MaxXDrawn > UpperThreshold) {
@@ -440,7 +443,7 @@ namespace Bratetor.SolriTro {
                 if (MaxXDrawn > LowerThreshold || MaxYDrawn > LowerThreshold) {
                     //shift history queue
                     if (firstTouch) {
-                        for (byte i = 0; i < (pressureHistoryLength - 1); ++i) {
+                        for (int i = 0; i < (pressureHistoryLength - 1); ++i) {
                             PointHistory_X[i].X = MaxPoint_X.X;
                             PointHistory_X[i].Y = MaxPoint_X.Y;
                             PointHistory_Y[i].X = MaxPoint_Y.X;
@@ -448,7 +451,7 @@ namespace Bratetor.SolriTro {
                         }
                     }
                     else {
-                        for (byte i = 0; i < (pressureHistoryLength - 1); ++i) {
+                        for (int i = 0; i < (pressureHistoryLength - 1); ++i) {
                             PointHistory_X[i].X = PointHistory_X[i + 1].X;
                             PointHistory_X[i].Y = PointHistory_X[i + 1].Y;
                             PointHistory_Y[i].X = PointHistory_Y[i + 1].X;
@@ -461,7 +464,7 @@ namespace Bratetor.SolriTro {
                     PointHistory_Y[pressureHistoryLength - 1].Y = MaxPoint_Y.Y;
 
                     // draw from oldest to latest
-                    for (byte i = 0; i < (pressureHistoryLength - 1); i++) {
+                    for (int i = 0; i < (pressureHistoryLength - 1); i++) {
                         g.DrawLine(pressurePen, PointHistory_X[i], PointHistory_X[i + 1]);
                         g.DrawLine(pressurePen, PointHistory_Y[i], PointHistory_Y[i + 1]);
                     }
@@ -494,7 +497,7 @@ namespace Bratetor.SolriTro {
             textToDraw += "\nX-Max average = " + avgXStr + "; Y-Max average = " + avgYStr;
 
             SizeF textLength = g.MeasureString(textToDraw, this.textFont);
-            g.DrawString(textToDraw, this.textFont, new SolidBrush(Color.Blue), new Point(this.Width - (int)textLength.Width-10, this.Height - 50 - (int)textLength.Height));
+            g.DrawString(textToDraw, this.textFont, Brushes.Blue, new Point(this.Width - (int)textLength.Width-10, this.Height - 50 - (int)textLength.Height));
             int textBoundingBoxX = this.Width - (int)textLength.Width - 12;
             int textBoundingBoxY = this.Height - 52 - (int)textLength.Height;
             g.DrawRectangle(axisPen, textBoundingBoxX, textBoundingBoxY, (int)textLength.Width + 4, (int)textLength.Height + 4);
