@@ -73,7 +73,7 @@ namespace Bratetor.SolriTro
         public void WriteDateLine()
         {
             string sDate = String.Format("{0:yyyy/MM/dd HH:mm:ss}", DateTime.Now);
-            appendToFile(sDate + "\r\n");
+            appendToFile(sDate + "\n");
         }
 
     }
