@@ -124,7 +124,7 @@ namespace WelleRel
                 logFile.WriteLine("listOfConnectedControllers=");
                 foreach (string controller in listOfConnectedControllers)
                 {
-                    logFile.Write("\t" + controller);
+                    logFile.WriteLine("\t" + controller);
                 }
                 logFile.WriteLine("\n");
 
@@ -132,7 +132,7 @@ namespace WelleRel
                 logFile.WriteLine("displayList=");
                 foreach (string display in displayList)
                 {
-                    logFile.Write("\t" + display);
+                    logFile.WriteLine("\t" + display);
                 }
                 logFile.WriteLine("\n");
             }

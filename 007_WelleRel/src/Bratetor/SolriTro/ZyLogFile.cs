@@ -109,6 +109,7 @@ namespace Bratetor.SolriTro
 
 
             // If possible, ensure that the folder exists
+            bool folderProblem = false;
             if (!logFilePath.Contains(@"C:\Program Files") && !Directory.Exists(logFileFolder)){
                 try{
                     Directory.CreateDirectory(logFileFolder);
@@ -116,6 +117,7 @@ namespace Bratetor.SolriTro
                 }
                 catch(Exception e){
                     bWriteFile= false;
+                    folderProblem = true;
                     Console.WriteLine("e=" + e.ToString());
                 }
             }
@@ -150,7 +152,7 @@ namespace Bratetor.SolriTro
             if (logFileSetupProblem){ return; }
 
             //----
-            if (maxLogFileSizeInBytes > 0){
+            if (maxLogFileSizeInBytes > 0 && !folderProblem){
                 bWriteFile = true;
             }
             includeTimeStamp = false;
@@ -257,7 +259,12 @@ namespace Bratetor.SolriTro
 
         public void Write(string s)
         {
-            AppendLine(s);
+            lock (sbLock){ // exclude access to the string builder
+                flushIfBig();
+
+                s = prependTimeStamp(s);
+                sb.Append(s);
+            }
 
             appendToFile();
             holdoffTimeStamp = true; // wait for complete line! 
@@ -283,6 +290,9 @@ namespace Bratetor.SolriTro
         private void appendToFile() 
         {
             if (!bWriteFile){
+                lock(sbLock){ // exclude access to the string builder
+                    sb.Clear();
+                }
                 return;
             }
 
@@ -290,6 +300,7 @@ namespace Bratetor.SolriTro
             lock(sbLock){ // exclude access to the string builder
                 if (sb.Length > 0){
                     s = sb.ToString();
+                    sb.Clear();
                 }
             }
             
@@ -311,10 +322,6 @@ namespace Bratetor.SolriTro
                             streamWriter.Dispose();
 
                             timeOfLastFlush = DateTime.Now;
-
-                            lock (sbLock){
-                                sb.Clear();
-                            }
                         }
                     }
                     catch(Exception e){
