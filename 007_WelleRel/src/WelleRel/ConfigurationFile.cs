@@ -14,6 +14,7 @@ namespace WelleRel
         {
             for (int i = 0; i < _s.Length; i++)
             {
+                if (crcByteCounter >= crcBytes.Length) { System.Array.Resize(ref crcBytes, crcBytes.Length * 2); }
                 crcBytes[crcByteCounter++] = (byte)_s.ToCharArray()[i];
             }
         }
@@ -27,7 +28,7 @@ namespace WelleRel
         {
             ushort crc = 0;
 
-            if (_size < _buffer.Length)
+            if (_size <= _buffer.Length)
             {
                 for (var pos = 0; pos < _size; pos++)
                 {
