@@ -23,6 +23,7 @@ namespace WelleRel
 		public ExitCodes.ExitCode StartInterruptReporting(InterruptType _consoleType, TouchController _touchController, string _logFileDirectory)
 		{
 			bool quit = false;
+			ExitCodes.ExitCode result = ExitCodes.ExitCode.SUCCESS;
 			string consoleTitle = "";
 
 			//Attempt to clear the console to ensure clear reporting
@@ -81,7 +82,8 @@ namespace WelleRel
 				//--------------------------------------------------------------------------------------------------
 				if (!_touchController.commsPort.portIsOpen())
 				{
-					return ExitCodes.ExitCode.ERROR_FAILED_TO_CONNECT;
+					result = ExitCodes.ExitCode.ERROR_FAILED_TO_CONNECT;
+					break;
 				}
 				// Take it easy on the main loop
 				else
@@ -117,7 +119,7 @@ namespace WelleRel
 			catch (Exception)
 			{ 
 			}
-			return ExitCodes.ExitCode.SUCCESS;
+			return result;
 			//--------------------------------------------------------------------------------------------------
 		}
 
@@ -378,6 +380,7 @@ namespace WelleRel
 		int lastNonZeroNumTouches = 0;
 		int numTouchesThisPacket = 0;
 		int scanTime = 0;
+		int prevScanTime = 0;
 
 		bool ZysFileSaved = false;
 
@@ -427,15 +430,21 @@ namespace WelleRel
 
 			// Scan time
 			//--------------------------------------------------------------------------------------------------
+			prevScanTime = scanTime;
 			scanTime = e.DataBuffer[61] + 256 * e.DataBuffer[62];
 			consoleOutput += "\nscanTime = " + scanTime.ToString("D5") + "'d = 0x" + scanTime.ToString("X4");
 
-			consoleOutput += "\nprevScanTime = " + scanTime.ToString("D5") + "'d = 0x" + scanTime.ToString("X4");
+			consoleOutput += "\nprevScanTime = " + prevScanTime.ToString("D5") + "'d = 0x" + prevScanTime.ToString("X4");
 			//--------------------------------------------------------------------------------------------------
 
 			// Update
 			//--------------------------------------------------------------------------------------------------
-			Console.SetCursorPosition(0, 0);
+			try
+			{
+				Console.SetCursorPosition(0, 0);
+			}
+			catch (Exception)
+			{ }
 			Console.WriteLine(consoleOutput);
 			//--------------------------------------------------------------------------------------------------
 			//--------------------------------------------------------------------------------------------------
