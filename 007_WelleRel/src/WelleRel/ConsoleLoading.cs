@@ -26,13 +26,15 @@ namespace WelleRel
 		{
 			// Create a task that can cancel the ConsoleSpinner
 			CancellationTokenSource cts = new CancellationTokenSource();
-			Task.Factory.StartNew(() => { _spinner.Invoke(cts.Token); });
+			Task spinnerTask = Task.Factory.StartNew(() => { _spinner.Invoke(cts.Token); });
 
 			TResult ret;
 
 			try
 			{
 				ret = _longFunc.Invoke();
+				cts.Cancel();
+				spinnerTask.Wait();
 
 				// Only reset the the cursor position and wipe spinner if the spinner function is running (i.e. not redirected from a console like DSCon)
 				if (!Console.IsOutputRedirected)
@@ -59,11 +61,13 @@ namespace WelleRel
 		{
 			// Create a task that can cancel the ConsoleSpinner
 			CancellationTokenSource cts = new CancellationTokenSource();
-			Task.Factory.StartNew(() => { _spinner.Invoke(cts.Token); });
+			Task spinnerTask = Task.Factory.StartNew(() => { _spinner.Invoke(cts.Token); });
 
 			try
 			{
 				_longFunc.Invoke();
+				cts.Cancel();
+				spinnerTask.Wait();
 
 				// Only reset the the cursor position and wipe spinner if the spinner function is running (i.e. not re-directed from a console like DSCon)
 				if (!Console.IsOutputRedirected)
@@ -177,6 +181,7 @@ namespace WelleRel
 			// Only reset the the cursor position and wipe spinner if the spinner function is running (i.e. not re-directed from a console like DSCon)
 			if (!Console.IsOutputRedirected)
 			{
+				Console.Write(" ");
 				while (!_token.IsCancellationRequested)
 				{
 					Console.Write("\b\\"); // Step back over the previous spinner character
@@ -187,7 +192,7 @@ namespace WelleRel
 					Thread.Sleep(delay);
 					Console.Write("\b-");
 					Thread.Sleep(delay);
-					Console.Write("\b \b");
+					Console.Write("\b ");
 				}
 			}
 		}
