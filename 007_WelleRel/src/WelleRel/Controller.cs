@@ -727,10 +727,9 @@ namespace WelleRel
 
             foreach (string port in newControllerList)
             {
-                hardwareDeviceString = port;
-
-                if (hardwareDeviceString.Contains(_deviceDetails))
+                if (port.Contains(_deviceDetails))
                 {
+                    hardwareDeviceString = port;
                     if (!hardwareDeviceString.Contains("]"))
                     {
                         break;
@@ -861,7 +860,10 @@ namespace WelleRel
 
             bControllerConnected = false;
 
-            timer_SearchForNewDevices.Enabled = true;
+            if (timer_SearchForNewDevices != null)
+            {
+                timer_SearchForNewDevices.Enabled = true;
+            }
 
             ElroNia.LogHeader("END delegate_BootloaderDeviceRemoved device:" + bControllerConnected);
         }
