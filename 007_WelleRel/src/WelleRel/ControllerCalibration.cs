@@ -123,7 +123,7 @@ namespace WelleRel
                 ElroNia.tsLog(TraceLevel.Info, "key='" + Cal.ControllerKey + "'");
                 ElroNia.tsLog(TraceLevel.Info, "windowsTouchCalibrationRegistryKeys='" + windowsTouchCalibrationRegistryKeys + "'");
 
-                if (_eCalType == CalibrationType.ON_BOARD || _eCalType == CalibrationType.NULL)
+                if (Cal.eCalType == CalibrationType.ON_BOARD || Cal.eCalType == CalibrationType.NULL)
                 {
                     if (windowsTouchCalibrationRegistryKeys)
                     {
@@ -168,7 +168,7 @@ namespace WelleRel
                     Cal = DisplayCalibrationSettings(_touchController, Cal);
                 }
 
-                if (_eCalType == CalibrationType.WINDOWS_STANDARD &&
+                if (Cal.eCalType == CalibrationType.WINDOWS_STANDARD &&
                     CommonFunctions.UserHasAdminRights() == true)
                 {
                     Cal.RemoveWindowsCalibration = true;
@@ -337,6 +337,7 @@ namespace WelleRel
             waitForm_view = new WaitFormView();
             waitForm_Presenter = new WaitFormPresenter(waitForm_view, "Waiting for the calibration to complete... ",
                 GlobalParameters.mainForm.GetLocation(), GlobalParameters.mainForm.GetSize());
+            waitForm_Presenter.StartMessage();
 
             while (process.HasExited == false)
             {
