@@ -561,6 +561,7 @@ namespace WelleRel
                     iig.DrawRectangle(myPen, newref.X, newref.Y, newrefar.X - newref.X, newrefar.Y - newref.Y);
 
                     {
+                        myPen.Dispose();
                         myPen = new Pen(Color.Green);
                         myPen.DashStyle = System.Drawing.Drawing2D.DashStyle.Dot;
                         Point i1 = getArcPoint(newref, newcal);
@@ -589,6 +590,7 @@ namespace WelleRel
                         iig.DrawRectangle(myPen, rect);
                     }
 
+                    myPen.Dispose();
                     myPen = new Pen(Color.Yellow);
                     myPen.DashStyle = DashStyle.DashDot;
                     if (newcal.X > newcalar.X)
@@ -606,12 +608,16 @@ namespace WelleRel
                     iig.DrawRectangle(myPen, newcal.X, newcal.Y, newcalar.X - newcal.X, newcalar.Y - newcal.Y);
 
                     int yy = 14;
+                    sbBlue.Dispose();
                     sbBlue = new SolidBrush(Color.White);
                     iig.DrawString(ss, fontArial, sbBlue, new Point(24, yy)); yy += (15);
                     iig.DrawString(sb.ToString(), fontArial, sbBlue, new Point(24, yy)); yy += (15);
                     iig.DrawString(tt, fontArial, sbBlue, new Point(24, yy)); yy += (15);
                     iig.DrawString(getdetailStr1(), fontArial, sbBlue, new Point(24, yy)); yy += (15);
                     iig.DrawString(getdetailStr2(), fontArial, sbBlue, new Point(24, yy)); yy += (15);
+                    myPen.Dispose();
+                    sbBlue.Dispose();
+                    fontArial.Dispose();
                 }
                 outbmp.Save(_filename + ".png", System.Drawing.Imaging.ImageFormat.Png);
             }
