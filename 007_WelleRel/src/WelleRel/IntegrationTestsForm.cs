@@ -90,6 +90,7 @@ namespace WelleRel
                 this.finished_Label.ForeColor = Color.Red;
                 this.copy2ClipboardOption = false;
                 startExitStateMachine();
+                return;
             }
 
             this.movePanelToCentre();
@@ -225,7 +226,8 @@ namespace WelleRel
             s.Append(this.touchController.UniqueProcessorID);
             s.Append("\r\n\r\n");
 
-            s.Append(iTests.GetTestResultString());
+            if (iTests != null)
+                s.Append(iTests.GetTestResultString());
 
             return (s.ToString());
         }
