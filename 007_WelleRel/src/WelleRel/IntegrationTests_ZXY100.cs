@@ -343,7 +343,7 @@ namespace WelleRel
         {
             tempStr = "stdDevXY";
 
-            if (rawDataStoreWhite.getTestResult(tempStr))
+            if (rawDataStoreWhite.getTestResult(tempStr) && rawDataStoreBlack.getTestResult(tempStr))
             {
                 setResult(TestId.STDDEV_VALUES, "PASS", "Signal activity OK");
             }
