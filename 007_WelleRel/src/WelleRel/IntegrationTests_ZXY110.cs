@@ -164,7 +164,7 @@ namespace WelleRel
         private TouchController.StatusValue State_PerformStabilise_PowerupTimer(TouchController.StatusValue _statusValue)
         {
             ushort powerUpTimerSecondsFrequend = touchController.GetStatusValue(3).Value;
-            ushort powerUpTimerSeconds = (ushort)((touchController.GetStatusValue(4).Value * 0xFFFF) + powerUpTimerSecondsFrequend);
+            uint powerUpTimerSeconds = ((uint)touchController.GetStatusValue(4).Value << 16) + powerUpTimerSecondsFrequend;
 
             if (powerUpTimerSeconds < 10)
             {
@@ -403,7 +403,7 @@ namespace WelleRel
         private TouchController.StatusValue State_RawData_StdDevXY(TouchController.StatusValue statusValue)
         {
             tempStr = "stdDevXY";
-            if (rawDataStoreWhite.getTestResult(tempStr))
+            if (rawDataStoreWhite.getTestResult(tempStr) && rawDataStoreBlack.getTestResult(tempStr))
             {
                 setResult(TestId.STDDEV_VALUES, "PASS", "Signal activity OK");
             }
@@ -489,7 +489,7 @@ namespace WelleRel
                         if (bEnableStateChange) { eState++; }
                         break;
 
-                    case States.EQUALISE_ASYNC_WAIT: { eState++; } break;
+                    case States.EQUALISE_ASYNC_WAIT: { } break;
 
                     case States.FAIL_ALL: { } break;
 
