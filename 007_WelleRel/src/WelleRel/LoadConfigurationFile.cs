@@ -153,16 +153,21 @@ namespace WelleRel
             paramCount = 0;
             totalParams = 0;
 
-            while (streamReader.EndOfStream == false)
+            try
             {
-                PreprocessConfigParamFromFile();
+                while (streamReader.EndOfStream == false)
+                {
+                    PreprocessConfigParamFromFile();
+                }
+
+                totalParams = paramCount;
+                paramCount = 0;
             }
-
-            totalParams = paramCount;
-            paramCount = 0;
-
-            streamReader.Close();
-            streamReader.Dispose();
+            finally
+            {
+                streamReader.Close();
+                streamReader.Dispose();
+            }
         }
 
         public void CancelLoadConfiguration()
@@ -390,6 +395,7 @@ namespace WelleRel
         {
             bool donePopulateOnLoadCancelled = false;
             int i = 0;
+            adjustableWireIndex = 0;
 
             foreach (byte Id in BackupConfigParams.Keys)
             {
@@ -403,6 +409,29 @@ namespace WelleRel
                     return false;
                 }
                 i++;
+            }
+
+            if (touchController.touchControllerType == TouchController.TouchControllerType.ZXY100)
+            {
+                if (touchController.zxy100.SetTouchThresholds(zxy100_NewThreshold_Lower, zxy100_NewThreshold_Upper) == false)
+                    return false;
+            }
+            else if (touchController.touchControllerType == TouchController.TouchControllerType.ZXY110)
+            {
+                bool upperResult;
+                bool lowerResult;
+                if (zxy110_NewThreshold_Lower > touchController.GetConfigParam(4).Value)
+                {
+                    upperResult = touchController.SetConfigParam(4, zxy110_NewThreshold_Upper);
+                    lowerResult = touchController.SetConfigParam(3, zxy110_NewThreshold_Lower);
+                }
+                else
+                {
+                    lowerResult = touchController.SetConfigParam(3, zxy110_NewThreshold_Lower);
+                    upperResult = touchController.SetConfigParam(4, zxy110_NewThreshold_Upper);
+                }
+                if ((upperResult == false) || (lowerResult == false))
+                    return false;
             }
 
             donePopulateOnLoadCancelled = true;
@@ -550,7 +579,8 @@ namespace WelleRel
                     val = Convert.ToUInt16(words[2], 16);
 
                     //Backup the existing settings
-                    BackupConfigParams.Add(i, touchController.GetConfigParam(i).Value);
+                    if (BackupConfigParams.ContainsKey(i) == false)
+                        BackupConfigParams.Add(i, touchController.GetConfigParam(i).Value);
 
                     switch (touchController.touchControllerType)
                     {
