@@ -180,7 +180,10 @@ namespace WelleRel.Models
             int radius = bdr - 1;
             int center_md;
             int center_height;
-            largeFont = new Font("Arial Bold", 24);
+            if (largeFont == null)
+            {
+                largeFont = new Font("Arial Bold", 24);
+            }
 
             switch (_targetID)
             {
@@ -255,6 +258,7 @@ namespace WelleRel.Models
                 PointF[] points = { pt_tail, ptDx1, ptDx2 };
                 graphObj.FillPolygon(brush, points);
                 graphObj.DrawPolygon(arrow_pen, points);
+                arrow_pen.Dispose();
             }
 
             StringFormat stringFormat = new StringFormat(StringFormatFlags.NoClip);
@@ -263,6 +267,9 @@ namespace WelleRel.Models
 
             brush.Color = Color.White;
             graphObj.DrawString(getTargetNum(_targetID), largeFont, brush, rec, stringFormat);
+            stringFormat.Dispose();
+            brush.Dispose();
+            graphObj.Dispose();
         }
 
         protected String getTargetNum(TargetId _targetID)
