@@ -178,7 +178,7 @@ namespace WelleRel.Models
                         // Provide some guidance and plot the sensor target
                         label_Guidance.Visible = false;
                         label_UserMessage.Visible = false;
-                        panel_Form.CreateGraphics().Clear(Color.White);
+                        using (Graphics g = panel_Form.CreateGraphics()) { g.Clear(Color.White); }
                         string info = "";
                         info = "Setting factory defaults\n" +
                                "and equalizing sensor\n\n" +
@@ -326,7 +326,7 @@ namespace WelleRel.Models
 
                         // Provide some guidance and plot the sensor target
                         label_Guidance.Visible = false;
-                        panel_Form.CreateGraphics().Clear(Color.White);
+                        using (Graphics g = panel_Form.CreateGraphics()) { g.Clear(Color.White); }
                         if (target == TargetId.CENTRE)
                         {
                             label_Guidance.Text = "Place your finger on target " + getTargetNum(target) + "\n and do not remove it\n\n";
@@ -395,7 +395,7 @@ namespace WelleRel.Models
 
                         // Provide some guidance and remove the Sensor graphic
                         label_Guidance.Visible = false;
-                        panel_Form.CreateGraphics().Clear(Color.White);
+                        using (Graphics g = panel_Form.CreateGraphics()) { g.Clear(Color.White); }
                         label_Guidance.Text = "REMOVE FINGER FROM SENSOR";
                         label_Guidance.ForeColor = Color.Red;
                         label_Guidance.Visible = true;
@@ -442,7 +442,7 @@ namespace WelleRel.Models
                     {
                         // Stop guidance panel
                         label_Guidance.Visible = false;
-                        panel_Form.CreateGraphics().Clear(Color.White);
+                        using (Graphics g = panel_Form.CreateGraphics()) { g.Clear(Color.White); }
                         label_Guidance.ForeColor = Color.Blue;
                         label_Guidance.Text = "Basic Setup Complete\n\n" +
                                            "Updating controller ...";
@@ -478,7 +478,7 @@ namespace WelleRel.Models
                 case States.FAILED_NOISE:
                 case States.FAILED_UNKNOWN_ERROR:
 
-                    panel_Form.CreateGraphics().Clear(Color.White);
+                    using (Graphics g = panel_Form.CreateGraphics()) { g.Clear(Color.White); }
 
                     if (stateSeconds == 0)
                     {
