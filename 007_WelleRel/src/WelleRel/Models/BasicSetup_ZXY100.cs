@@ -162,7 +162,7 @@ namespace WelleRel.Models
                         target = TargetId.CENTRE;
                         label_Guidance.Visible = false;
                         label_UserMessage.Visible = false;
-                        panel_Form.CreateGraphics().Clear(Color.White);
+                        using (Graphics g = panel_Form.CreateGraphics()) { g.Clear(Color.White); }
                         String txt = "";
                         switch (eState)
                         {
@@ -248,7 +248,7 @@ namespace WelleRel.Models
                         }
                         pseudoUpperThr = (ushort)(pseudoLowerThr + DEBOUNCE);
                         label_Guidance.Visible = false;
-                        panel_Form.CreateGraphics().Clear(Color.White);
+                        using (Graphics g = panel_Form.CreateGraphics()) { g.Clear(Color.White); }
                         label_Guidance.Text = "REMOVE FINGER FROM SENSOR";
                         label_Guidance.ForeColor = Color.Red;
                         label_Guidance.Visible = true;
@@ -279,7 +279,7 @@ namespace WelleRel.Models
                         wipeTouchSamples();
                         PlayTones(TonePattern.FingerDown);
                         label_Guidance.Visible = false;
-                        panel_Form.CreateGraphics().Clear(Color.White);
+                        using (Graphics g = panel_Form.CreateGraphics()) { g.Clear(Color.White); }
                         if (target == TargetId.CENTRE)
                         {
                             label_Guidance.Text = "Place your finger on target " + getTargetNum(target) + "\n and do not remove it\n\n";
@@ -333,7 +333,7 @@ namespace WelleRel.Models
                             pseudoLowerThr -= THRESHOLD_ADJUSTMENT;
                             if (pseudoLowerThr < MIN_LOWER_THR_SETTING)
                             {
-                                eState = States.BEFORE_CHANGING_GLASS_THICKNESS;
+                                eState = (glassThickness == 4) ? States.FAILED_NO_TOUCH : States.BEFORE_CHANGING_GLASS_THICKNESS;
                             }
                             stateSeconds = 0;
                         }
@@ -346,7 +346,7 @@ namespace WelleRel.Models
                     {
                         PlayTones(TonePattern.FingerUp);
                         label_Guidance.Visible = false;
-                        panel_Form.CreateGraphics().Clear(Color.White);
+                        using (Graphics g = panel_Form.CreateGraphics()) { g.Clear(Color.White); }
                         label_Guidance.Text = "REMOVE FINGER FROM SENSOR";
                         label_Guidance.ForeColor = Color.Red;
                         label_Guidance.Visible = true;
@@ -384,7 +384,7 @@ namespace WelleRel.Models
                             touchController.SetRawDataMode(false);
                         }
                         label_Guidance.Visible = false;
-                        panel_Form.CreateGraphics().Clear(Color.White);
+                        using (Graphics g = panel_Form.CreateGraphics()) { g.Clear(Color.White); }
                         label_Guidance.ForeColor = Color.Blue;
                         label_Guidance.Text = "Basic Setup Complete\n\nUpdating controller ...";
                         label_Guidance.Visible = true;
@@ -406,7 +406,7 @@ namespace WelleRel.Models
                 case States.FAILED_NO_TOUCH:
                 case States.FAILED_NO_RELEASE:
                 case States.FAILED_NOISE:
-                    panel_Form.CreateGraphics().Clear(Color.White);
+                    using (Graphics g = panel_Form.CreateGraphics()) { g.Clear(Color.White); }
 
                     if (stateSeconds == 0)
                     {
@@ -442,7 +442,7 @@ namespace WelleRel.Models
                     break;
 
                 case States.FAILED_RESTORE_SETTINGS:
-                    panel_Form.CreateGraphics().Clear(Color.White);
+                    using (Graphics g = panel_Form.CreateGraphics()) { g.Clear(Color.White); }
 
                     if (stateSeconds == 0)
                     {
@@ -504,9 +504,9 @@ namespace WelleRel.Models
         /// </summary>
         public override void stopStateMachine()
         {
+            touchController.zxy100.zxy100RawDataEvent  -= new TouchController.ZXY100RawDataEvent(delegate_ZXY100_TouchController_RawDataBuffer);
             if (touchController.rawDataState == TouchController.RawDataState.RawDataMode)
             {
-                touchController.zxy100.zxy100RawDataEvent  -= new TouchController.ZXY100RawDataEvent(delegate_ZXY100_TouchController_RawDataBuffer);
                 touchController.SetRawDataMode(false);
             }
             if (eState != States.COMPLETE && eState != States.FAILED_RESTORE_SETTINGS)
@@ -843,7 +843,6 @@ namespace WelleRel.Models
                 wasTouchedCounter++;
                 if (wasTouchedCounter < MAX_WAS_TOUCHED_COUNTER)
                 {
-                    wasTouchedCounter++;
                     return;
                 }
                 wasPseudoTouched = true;
