@@ -177,7 +177,7 @@ namespace WelleRel.Models
 
                         label_Guidance.Visible = false;
                         label_UserMessage.Visible = false;
-                        panel_Form.CreateGraphics().Clear(Color.White);
+                        using (Graphics g = panel_Form.CreateGraphics()) g.Clear(Color.White);
 
                         // Clear any existing guidance 
                         switch (eState)
@@ -531,7 +531,7 @@ namespace WelleRel.Models
                 case States.FAILED_NO_RELEASE:
                 case States.FAILED_NOISE:
                 case States.FAILED_UNKNOWN_ERROR:
-                    panel_Form.CreateGraphics().Clear(Color.White);
+                    using (Graphics g = panel_Form.CreateGraphics()) g.Clear(Color.White);
                     if (stateSeconds == 0)
                     {
                         PlayTones(TonePattern.FailRestart);
@@ -581,9 +581,9 @@ namespace WelleRel.Models
         public override void stopStateMachine()
         {
             // Using event handler methods
+            touchController.rawDataPacketEvent -= delegate_ZXY110_TouchController_RawDataBuffer;
             if (touchController.rawDataState == Bratetor.SolriTro.TouchController.RawDataState.RawDataMode)
             {
-                touchController.rawDataPacketEvent -= delegate_ZXY110_TouchController_RawDataBuffer;
                 touchController.SetRawDataMode(false);
             }
 
@@ -603,7 +603,7 @@ namespace WelleRel.Models
         private void vShowGuidanceString(string _s, Color _c)
         {
             label_Guidance.Visible = false;
-            panel_Form.CreateGraphics().Clear(Color.White); // overwrite previous bad/good spot
+            using (Graphics g = panel_Form.CreateGraphics()) g.Clear(Color.White); // overwrite previous bad/good spot
             //
             label_Guidance.Text = _s;
             label_Guidance.ForeColor = _c;
@@ -939,7 +939,6 @@ namespace WelleRel.Models
 
                     // StateMachine
                     isPseudoTouched = true;
-                    wasTouchedCounter++;
                     if (wasTouchedCounter < MAX_WAS_TOUCHED_COUNTER)
                     {
                         wasTouchedCounter++;
