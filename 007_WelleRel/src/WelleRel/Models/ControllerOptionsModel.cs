@@ -89,6 +89,7 @@ namespace WelleRel.Models
                 saveConfigPortUsedExclusively = false;
             }
 
+            saveFileDialogResult = DialogResult.None;
             // Check conditions are met to save config
             if ((saveFileDialog.FileName != null) && (saveFileDialog.FileName != "") && (saveFileDialogResult != DialogResult.Cancel) && saveConfigPortUsedExclusively)
             {
@@ -243,6 +244,8 @@ namespace WelleRel.Models
 
         private DialogResult loadFileDialogResult;
 
+        private RunMode loadRunMode = RunMode.Standard;
+
 
         ConfigurationProgressPresenter loadConfiguration_Presenter;
 
@@ -266,6 +269,7 @@ namespace WelleRel.Models
         public void LaunchLoadConfig(TouchController _touchController, string _fileToLoad, RunMode _runMode = RunMode.Standard)
         {
             Initialise_LoadConfigDialog();
+            loadFileDialogResult = DialogResult.None;
 
             if (File.Exists(_fileToLoad))
             {
@@ -337,7 +341,14 @@ namespace WelleRel.Models
             else
             {
                 // File isn't okay.
-                MessageBox.Show(checkFileMsg, "Load Configuration Error", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                if (loadRunMode == RunMode.Standard)
+                {
+                    MessageBox.Show(checkFileMsg, "Load Configuration Error", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                }
+                else
+                {
+                    Console.WriteLine("Load Configuration Error: " + checkFileMsg);
+                }
                 return false;
             }
         }
@@ -346,6 +357,7 @@ namespace WelleRel.Models
         {
             int progress = 0;
 
+            loadRunMode = _runMode;
             // Check Port exists & we can check the file
             if (Initialise_LoadConfigFile(_touchController, _loadFileDialog))
             {
