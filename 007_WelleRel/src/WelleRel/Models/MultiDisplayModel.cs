@@ -3,6 +3,7 @@ namespace WelleRel.Models
     using Models;
     using System;
     using System.Drawing;
+    using System.Text.RegularExpressions;
     using System.Windows.Forms;
     using Bratetor.SolriTro;
 
@@ -293,13 +294,16 @@ namespace WelleRel.Models
         {
             int pos = -1;
             int pos2 = -1;
+            screenNameString = "";
+            deviceNameString = "";
+            displayIDString = "";
             if (MultiDisplaySetup.displayList != null)
             {
                 if (MultiDisplaySetup.displayList.Count > 0)
                 {
                     foreach (String screenStr in MultiDisplaySetup.displayList)
                     {
-                        if (screenStr.Contains(_dispName))
+                        if (Regex.IsMatch(screenStr, Regex.Escape(_dispName) + @"(?!\d)"))
                         {
                             string s = screenStr;
                             s = s.Replace('(', ' ');
