@@ -296,6 +296,7 @@ namespace WelleRel.Models
             Point borRightStart = new Point(borXMax, 0);
             Point borRightEnd = new Point(borXMax, screen_h);
             g.DrawLine(drawBlackPen, borRightStart, borRightEnd);
+            drawBlackPen.Dispose();
 
             // display calibration instructions text
             string printText = calibrationMessage;
@@ -308,7 +309,14 @@ namespace WelleRel.Models
             if (fontSize < 10.0f)
                 fontSize = 10.0f;
 
-            view.Guidance_Label.Font = new Font("Segoe UI", fontSize, FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
+            Font oldFont = view.Guidance_Label.Font;
+            Font newFont = new Font("Segoe UI", fontSize, FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
+            view.Guidance_Label.Font = newFont;
+            // an equal font is not taken by the label, which keeps the old one
+            if (ReferenceEquals(view.Guidance_Label.Font, oldFont))
+                newFont.Dispose();
+            else
+                oldFont.Dispose();
         }
 
         public override void OnCollectDataTick()
