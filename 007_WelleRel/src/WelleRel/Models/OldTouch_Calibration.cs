@@ -159,6 +159,7 @@ namespace WelleRel.Models
             P1 = new Point(targetRightX, 0);
             P2 = new Point(targetRightX, screen_h);
             g.DrawLine(P, P1, P2);
+            P.Dispose();
 
             view.Guidance_Label.Text =
                 "On-Board Controller Calibration" + newLine +
@@ -179,7 +180,14 @@ namespace WelleRel.Models
             {
                 tmp_font_size = 10;
             }
-            view.Guidance_Label.Font = new Font("Segoe UI", tmp_font_size, FontStyle.Bold, GraphicsUnit.Point,((byte)(0)));
+            Font oldFont = view.Guidance_Label.Font;
+            Font newFont = new Font("Segoe UI", tmp_font_size, FontStyle.Bold, GraphicsUnit.Point,((byte)(0)));
+            view.Guidance_Label.Font = newFont;
+            // an equal font is not taken by the label, which keeps the old one
+            if (ReferenceEquals(view.Guidance_Label.Font, oldFont))
+                newFont.Dispose();
+            else
+                oldFont.Dispose();
         }
 
         //********************************************************************************
