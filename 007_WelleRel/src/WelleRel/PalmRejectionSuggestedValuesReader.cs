@@ -149,6 +149,11 @@ namespace WelleRel
 
             var retList = new List<SuggestedValueData>();
 
+            if (LoadedValues == null)
+            {
+                return retList;
+            }
+
             // Find the left over string blocks that match the loaded device controller string
             foreach (var value in LoadedValues)
             {
