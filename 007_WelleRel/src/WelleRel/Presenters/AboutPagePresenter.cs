@@ -63,7 +63,8 @@ namespace WelleRel.Presenters
                 }
                 previousCompatible = thisCompatible.Split('-')[0];
             }
-            setSupportedControllerString(allCompatible);
+            if (Customizations.thisCustomization != Customizations.CustomizationOptions.EDGE_X_ZXY200)
+                setSupportedControllerString(allCompatible);
 
             SetVersionString(selsaRexVersion);
             AppendVersionString("\n");
