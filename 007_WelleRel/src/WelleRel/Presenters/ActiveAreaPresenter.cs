@@ -194,6 +194,7 @@ namespace WelleRel.Presenters
             rect = Rectangle.FromLTRB(p1.X, p1.Y, p2.X, p2.Y);
 
             formGraphics.FillRectangle(Brushes.Green, rect);
+            formGraphics.Dispose();
 
             return rect;
 
@@ -218,6 +219,8 @@ namespace WelleRel.Presenters
             }
 
             formGraphics.DrawString(_string, drawtheFont, Brushes.Blue, point);
+            drawtheFont.Dispose();
+            formGraphics.Dispose();
         }
 
         /// <summary>
@@ -280,6 +283,10 @@ namespace WelleRel.Presenters
             point2 = new Point(sizeOfYString / 2, endMargin);
 
             formGraphics.DrawLine(myCap, point1, point2);
+            arrow.Dispose();
+            myCap.Dispose();
+            drawtheFont.Dispose();
+            formGraphics.Dispose();
 
         }
 
