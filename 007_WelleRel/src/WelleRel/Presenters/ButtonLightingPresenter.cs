@@ -154,7 +154,23 @@ namespace WelleRel.Presenters
 
         private void OnSetupRainbowUI(int _buttonID)
         {
-            view.RainbowSpeed_ComboBox.SelectedIndex = (int)SpeedState.Standard;
+            int rainbow_speed = connectedButtons[_buttonID].loadedValues.Rainbow_Speed;
+            if (rainbow_speed == (int)RainbowSpeed.Fast)
+            {
+                view.RainbowSpeed_ComboBox.SelectedIndex = (int)SpeedState.Fast;
+            }
+            else if (rainbow_speed == (int)RainbowSpeed.Standard)
+            {
+                view.RainbowSpeed_ComboBox.SelectedIndex = (int)SpeedState.Standard;
+            }
+            else if (rainbow_speed == (int)RainbowSpeed.Slow)
+            {
+                view.RainbowSpeed_ComboBox.SelectedIndex = (int)SpeedState.Slow;
+            }
+            else
+            {
+                view.RainbowSpeed_ComboBox.Text = "Custom";
+            }
 
             //2021/04/23 - Update the rainbow direction value
             if (connectedButtons[_buttonID].loadedValues.Rainbow_Direction == (ushort)RainbowDirection.Standard)
