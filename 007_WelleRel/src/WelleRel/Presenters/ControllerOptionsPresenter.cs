@@ -324,7 +324,10 @@ namespace WelleRel.Presenters
                     ClearWaitRxMessagesCounter++;
                 }
                 
-                GlobalFunctions.DisableTrackBarControlAndUpdateValue(view.Touches_TrackBar, _dataContainer.configParam.Value);
+                if (_dataContainer.configParam != null)
+                {
+                    GlobalFunctions.DisableTrackBarControlAndUpdateValue(view.Touches_TrackBar, _dataContainer.configParam.Value);
+                }
                 
                 MVPContainer.ControllerOptions_Presenter.OnUpdateThresholdGraphics(GlobalParameters.controller.GetTouchController());
             }
