@@ -140,10 +140,11 @@ namespace WelleRel.Presenters
 			ControllerReferences.Clear();
 
 			MultiDisplaySetup.numControllers = 0;
+			List<string> validControllers = new List<string>();
 			foreach (string s in GetCompatibleControllerList())
 			{
 				if (s.Contains("vid_") && s.Contains("pid_"))
-				{ ++MultiDisplaySetup.numControllers; }
+				{ ++MultiDisplaySetup.numControllers; validControllers.Add(s); }
 			}
 
 			MultiDisplaySetup.controllerLabel = new Label[MultiDisplaySetup.numControllers + 4];
@@ -162,14 +163,14 @@ namespace WelleRel.Presenters
 			for (int i = 0; i < MultiDisplaySetup.numControllers; i++)
 			{
 				string currentDisplayStr = null;
-				string controllerKey = RalviLix.GetControllerUniqueKey(GetCompatibleControllerList()[i].ToString());
+				string controllerKey = RalviLix.GetControllerUniqueKey(validControllers[i].ToString());
 
 				if (controllerKey != null)
 				{
 					currentDisplayStr = RalviLix.GetDisplayByController(controllerKey);
 				}
 
-				string controllerName = GetCompatibleControllerList()[i].ToString();
+				string controllerName = validControllers[i].ToString();
 				string controllerStr = GetControllerName(controllerName);
 				if (!ControllerReferences.ContainsKey(controllerStr))
 				{ ControllerReferences.Add(GetControllerName(controllerName), controllerName); }
