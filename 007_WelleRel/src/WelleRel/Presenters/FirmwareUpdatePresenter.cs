@@ -95,7 +95,8 @@ namespace WelleRel.Presenters
         public bool PerformFirmwareUpdate(TouchController _touchController, String _fileDirectory = "", DialogResult _result = DialogResult.OK, RunMode _runMode = RunMode.Standard)
         {
 
-            OpenFileDialog fileSelect = SetupFirmwareSelect(_touchController);
+            using (OpenFileDialog fileSelect = SetupFirmwareSelect(_touchController))
+            {
 
             DialogResult userInput;
             if ((_fileDirectory != "") && (System.IO.File.Exists(_fileDirectory)))
@@ -171,6 +172,7 @@ namespace WelleRel.Presenters
             }
 
             return true;
+            }
         }
 
         public OpenFileDialog SetupFirmwareSelect(TouchController _touchController)
