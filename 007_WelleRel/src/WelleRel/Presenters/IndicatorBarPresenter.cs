@@ -352,6 +352,10 @@ namespace WelleRel.Presenters
                     this.view.TouchIndicator_Label.Visible = true;
                     this.view.TouchIndicator_Label.Text = "Touch";
                 }
+                else
+                {
+                    this.view.TouchIndicator_Label.Visible = false;
+                }
                 if (showNoisy)
                 {
                     noisyCountdown--;
@@ -363,6 +367,10 @@ namespace WelleRel.Presenters
                     equalizingCountdown--;
                     this.view.NoiseIndicator_Label.Visible = true;
                     this.view.NoiseIndicator_Label.Text = "Equalizing";
+                }
+                else if (!showNoisy)
+                {
+                    this.view.NoiseIndicator_Label.Visible = false;
                 }
                 return;
             }
@@ -586,6 +594,12 @@ namespace WelleRel.Presenters
                 {
                     this.view.NoiseIndicator_Label.Enabled = false;
                     this.view.NoiseIndicator_Label.Visible = false;
+                }
+                else
+                {
+                    this.view.NoiseIndicator_Label.Enabled = true;
+                    this.view.NoiseIndicator_Label.Visible = true;
+                    this.view.NoiseIndicator_Label.Text = "Noise";
                 }
 
                 //touch
