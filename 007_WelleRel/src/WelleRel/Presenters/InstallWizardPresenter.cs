@@ -323,11 +323,11 @@ namespace WelleRel.Presenters
 
                         Screen screen = MultiDisplaySetup.GetScreenForCalibration(_touchController.DeviceDetails);
                         model.BasicSetup_Presenter.SetScreen(screen);
-                        model.BasicSetupForm.ShowDialog(GlobalParameters.mainForm.GetWindow());
+                        model.BasicSetupForm.ShowDialog(GlobalParameters.mainForm != null ? GlobalParameters.mainForm.GetWindow() : null);
                         model.BasicSetupForm.Dispose();
                         model.BasicSetupForm = null;
                         
-                        if (_touchController != null)
+                        if (_touchController != null && GlobalParameters.mainForm != null)
                         {
                             GlobalParameters.mainForm.UpdateGUI();
                             System.Threading.Thread.Sleep(300);
@@ -340,7 +340,14 @@ namespace WelleRel.Presenters
                 }
                 catch (Exception ex)
                 {
-                    GlobalParameters.mainForm.ExitForm(ExitType.BS_Exception, ex.Message, false);
+                    if (GlobalParameters.mainForm != null)
+                    {
+                        GlobalParameters.mainForm.ExitForm(ExitType.BS_Exception, ex.Message, false);
+                    }
+                    else
+                    {
+                        Console.WriteLine(ex.Message);
+                    }
                 }
 
 
@@ -451,11 +458,20 @@ namespace WelleRel.Presenters
                         {
 							model.TouchTestProcess = Process.Start(touchTestConsoleAppString, arguments);
 
-                            //re-fetch controller report in case touch test executable has reconfigured the controller, but not through SelsaRex!
-                            if (_touchController.touchControllerType == TouchController.TouchControllerType.ZXY100)
+                            model.TouchTestProcess.Exited += (sender, e) =>
                             {
-                                GlobalParameters.controller.updateSystemReport();
-                            }
+                                if (portValue != "")
+                                {
+                                    _touchController.ReconnectToCommsPort();
+                                }
+
+                                //re-fetch controller report in case touch test executable has reconfigured the controller, but not through SelsaRex!
+                                if (_touchController.touchControllerType == TouchController.TouchControllerType.ZXY100)
+                                {
+                                    GlobalParameters.controller.updateSystemReport();
+                                }
+                            };
+                            model.TouchTestProcess.EnableRaisingEvents = true;
                         }
                     }
                     else
