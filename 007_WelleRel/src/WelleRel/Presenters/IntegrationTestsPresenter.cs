@@ -162,6 +162,7 @@ namespace WelleRel.Presenters
                 view.Bottom_Label.Text = @"COMMS FAILURE - press ""ESC"" key";
                 view.Bottom_Label.ForeColor = Color.Red;
                 ExitStateMachine();
+                return;
             }
             CentreGraphics();
             int returnValue = iTests.runStateMachineForIntegrationTests(ref _IntegrationPanel);
@@ -269,6 +270,8 @@ namespace WelleRel.Presenters
                     }
                     break;
             }
+            if (!this.runningTests)
+                return;
             CentreGraphics();
             view.ExitStateMachine_Timer.Enabled = true;
         }
