@@ -38,7 +38,7 @@ namespace WelleRel.Presenters
 		/* METHODS */
 		public void InitialiseGUI(TabControl _tabControl, TabPage _tabPage, Controller _controller)
 		{
-			if (_controller.GetTouchController().touchControllerType == TouchController.TouchControllerType.ZXYBC1)
+			if (_controller != null && _controller.GetTouchController().touchControllerType == TouchController.TouchControllerType.ZXYBC1)
 			{ return; }
 
 			MultiDisplaySetup.Setup();
@@ -139,8 +139,13 @@ namespace WelleRel.Presenters
 				startInf.WorkingDirectory = workingDirectory;
 
 				GlobalParameters.mainForm.UseWaitCursor(true);
-				Process.Start(startInf).WaitForExit();
-				GlobalParameters.mainForm.UseWaitCursor(false);
+				try
+				{
+					using (Process process = Process.Start(startInf))
+					{ process.WaitForExit(); }
+				}
+				finally
+				{ GlobalParameters.mainForm.UseWaitCursor(false); }
 
 			}
 			catch (Exception ex)
