@@ -90,13 +90,19 @@ namespace WelleRel
             return true;
         }
 
+		private static Assembly embeddedJsonAssembly;
+
 		private static Assembly AssemblyEmbed_Json(object sender, ResolveEventArgs args)
 		{
+			if (new AssemblyName(args.Name).Name != "Newtonsoft.Json") { return null; }
+			if (embeddedJsonAssembly != null) { return embeddedJsonAssembly; }
+
 			using (Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream("WelleRel.EmbeddedAssemblies.Newtonsoft.Json.dll"))
 			{
 				byte[] assemblyData = new byte[stream.Length];
 				stream.Read(assemblyData, 0, assemblyData.Length);
-				return Assembly.Load(assemblyData);
+				embeddedJsonAssembly = Assembly.Load(assemblyData);
+				return embeddedJsonAssembly;
 			}
 		}
 
