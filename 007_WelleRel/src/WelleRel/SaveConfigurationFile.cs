@@ -197,7 +197,7 @@ namespace WelleRel
             string currentFilename = sArray[listElements - 1];
             string newFilename = "tmp_" + currentFilename;
 
-            return _directory.Replace(currentFilename, newFilename);
+            return _directory.Substring(0, _directory.Length - currentFilename.Length) + newFilename;
         }
 
         /// <summary>
@@ -258,6 +258,20 @@ namespace WelleRel
                    .Select(nic => nic.GetPhysicalAddress().ToString())
                    .FirstOrDefault();
         }
+
+        /// <summary>
+        /// Returns the value of the specified Status Id, or zero when the Touch Controller does not answer.
+        /// </summary>
+        private int GetStatusValueOrZero(byte _id)
+        {
+            TouchController.StatusValue _statusValue = touchController.GetStatusValue(_id);
+            if (_statusValue == null)
+            {
+                ElroNia.tsLog(LogLevel.NORMAL, "SCW-WARNING-no answer for Status Id " + _id);
+                return 0;
+            }
+            return _statusValue.Value;
+        }
         /// <summary>
         /// Returns a string describing how long the PC has been running for, in days, hours, minutes and seconds.
         /// </summary>
@@ -272,10 +286,12 @@ namespace WelleRel
                 string counter = "System Up Time";
                 if (System.Diagnostics.PerformanceCounterCategory.CounterExists(counter, category))
                 {
-                    var pc = new System.Diagnostics.PerformanceCounter(category, counter);
-                    pc.NextValue(); // bug - always returns 0 first time.
-                    var ts = TimeSpan.FromSeconds(pc.NextValue());
-                    _uptimeString = string.Format("{0:D3} days, {1:D2}h:{2:D2}m:{3:D2}s", ts.Days, ts.Hours, ts.Minutes, ts.Seconds);
+                    using (var pc = new System.Diagnostics.PerformanceCounter(category, counter))
+                    {
+                        pc.NextValue(); // bug - always returns 0 first time.
+                        var ts = TimeSpan.FromSeconds(pc.NextValue());
+                        _uptimeString = string.Format("{0:D3} days, {1:D2}h:{2:D2}m:{3:D2}s", ts.Days, ts.Hours, ts.Minutes, ts.Seconds);
+                    }
                 }
             }
             catch (Exception)
@@ -357,24 +373,24 @@ namespace WelleRel
                     unsignedNumPrivateStatusValues = 0;
                     break;
                 case TouchController.TouchControllerType.ZXY110:
-                    unsignedNumPublicConfigParams = touchController.GetStatusValue(1).Value;
+                    unsignedNumPublicConfigParams = GetStatusValueOrZero(1);
                     unsignedNumPrivateConfigParams = 0;
-                    unsignedNumPublicStatusValues = touchController.GetStatusValue(0).Value;
+                    unsignedNumPublicStatusValues = GetStatusValueOrZero(0);
                     unsignedNumPrivateStatusValues = 0;
                     break;
                 case TouchController.TouchControllerType.ZXY150:
                 case TouchController.TouchControllerType.ZXY200:
                 case TouchController.TouchControllerType.ZXY300:
                 case TouchController.TouchControllerType.ZXY500:
-                    unsignedNumPublicConfigParams = touchController.GetStatusValue(15).Value;
-                    unsignedNumPrivateConfigParams = touchController.GetStatusValue(236).Value;
-                    unsignedNumPublicStatusValues = touchController.GetStatusValue(16).Value;
-                    unsignedNumPrivateStatusValues = touchController.GetStatusValue(237).Value;
+                    unsignedNumPublicConfigParams = GetStatusValueOrZero(15);
+                    unsignedNumPrivateConfigParams = GetStatusValueOrZero(236);
+                    unsignedNumPublicStatusValues = GetStatusValueOrZero(16);
+                    unsignedNumPrivateStatusValues = GetStatusValueOrZero(237);
                     break;
                 case TouchController.TouchControllerType.ZXYBC1:
-                    unsignedNumPublicConfigParams = touchController.GetStatusValue(0).Value;
+                    unsignedNumPublicConfigParams = GetStatusValueOrZero(0);
                     unsignedNumPrivateConfigParams = 0;
-                    unsignedNumPublicStatusValues = touchController.GetStatusValue(1).Value;
+                    unsignedNumPublicStatusValues = GetStatusValueOrZero(1);
                     unsignedNumPrivateStatusValues = 0;
                     break;
             }
@@ -708,7 +724,7 @@ namespace WelleRel
             sw.Close();
             sw.Dispose();
 
-            if (bAbort == false)
+            if (bAbort == false && bSaveCode)
             {
 
                 if (File.Exists(filename))
