@@ -208,7 +208,7 @@ namespace WelleRel
                 Console.WriteLine(e);
             }
 
-            return null;
+            return new List<SuggestedValueData>();
         }
 
         private List<SuggestedValueData> ReadJsonFromFile(string _fileName)
@@ -229,7 +229,7 @@ namespace WelleRel
                 Console.WriteLine(e.ToString());
             }
 
-            return null;
+            return new List<SuggestedValueData>();
         }
     }
 }
