@@ -62,8 +62,11 @@ namespace WelleRel
                 case TouchController.TouchControllerType.ZXY200:
                 case TouchController.TouchControllerType.ZXY300:
                 case TouchController.TouchControllerType.ZXY500:
-                    int optionaloptionalPressure1 = GlobalParameters.controller.GetTouchController().GetStatusValue(26).Value;
-                    int optionalPressure2 = GlobalParameters.controller.GetTouchController().GetStatusValue(35).Value;
+                    TouchController.StatusValue pressureValue1 = GlobalParameters.controller.GetTouchController().GetStatusValue(26);
+                    // the controller hands back one shared object, so each value is read before the next request
+                    int optionaloptionalPressure1 = pressureValue1 != null ? pressureValue1.Value : 0;
+                    TouchController.StatusValue pressureValue2 = GlobalParameters.controller.GetTouchController().GetStatusValue(35);
+                    int optionalPressure2 = pressureValue2 != null ? pressureValue2.Value : 0;
                     if (optionaloptionalPressure1 > 0 && optionalPressure2 <= 0)
                         _statusValue = GlobalParameters.controller.GetTouchController().GetStatusValue(26);
                     else if (optionalPressure2 > 0 && optionaloptionalPressure1 <= 0)
