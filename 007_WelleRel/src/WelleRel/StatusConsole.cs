@@ -201,10 +201,11 @@ namespace WelleRel
                                 SIZE_ZXY100_STATUS_DATA = 0xFF; // 255 max bytes available
                                 break;
                         }
-                        for (int i_integer = SIZE_ZXY100_STATUS_DATA + 1; i_integer < 256; i_integer++)
+                        for (int i_integer = SIZE_ZXY100_RESERVED; i_integer <= SIZE_ZXY100_STATUS_DATA; i_integer++)
                         {
                             g_StatusValuesToOutput.Add((byte)i_integer);
                         }
+                        g_StatusValuesToOutput.RemoveRange(0, SIZE_ZXY100_RESERVED);
                         break;
 
                     default:
@@ -365,7 +366,7 @@ namespace WelleRel
 
                         if (g_bOutputStatusValue)
                         {
-                            for (byte i_segment = 0; i_segment < g_StatusValuesToOutput.Count; i_segment++)
+                            for (int i_segment = 0; i_segment < g_StatusValuesToOutput.Count; i_segment++)
                             {
                                 byte i_statusValue = g_StatusValuesToOutput[i_segment];
 
@@ -377,6 +378,7 @@ namespace WelleRel
                                 if (readValue == null)
                                 {
                                     allStatusValues[i_statusValue].Add(NULL_DATA_MARKER);
+                                    consoleLine = "*" + i_statusValue.ToString("D3") + " : NO DATA";
                                 }
                                 else
                                 {
@@ -391,6 +393,7 @@ namespace WelleRel
                                     int sizeOfArray = allStatusValues[i_statusValue].Count;
 
                                     bool nullDataFound = false;
+                                    int numValidValues = 0;
                                     for (int i = 0; i < sizeOfArray; i++)
                                     {
                                         uint statusValue = allStatusValues[i_statusValue][i];
@@ -412,10 +415,11 @@ namespace WelleRel
                                             }
 
                                             meanValue += statusValue;
+                                            numValidValues++;
                                         }
                                     }
 
-                                    meanValue /= (uint)sizeOfArray;
+                                    meanValue /= (uint)numValidValues;
 
                                     consoleLine = string.Empty;
                                     if (nullDataFound)
@@ -615,6 +619,11 @@ namespace WelleRel
             uint numAddedSeconds = 0;
             char[] strChars;
 
+            if (_numString.Length == 0)
+            {
+                return numSeconds;
+            }
+
             strChars = _numString.ToCharArray();
 
             switch (strChars[strChars.Length - 1])
@@ -639,7 +648,10 @@ namespace WelleRel
             if (numAddedSeconds > 0)
             {
                 _numString = _numString.Remove(_numString.Length - 1, 1);
-                numSeconds = uint.Parse(_numString) * numAddedSeconds;
+                if (uint.TryParse(_numString, out numSeconds))
+                {
+                    numSeconds *= numAddedSeconds;
+                }
             }
 
             return numSeconds;
