@@ -72,17 +72,20 @@ namespace WelleRel
                         if (activate < GlobalParameters.ZXY100_SENSITIVITY_LIMIT_LOW)
                         {
                             trackBar.Value = GlobalParameters.ZXY100_SENSITIVITY_LIMIT_LOW;
+                            activate = (ushort)trackBar.Value;
                         }
 
                         if (deactivate > trackBar.Value)
                         {
                             MVPContainer.Sensitivity_Presenter.lowerTouchThreshold.trackBar.Value = trackBar.Value;
+                            deactivate = (ushort)trackBar.Value;
                             MVPContainer.Sensitivity_Presenter.lowerTouchThreshold.OnUpdateGraphics(_touchController);
                         }
 
                         if (deactivate < GlobalParameters.ZXY100_SENSITIVITY_LIMIT_LOW)
                         {
                             MVPContainer.Sensitivity_Presenter.lowerTouchThreshold.trackBar.Value = GlobalParameters.ZXY100_SENSITIVITY_LIMIT_LOW;
+                            deactivate = (ushort)GlobalParameters.ZXY100_SENSITIVITY_LIMIT_LOW;
                         }
 
                         switch (_touchController.touchControllerType)
