@@ -115,7 +115,7 @@ namespace WelleRel
             }
             else
             {
-                increaseButton.Enabled = true;
+                increaseButton.Enabled = trackBar.Enabled;
             }
 
             if (trackBar.Value == trackBar.Minimum)
@@ -124,7 +124,7 @@ namespace WelleRel
             }
             else
             {
-                decreaseButton.Enabled = true;
+                decreaseButton.Enabled = trackBar.Enabled;
             }
 
             trackBar.Invalidate();
