@@ -125,7 +125,7 @@ namespace WelleRel
 			{
 				// The text that failed to parse is attached to the exception's Data before
 				// rethrowing, so the caller can report it.
-				ex.Data.Add("ZyyAppMessage", "parsing hex: "+returnStr.Substring(2));
+				ex.Data.Add("ZyyAppMessage", "parsing hex: "+returnStr);
 				throw ex;
 			}
 			return value;
@@ -197,7 +197,7 @@ namespace WelleRel
 			Point returnPoint = new Point(0, 0);
             string _monitorSetupMetrics = getValueByKey(2, "monitorsetupmetrics");
             string[] arrMetrics = _monitorSetupMetrics.Split(new char[] { ':' });
-            if (arrMetrics.Length < (_monitor*4))
+            if (arrMetrics.Length < (_monitor*4 + 4))
             {
                 throw new ArgumentException("Too few metrics");
             }
@@ -212,7 +212,7 @@ namespace WelleRel
 				int y = int.Parse(t);
 				return new Point(x, y);
 			}
-			catch (ArgumentException ex)
+			catch (Exception ex)
 			{
 				ex.Data.Add("ZyAppException", "Splitting and parsing: " + _monitorSetupMetrics);
                 throw ex;
@@ -223,7 +223,7 @@ namespace WelleRel
 		{
             string _monitorSetupMetrics = getValueByKey(2, "monitorsetupmetrics");
             string[] arrMetrics = _monitorSetupMetrics.Split(new char[] { ':' });
-            if (arrMetrics.Length < (_monitor * 4))
+            if (arrMetrics.Length < (_monitor * 4 + 4))
             {
                 throw new ArgumentException("Too few metrics");
             }
@@ -245,7 +245,7 @@ namespace WelleRel
 				// "1920:0:1079:3839" give 1919 by 1079.
 				return new Size(width - left, height - top);
 			}
-			catch (ArgumentException ex)
+			catch (Exception ex)
 			{
 				ex.Data.Add("ZyAppException", "Splitting and parsing: " + _monitorSetupMetrics);
                 throw ex;
