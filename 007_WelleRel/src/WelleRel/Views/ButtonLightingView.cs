@@ -439,11 +439,13 @@ namespace WelleRel.Views
         /// <param name="e">The <see cref="EventArgs"/> instance containing the event data.</param>
         private void radioButton_RainbowInverted_CheckedChanged(object sender, EventArgs e)
         {
-            // Sends a fixed true without reading Checked, and CheckedChanged fires on unchecking
-            // as well as checking. Switching from Standard to Inverted therefore raises this call
-            // and the Standard handler's false call, so the presenter receives two opposite values
-            // for one click.
-            this.Presenter.OnRainbowDirectionChanged(true);
+            // CheckedChanged fires on unchecking as well as checking, so a fixed true is sent only
+            // when this button becomes checked. One switch of direction therefore gives the
+            // presenter a single value.
+            if (this.radioButton_RainbowInverted.Checked)
+            {
+                this.Presenter.OnRainbowDirectionChanged(true);
+            }
         }
 
         /// <summary>
@@ -453,9 +455,12 @@ namespace WelleRel.Views
         /// <param name="e">The <see cref="EventArgs"/> instance containing the event data.</param>
         private void radioButton_RainbowStandard_CheckedChanged(object sender, EventArgs e)
         {
-            // Mirrors the inverted handler with false, so each switch of direction likewise
-            // produces one call of each value.
-            this.Presenter.OnRainbowDirectionChanged(false);
+            // Mirrors the inverted handler with false, sending only when this button becomes
+            // checked.
+            if (this.radioButton_RainbowStandard.Checked)
+            {
+                this.Presenter.OnRainbowDirectionChanged(false);
+            }
         }
 
         /// <summary>
