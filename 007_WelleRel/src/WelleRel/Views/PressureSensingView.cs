@@ -163,12 +163,14 @@ namespace WelleRel.Views
         }
 
         /// <summary>
-        /// Scroll fires many times during a drag, so this only refreshes the graphics and sends
-        /// nothing to the controller.
+        /// Scroll fires many times during a drag, so during a drag this only refreshes the graphics
+        /// and sends nothing to the controller. Keyboard and wheel changes are confirmed at once.
         /// </summary>
         private void trackBar_PressureSmoothing_Scroll(object sender, EventArgs e)
         {
             Presenter.pressureSmoothing.OnUpdateGraphics(GlobalParameters.controller.GetTouchController());
+            if (Control.MouseButtons == MouseButtons.None)
+                Presenter.pressureSmoothing.OnConfirmChanges(GlobalParameters.controller.GetTouchController());
         }
 
         /// <summary>
@@ -195,6 +197,8 @@ namespace WelleRel.Views
         private void trackBar_PressureScaling_Scroll(object sender, EventArgs e)
         {
             Presenter.pressureScaling.OnUpdateGraphics(GlobalParameters.controller.GetTouchController());
+            if (Control.MouseButtons == MouseButtons.None)
+                Presenter.pressureScaling.OnConfirmChanges(GlobalParameters.controller.GetTouchController());
         }
 
         private void trackBar_PressureScaling_MouseUp(object sender, MouseEventArgs e)
