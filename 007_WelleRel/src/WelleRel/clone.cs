@@ -265,7 +265,7 @@ namespace WelleRel
             {
                 string temp = "";
                 int start_ = controller.IndexOf("[sn=") + 4;
-                if (start_ > 0)
+                if (start_ > 3)
                 {
                     temp = controller.Substring(start_);
                     int end_ = temp.IndexOf("]");
@@ -335,7 +335,7 @@ namespace WelleRel
                                         break;
                                     }
                                 }
-                                if (displayString != displayStringShort)
+                                if ((displayStringShort != "") && (displayString != displayStringShort))
                                 {
                                     logFile.WriteLine("WARNING: displayString will be adjusted from ...\n'" + displayString + "'\n... to ...\n'" + displayStringShort + "'\n" +
                                     "This is required if a DISPLAY is connected to a different hardware port compared to when the clone.ini file was created.");
@@ -433,17 +433,17 @@ namespace WelleRel
                     else 
                         name = null;
                 }
-                if (name == null) name = appDirectory + Path.DirectorySeparatorChar + newPath;
+                if (string.IsNullOrEmpty(name)) name = appDirectory + Path.DirectorySeparatorChar + newPath;
             }
 
             string nameUpper = name;
-            while(nameUpper.EndsWith(".") || nameUpper.EndsWith("\\"))
+            while(nameUpper.EndsWith(".") || nameUpper.EndsWith("\\") || nameUpper.EndsWith("/"))
             {
-                nameUpper = nameUpper.Trim('.').Trim('\\');
+                nameUpper = nameUpper.Trim('.').Trim('\\').TrimEnd('/');
             }
 
             // Abort if the data directory is empty or equals the app directory (potential for deleting files)
-            if((name == "") || (appDirectory == nameUpper))
+            if((name == "") || string.Equals(appDirectory, nameUpper, StringComparison.OrdinalIgnoreCase))
             {
                 Console.WriteLine("The cloneData folder cannot be '" + appDirectory + "'. Aborting ...");
                 Environment.Exit(1);
