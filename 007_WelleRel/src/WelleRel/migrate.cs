@@ -997,7 +997,7 @@ namespace WelleRel
                                         migrationLogFile.WriteLine("\tTherefore, will NOT set the OnBoard calibration based on the INI file.");
 
                                         sl = new List<String>() { "USB", controllerLoc, "RESTORE" };
-                                        migrationLogFile.WriteLine("\tSTEP2-4: 'SelsaRexCLI " + sl + "' ... ");
+                                        migrationLogFile.WriteLine("\tSTEP2-4: 'SelsaRexCLI " + String.Join(" ", sl) + "' ... ");
                                         runSelsaRex(sl);
                                     }
                                     else
@@ -1005,12 +1005,12 @@ namespace WelleRel
                                         fn = migrationDataDirName + Path.DirectorySeparatorChar + "oldSettingsFile_" + controllerLoc + ".zys";
 
                                         sl = new List<String>() { "USB", controllerLoc, "SAVE", fn };
-                                        migrationLogFile.WriteLine("STEP2-3: 'SelsaRexCLI " + sl + "' ... ");
+                                        migrationLogFile.WriteLine("STEP2-3: 'SelsaRexCLI " + String.Join(" ", sl) + "' ... ");
 
                                         runSelsaRex(sl);
 
                                         sl = new List<String>() { "USB", controllerLoc, "FWU", newFirmwareFilenameAndPath };
-                                        migrationLogFile.WriteLine("STEP2-4: 'SelsaRexCLI " + sl + "' ... ");
+                                        migrationLogFile.WriteLine("STEP2-4: 'SelsaRexCLI " + String.Join(" ", sl) + "' ... ");
 
                                         runSelsaRex(sl);
 
@@ -1019,11 +1019,11 @@ namespace WelleRel
                                         System.Threading.Thread.Sleep(10000);
 
                                         sl = new List<String>() { "USB", controllerLoc, "LOAD", fn };
-                                        migrationLogFile.WriteLine("STEP2-5: 'SelsaRexCLI " + sl + "' ... ");
+                                        migrationLogFile.WriteLine("STEP2-5: 'SelsaRexCLI " + String.Join(" ", sl) + "' ... ");
 
                                         runSelsaRex(sl);
                                         sl = new List<String>() { "USB", controllerLoc, "SET", "0", "1" }; // SelsaRexCLI.exe USB SET 0 1
-                                        migrationLogFile.WriteLine("STEP2-6: 'SelsaRexCLI " + sl + "' ... ");
+                                        migrationLogFile.WriteLine("STEP2-6: 'SelsaRexCLI " + String.Join(" ", sl) + "' ... ");
 
                                         runSelsaRex(sl);
                                         if (!boardCalSupported)
@@ -1034,7 +1034,7 @@ namespace WelleRel
                                         else
                                         {
                                             sl = new List<String>() { "USB", controllerLoc, "GET", "10" };
-                                            migrationLogFile.WriteLine("STEP2-7a: 'SelsaRexCLI " + sl + "' ... ");
+                                            migrationLogFile.WriteLine("STEP2-7a: 'SelsaRexCLI " + String.Join(" ", sl) + "' ... ");
                                             thisTc = CommsUtils.getTouchControllerFromListOfConnectedControllers(controllerLoc);
 
                                             TouchController.ConfigParam cpValue = null;
@@ -1062,7 +1062,7 @@ namespace WelleRel
                                             if (cpIsChanged)
                                             {
                                                 sl = new List<String>() { "USB", controllerLoc, "SET", "10", "10" };
-                                                migrationLogFile.WriteLine("STEP2-7b: 'SelsaRexCLI " + sl + "' ... ");
+                                                migrationLogFile.WriteLine("STEP2-7b: 'SelsaRexCLI " + String.Join(" ", sl) + "' ... ");
                                                 runSelsaRex(sl);
                                             }
                                             else
