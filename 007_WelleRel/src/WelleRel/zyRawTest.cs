@@ -152,7 +152,7 @@ namespace WelleRel
                 }
                 // dataSampler runs after every accepted packet, not only once all wires have been
                 // filled.
-                dataSampler(ui16XWireValues, ui16YWireValues);
+                dataSampler((ushort[])ui16XWireValues.Clone(), (ushort[])ui16YWireValues.Clone());
             }
         }
 
