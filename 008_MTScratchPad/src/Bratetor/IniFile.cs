@@ -102,9 +102,10 @@ namespace Bratetor
                 if (line.StartsWith(commentChar) == false
                     && line != "")
                 {
-                    splitStrings = line.Split(delimiterChars, StringSplitOptions.RemoveEmptyEntries);
+                    splitStrings = line.Trim().Split(delimiterChars, 2, StringSplitOptions.RemoveEmptyEntries);
                     if (splitStrings.Length >= 2) // we assume that the provided ini file will conform to a Setting    Value type layout.
                     {
+                        splitStrings[1] = splitStrings[1].Trim();
                         String value;
                         if (this.keyValues.TryGetValue(splitStrings[0], out value) == true)
                         { // Edit the default definitions with a read value
