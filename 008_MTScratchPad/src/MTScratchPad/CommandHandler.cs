@@ -73,7 +73,7 @@ namespace MTScratchPad
                             }
                             else
                             {
-                                if (a.argument.Contains(argument))
+                                if (a.argument.IndexOf(argument, StringComparison.OrdinalIgnoreCase) >= 0)
                                 {
                                     return true;
                                 }
