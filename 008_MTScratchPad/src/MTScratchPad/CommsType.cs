@@ -56,6 +56,7 @@ namespace MTScratchPad
         /// <returns></returns>
         private static string GetCommsType(string command)
         {
+            commsString = null;
             foreach (string ss in searchStrings)
             {
                 if (command.StartsWith(ss))
