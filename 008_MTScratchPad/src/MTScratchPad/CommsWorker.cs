@@ -14,6 +14,7 @@ namespace MTScratchPad
         private static string logFileName = "CyvaVia.log";
         private static StringBuilder sb = null;
         private static DateTime fileWriteTime = DateTime.Now;
+        private static readonly object logLock = new object();
 
         // serial
         public static string stringSerialComPort = "";
@@ -93,8 +94,16 @@ namespace MTScratchPad
             tsLog("DEBUG: Done");
 
             // serial
-            serialPort = new SerialPort(stringSerialComPort, intSerialBaudRate, Parity.None, 8, StopBits.One);
-            serialPort.Open();
+            try
+            {
+                serialPort = new SerialPort(stringSerialComPort, intSerialBaudRate, Parity.None, 8, StopBits.One);
+                serialPort.Open();
+            }
+            catch
+            {
+                bAbortCommsThread = true;
+                throw;
+            }
             serialPort.DataReceived += new SerialDataReceivedEventHandler(DataReceivedHandler);
 
             tsLog("DEBUG: Waiting for serialPort to open ...");
@@ -222,9 +231,12 @@ namespace MTScratchPad
                 {
                     byte[] buffer = new byte[bytesWaitingToBeRead];
                     serialPort.Read(buffer, 0, bytesWaitingToBeRead);
-                    for (int i = 0; i < bytesWaitingToBeRead; i++)
+                    lock (commsThreadLock)
                     {
-                        frameBuffer.Add(buffer[i]);
+                        for (int i = 0; i < bytesWaitingToBeRead; i++)
+                        {
+                            frameBuffer.Add(buffer[i]);
+                        }
                     }
                 }
             }
@@ -544,26 +556,32 @@ namespace MTScratchPad
 
         static void flushLog()
         {
-            File.AppendAllText(logFileName, sb.ToString());
-            sb.Clear();
-            fileWriteTime = DateTime.Now;
+            lock (logLock)
+            {
+                File.AppendAllText(logFileName, sb.ToString());
+                sb.Clear();
+                fileWriteTime = DateTime.Now;
+            }
         }
 
         static void tsLog(string s)
         {
-            if (sb == null)
+            lock (logLock)
             {
-                sb = new StringBuilder();
-                File.Delete(logFileName);
-                tsLog("START");
-                flushLog();
-            }
+                if (sb == null)
+                {
+                    sb = new StringBuilder();
+                    File.Delete(logFileName);
+                    tsLog("START");
+                    flushLog();
+                }
 
-            if (s.Contains("DEBUG")) return;
-            sb.AppendLine(DateTime.Now.ToString("HH_mm_ss-fff") + "\t" + s);
-            if ((DateTime.Now - fileWriteTime).TotalMilliseconds >= 1000)
-            {
-                flushLog();
+                if (s.Contains("DEBUG")) return;
+                sb.AppendLine(DateTime.Now.ToString("HH_mm_ss-fff") + "\t" + s);
+                if ((DateTime.Now - fileWriteTime).TotalMilliseconds >= 1000)
+                {
+                    flushLog();
+                }
             }
         }
     }
