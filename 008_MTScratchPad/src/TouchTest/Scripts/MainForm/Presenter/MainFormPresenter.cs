@@ -412,9 +412,11 @@ namespace TouchTest.Scripts.MainForm.Presenter
 		/// </summary>
 		public void OnResizeEnd()
 		{
+			drawBrush.Dispose();
 			drawBrush = new SolidBrush(Color.FromArgb(140, 255, 255, 255));
 			if (this.view.MainForm.BackColor.GetBrightness() >= 0.5)
 			{
+				drawBrush.Dispose();
 				drawBrush = new SolidBrush(Color.FromArgb(140, 0, 0, 0));
 			}
 
@@ -503,8 +505,8 @@ namespace TouchTest.Scripts.MainForm.Presenter
 					stroke.Color = Color.FromName(this.strokeColour);
 				}
 			}
-			vUpdateTouchData();
 			ui64TotalNumTouches++;
+			vUpdateTouchData();
 			this.view.MainForm.Invalidate();
 		}
 		//
@@ -591,7 +593,7 @@ namespace TouchTest.Scripts.MainForm.Presenter
 				// If timer was designated for no-use, this will not take place
 				if (this.iniClearScreenTimer > 0)
 				{
-					clearScreenTimer.Enabled = true;
+					clearScreenTimer.Enabled = (currStrokeCount == 0);
 				}
 				// Exit timer making sure if all touches have been removed
 				exitTimer.Enabled = false;
