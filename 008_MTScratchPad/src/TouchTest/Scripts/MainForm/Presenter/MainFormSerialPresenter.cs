@@ -82,6 +82,8 @@ namespace TouchTest.Scripts.MainForm.Presenter
 
         int iniClearScreenTimer;
 
+        static volatile bool clearRequested = false;
+
         public MainFormSerialPresenter(I_MainFormSerialView _view)
         {
             this.view = _view;
@@ -350,11 +352,14 @@ namespace TouchTest.Scripts.MainForm.Presenter
             if (e.KeyCode == Keys.C)
             {
                 // Clear the touch lists
-                activeStrokes.Clear();
-                finishedStrokes.Clear();
+                lock (CommsWorker.commsThreadLock)
+                {
+                    activeStrokes.Clear();
+                    finishedStrokes.Clear();
 
-                ui64TotalNumTouches = 0;
-                vUpdateTouchCountString();
+                    ui64TotalNumTouches = 0;
+                    vUpdateTouchCountString();
+                }
 
                 // Reinvalidate the form, to remove the points
                 tsLog("MainForm_KeyUp.Invalidate()");
@@ -379,9 +384,15 @@ namespace TouchTest.Scripts.MainForm.Presenter
             // Set smoothing mode to Anti-Aliasing (results in nicer lines)
             e.Graphics.SmoothingMode = SmoothingMode.AntiAlias;
 
-            // Draw the strokes
-            DrawStrokes(e.Graphics, finishedStrokes);
-            DrawStrokes(e.Graphics, activeStrokes.Values.ToList());
+            // Draw the strokes (copied under the lock the comms thread changes them under)
+            List<Stroke> finished, active;
+            lock (CommsWorker.commsThreadLock)
+            {
+                finished = finishedStrokes.ToList();
+                active = activeStrokes.Values.ToList();
+            }
+            DrawStrokes(e.Graphics, finished);
+            DrawStrokes(e.Graphics, active);
 
             // Run through our centre text container
             for (int i = 0; i < centreText_strings.Length; i++)
@@ -394,12 +405,14 @@ namespace TouchTest.Scripts.MainForm.Presenter
         public void OnResizeEnd()
         {
             // Set the default drawing brush colour
+            drawBrush.Dispose();
             drawBrush = new SolidBrush(Color.FromArgb(140, 255, 255, 255));
 
             // If we are using a light form colour
             if (view.MainForm.BackColor.GetBrightness() >= 0.5)
             {
                 // Set the drawing brush colour to black
+                drawBrush.Dispose();
                 drawBrush = new SolidBrush(Color.FromArgb(140, 0, 0, 0));
             }
 
@@ -464,6 +477,7 @@ namespace TouchTest.Scripts.MainForm.Presenter
                 // Add a new stroke to our active strokes list
                 Stroke strokeItem = new Stroke();                   // Create a new stroke
                 strokeItem.Id = touchId;
+                lastTouchId = touchId;
 
                 // Set the finger colour of the active stroke item
                 activeStrokes[strokeItem.Id] = strokeItem;          // Add stroke to Dictionarys
@@ -611,6 +625,17 @@ namespace TouchTest.Scripts.MainForm.Presenter
 
         void UpdateUITimer_Tick(object sender, EventArgs e)
         {
+            if (clearRequested)
+            {
+                clearRequested = false;
+                // The comms thread changes the stroke lists under this lock
+                lock (CommsWorker.commsThreadLock)
+                {
+                    activeStrokes.Clear();
+                    finishedStrokes.Clear();
+                    vUpdateTouchCountString();
+                }
+            }
             view.MainForm.Invalidate();
         }
 
@@ -683,15 +708,12 @@ namespace TouchTest.Scripts.MainForm.Presenter
                     timer = 0.0f;
 
                     // clear the screen
-                    // Clear the touch lists
-                    activeStrokes.Clear();
-                    finishedStrokes.Clear();
-
-                    vUpdateTouchCountString();
+                    // Ask the UI thread to clear the touch lists
+                    clearRequested = true;
                 }
                 
                 // This helps it run at a reasonable CPU load
-                System.Threading.Thread.Sleep(1);
+                System.Threading.Thread.Sleep(1000);
             }
         } // OnClearScreenThread
     }
