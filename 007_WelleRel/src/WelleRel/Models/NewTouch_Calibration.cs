@@ -156,7 +156,7 @@ namespace WelleRel.Models
             touchController.SaveTouchCalibrationData(); // Save the current calibration settings (which may have been preset by the user)
 
             touchController.DisableFlashWrite();
-            touchController.GetDeviceMode();
+            deviceMode = touchController.GetDeviceMode();
             touchController.SetDeviceMode(TouchController.DeviceMode.SINGLE_TOUCH);
             touchController.ResetTouchCalibration();
 
