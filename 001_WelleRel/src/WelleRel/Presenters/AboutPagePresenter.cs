@@ -128,8 +128,9 @@ namespace WelleRel.Presenters
                 prefix = Key.Split('-')[0];
             }
 
-            // Replaces whatever text the label held with the list just built.
-            setSupportedControllerString(str);
+            // Replaces whatever text the label held with the list just built (EDGE_X keeps its single entry).
+            if (Customizations.thisCustomization != Customizations.CustomizationOptions.EDGE_X_ZXY200)
+                setSupportedControllerString(str);
 
             // Windows Data
             SetVersionString(versionString);
@@ -245,7 +246,7 @@ namespace WelleRel.Presenters
         {
             view.Email_LinkLabel.LinkVisited = true;
             // The mailto scheme is handled by the shell, which opens the default e-mail client; with none the link fails, the program stays.
-            try { Process.Start(@"mailto://support@vendor.example"); }
+            try { Process.Start(@"mailto:support@vendor.example"); }
             catch (System.ComponentModel.Win32Exception ex) { MessageBox.Show(ex.Message, "Support"); }
         }
         #endregion
