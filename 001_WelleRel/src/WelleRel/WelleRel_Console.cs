@@ -35,6 +35,7 @@ namespace WelleRel
         private int lastNonZeroNumTouches = 0;
         private int numTouchesThisPacket = 0;
         private int scanTime;
+        private int prevScanTime;
         private int maxStringLength;
 
         public WelleRel_Console()
@@ -1780,11 +1781,16 @@ namespace WelleRel
             }
             outString = outString + "\nlastNonZeroNumTouches = " + lastNonZeroNumTouches.ToString("D3") + "'d = 0x" + lastNonZeroNumTouches.ToString("X4");
 
+            prevScanTime = scanTime;
             scanTime = e.DataBuffer[61] + 256 * e.DataBuffer[62];
             outString = outString + "\nscanTime = " + scanTime.ToString("D5") + "'d = 0x" + scanTime.ToString("X4");
-            outString = outString + "\nprevScanTime = " + scanTime.ToString("D5") + "'d = 0x" + scanTime.ToString("X4");
+            outString = outString + "\nprevScanTime = " + prevScanTime.ToString("D5") + "'d = 0x" + prevScanTime.ToString("X4");
 
-            Console.SetCursorPosition(0, 0);
+            try
+            {
+                Console.SetCursorPosition(0, 0);
+            }
+            catch (Exception) { }
             Console.WriteLine(outString);
 
             if (consoleLogFile != "")

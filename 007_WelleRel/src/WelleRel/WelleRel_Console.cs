@@ -44,6 +44,7 @@ namespace WelleRel
         private int lastNonZeroNumTouches;
         private int numTouchesThisPacket;
         private int scanTime;
+        private int prevScanTime;
         int maxStringLength = 0;
 
         public WelleRel_Console() { }
@@ -171,7 +172,7 @@ namespace WelleRel
             {
                 if (arguments[i].ToUpper().StartsWith("LOG"))
                 {
-                    arguments.RemoveRange(i, 2);
+                    arguments.RemoveRange(i, Math.Min(2, arguments.Count - i));
                 }
             }
             ElroNia.tsLog(2, "(adjusted) arguments.Count=" + arguments.Count);
@@ -1660,11 +1661,16 @@ namespace WelleRel
                 lastNonZeroNumTouches = numTouchesThisPacket;
             }
             s += "\nlastNonZeroNumTouches = " + lastNonZeroNumTouches.ToString("D3") + "'d = 0x" + lastNonZeroNumTouches.ToString("X4");
+            prevScanTime = scanTime;
             scanTime = (UInt16)(e.DataBuffer[61] + 256 * e.DataBuffer[62]);
             s += "\nscanTime = " + scanTime.ToString("D5") + "'d = 0x" + scanTime.ToString("X4");
-            s += "\nprevScanTime = " + scanTime.ToString("D5") + "'d = 0x" + scanTime.ToString("X4");
+            s += "\nprevScanTime = " + prevScanTime.ToString("D5") + "'d = 0x" + prevScanTime.ToString("X4");
 
-            Console.SetCursorPosition(0, 0);
+            try
+            {
+                Console.SetCursorPosition(0, 0);
+            }
+            catch (Exception) { }
             Console.WriteLine(s);
 
             if (consoleLogFile != "")
