@@ -125,12 +125,16 @@ namespace Bratetor.SolriTro
             if (serialPort.IsOpen)
             {
                 // Create a new byte array for this interrupt
-                byte[] currentRx = new byte[serialPort.BytesToRead];
+                byte[] currentRx;
+                try { currentRx = new byte[serialPort.BytesToRead]; }
+                catch (InvalidOperationException) { return; }
 
                 if (currentRx.Length > 0)
                 {
-                    // Read the raw data from the Comm Port Buffer
-                    serialPort.Read(currentRx, 0, currentRx.Length);
+                    // Read the raw data from the Comm Port Buffer (ClosePort may have closed the port meanwhile)
+                    try { serialPort.Read(currentRx, 0, currentRx.Length); }
+                    catch (InvalidOperationException) { return; }
+                    catch (System.IO.IOException) { return; }
 
                     switch (commsPortMode)
                     {
