@@ -55,7 +55,7 @@ namespace Bratetor.SolriTro
         public static void DisconnectAllButThis(string keepThisController)
         {
             string KeepThisSerialNumber = stripBracketsFromDeviceDetails(keepThisController);
-            foreach (KeyValuePair<string, TouchController> entry in dictionaryOfConnectedTouchControllers)
+            foreach (KeyValuePair<string, TouchController> entry in new List<KeyValuePair<string, TouchController>>(dictionaryOfConnectedTouchControllers))
             {
                 TouchController thisTouchController = entry.Value;
                 string thisConnectedSerialNumber = entry.Key;
@@ -67,6 +67,7 @@ namespace Bratetor.SolriTro
                         thisTouchController.Disconnect();
                         thisTouchController.Dispose();
                         thisTouchController = null;
+                        dictionaryOfConnectedTouchControllers.Remove(thisConnectedSerialNumber);
                     }
                 }
             }
@@ -399,7 +400,7 @@ namespace Bratetor.SolriTro
 
             if (listOfTouchControllersToSupport.Count == 0)
             {
-                listOfTouchControllersToSupport = null;
+                listOfTouchControllersToSupport = new List<TouchControllerDetails>();
             }
         }// public static void defineTouchControllerSupport ...
 
@@ -522,6 +523,12 @@ namespace Bratetor.SolriTro
                     {
                         dictionaryOfConnectedTouchControllers.Add(serial, tc);
                     }
+                    else
+                    {
+                        // the controller is held from an earlier listing: this second connection is let go
+                        tc.Disconnect();
+                        tc.Dispose();
+                    }
 
                     listOfConnectedTouchControllers.Add(connectionDetailsWithMarker);
                 }
@@ -634,7 +641,7 @@ namespace Bratetor.SolriTro
             index = deviceDetail.LastIndexOf(delimiter);
             if (index > 0)
             {
-                index = index + delimiter.Length + 1;
+                index = Math.Min(index + delimiter.Length + 1, deviceDetail.Length);
                 serialNum = deviceDetail.Substring(index);
             }
             return serialNum;
