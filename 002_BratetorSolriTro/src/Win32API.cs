@@ -171,8 +171,8 @@ namespace Bratetor.SolriTro
 
 		public struct OVERLAPPED
 		{
-			public Int32 Internal;
-			public Int32 InternalHigh;
+			public IntPtr Internal;
+			public IntPtr InternalHigh;
 			public Int32 Offset;
 			public Int32 OffsetHigh;
 			public Int32 hEvent;

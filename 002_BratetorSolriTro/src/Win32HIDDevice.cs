@@ -716,6 +716,10 @@ namespace Bratetor.SolriTro
         private Guid HidGuid;
         public bool bAbortThread;
         private System.Windows.Forms.Timer timer;
+        private IntPtr deviceNotificationHandle = IntPtr.Zero;
+
+        [DllImport("user32.dll", SetLastError = true)]
+        private static extern bool UnregisterDeviceNotification(IntPtr Handle);
 
         #endregion
 
@@ -746,7 +750,7 @@ namespace Bratetor.SolriTro
             // that has been allocated to it
             Marshal.StructureToPtr(devBroadcastDeviceInterface, devBroadcastDeviceInterfacePtr, true);
 
-            Win32User32.RegisterDeviceNotification(this.Handle, devBroadcastDeviceInterfacePtr, DEVICE_NOTIFY_WINDOW_HANDLE);
+            deviceNotificationHandle = Win32User32.RegisterDeviceNotification(this.Handle, devBroadcastDeviceInterfacePtr, DEVICE_NOTIFY_WINDOW_HANDLE);
             // free the buffer ..we are done with it as the API has copied it 
             // into another buffer when registering for notifications
             Marshal.FreeHGlobal(devBroadcastDeviceInterfacePtr);
@@ -788,6 +792,17 @@ namespace Bratetor.SolriTro
                     this.Close();
                 }
             }
+        }
+
+        protected override void OnHandleDestroyed(EventArgs e)
+        {
+            // the registration is not freed with the window: let it go here
+            if (deviceNotificationHandle != IntPtr.Zero)
+            {
+                UnregisterDeviceNotification(deviceNotificationHandle);
+                deviceNotificationHandle = IntPtr.Zero;
+            }
+            base.OnHandleDestroyed(e);
         }
 
         protected override void SetVisibleCore(bool value)
