@@ -61,6 +61,11 @@ namespace Bratetor.Comms
 						if (result)
 						{
 							result = USBInterfaceRaw.ConnectDevice();
+							if (!result)
+							{
+								USBInterfaceApplication.DisconnectDevice();
+								USBInterfaceApplication = null;
+							}
 						}
 						if (result)
 						{
