@@ -838,6 +838,11 @@ namespace Bratetor.Comms
 						System.Threading.Thread.Sleep(500);
 					}
 				}
+				else
+				{
+					retryCounter++;
+					System.Threading.Thread.Sleep(500);
+				}
 			}
 			if (basicSettingsReport == null) { commsOK = false; }
 		}
@@ -867,6 +872,11 @@ namespace Bratetor.Comms
 					{
 						System.Threading.Thread.Sleep(500);
 					}
+				}
+				else
+				{
+					retryCounter++;
+					System.Threading.Thread.Sleep(500);
 				}
 			}
 			if (advancedSettingsReport == null) { commsOK = false; }
