@@ -220,7 +220,7 @@ namespace Bratetor.SolriTro
         {
             bool equalizing = false;
             TouchController.StatusValue status = GetStatusValue(223);
-            if (((status.Value >> LED1_REASON_CODE_BIT) & 0x0007) == 0x0004)
+            if (status != null && ((status.Value >> LED1_REASON_CODE_BIT) & 0x0007) == 0x0004)
             {
                 equalizing = true;
             }
@@ -233,7 +233,7 @@ namespace Bratetor.SolriTro
         {
             bool failsafe = false;
             TouchController.StatusValue status = GetStatusValue(223);
-            if ((status.Value & (1 << LED3_ON_BIT)) != 0)
+            if (status != null && (status.Value & (1 << LED3_ON_BIT)) != 0)
             {
                 failsafe = true;
             }
@@ -246,7 +246,7 @@ namespace Bratetor.SolriTro
             if (this.isInFailSafe())
             {
                 TouchController.StatusValue previousFailSafeCode = this.GetStatusValue(34);
-                if (previousFailSafeCode.Value == (ushort)ZXY500.FailSafeReasonCodes.NO_SENSOR)
+                if (previousFailSafeCode != null && previousFailSafeCode.Value == (ushort)ZXY500.FailSafeReasonCodes.NO_SENSOR)
                 {
                     noSensorMode = true;
                 }
