@@ -128,6 +128,7 @@ namespace WelleRel.Presenters
             if (touchController == null || touchController.touchControllerType == TouchController.TouchControllerType.UNKNOWN)
             {
                 ExitForm();
+                return;
             }
             try
             {
@@ -136,6 +137,7 @@ namespace WelleRel.Presenters
             {
                 Console.WriteLine("e=" + ex.ToString());
                 ExitForm();
+                return;
             }
             this.basicSetupTickCounter++;
             long Now = DateTime.Now.Ticks / 10000L;
@@ -166,7 +168,10 @@ namespace WelleRel.Presenters
                         {
                             exitIsTouched = true;
                             if (exitCounter_100ms >= 20)
+                            {
                                 ExitForm();
+                                return;
+                            }
                             break;
                         }
                         this.exitCounter_100ms = (ushort)0;
