@@ -46,6 +46,18 @@ namespace Bratetor.Tests
             }
         }
 
+        // SelsaRex's USB Index past the listed controllers is refused (112), not swapped for the first controller
+        [Fact]
+        public void Job04_SelsaRexRefusesAUsbIndexPastTheList()
+        {
+            using (Process p = StartProgram("SelsaRex.exe USB Index=3 V"))
+            {
+                string output = p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
+                Assert.True(p.ExitCode == 112 && !output.Contains("Serial Number"), p.ExitCode + " " + output);
+            }
+        }
+
         // LS exits with the listing's controllers connected: every run ends (Mono's exit could hang on their listener loops)
         [Fact]
         public void Issue23_ListEndsWithTheListingsControllersConnected()

@@ -77,6 +77,8 @@ public class Zxy200ConfigToolTests : IDisposable
         int at = text.IndexOf("# Validation ") + 13;
         File.WriteAllText(bad, text.Substring(0, at) + (Convert.ToUInt16(text.Substring(at, 4), 16) ^ 1).ToString("X4"));
         Assert.Equal("Validation check failed", form.LoadSettings(bad));
+        File.WriteAllText(bad, text.Replace("CONFIG FF ", "CONFIG FG "));           // a parameter number that is not hex
+        Assert.Equal("File parse failed", form.LoadSettings(bad));
 
         Assert.Equal("", form.LoadSettings(file));
         ((Button)Field<Form>(form, "loadSaveForm").AcceptButton).PerformClick();   // Cancel
