@@ -11,11 +11,11 @@ using SelsaRexCLI::WelleRel;
 
 namespace Bratetor.Tests
 {
-    // Issues 14, 18 and 23: Save with no name, the legacy COM<n> first argument, FWU, a controller's USB serial number, migrate, the exit after LS
+    // Save with no name, the legacy COM<n> first argument, FWU, a controller's USB serial number, migrate, the exit after LS
     public partial class SelsaRexCLITests
     {
         [Fact]
-        public void Issue14_SaveWithNoNameWritesTheDefaultFile()
+        public void SaveWithNoNameWritesTheDefaultFile()
         {
             string cwd = Directory.GetCurrentDirectory();
             Directory.SetCurrentDirectory(dir);
@@ -25,14 +25,14 @@ namespace Bratetor.Tests
         }
 
         [Fact]
-        public void Issue14_FwuUpdatesTheFirmware()
+        public void FwuUpdatesTheFirmware()
         {
             Assert.Contains("Update Successful", Run("USB", "Controller=ZXY500", "FWU", LibraryUsbControllerTests.WriteFirmwareImage(dir)));
         }
 
         // Mono lists no COM<n>, so the serial connect ends in "Specified device not found" (101) once it has tried the port
         [Fact]
-        public void Issue14_18_LegacyComFirstArgumentReachesTheSerialConnect()
+        public void LegacyComFirstArgumentReachesTheSerialConnect()
         {
             Environment.SetEnvironmentVariable("ZYSTUB_DEVICES", "none");   // no USB controller, so no listener loops run as it exits (README: Mono's exit)
             foreach (string exeAndArgs in new[] { "SelsaRexCLI.exe COM97 GET 0", "SelsaRex.exe COM98 V", "SelsaRex.exe SERIAL=COM99 V" })
@@ -60,7 +60,7 @@ namespace Bratetor.Tests
 
         // LS exits with the listing's controllers connected: every run ends (Mono's exit could hang on their listener loops)
         [Fact]
-        public void Issue23_ListEndsWithTheListingsControllersConnected()
+        public void ListEndsWithTheListingsControllersConnected()
         {
             List<Process> runs = new List<Process>();
             for (int i = 0; i < 6; i++) runs.Add(StartProgram("SelsaRexCLI.exe LS"));
@@ -74,7 +74,7 @@ namespace Bratetor.Tests
 
         // clone INIT / APPLY look a controller's USB serial number and device path up through these two
         [Fact]
-        public void Issue14_UsbSerialNumberAndDevicePathOfAController()
+        public void UsbSerialNumberAndDevicePathOfAController()
         {
             string zxy500 = CommsUtils.createListOfConnectedTouchControllers(true).Find(s => s.StartsWith("ZXY500"));
             string sn = Regex.Match(zxy500, @"\[sn=(\w+)\]").Groups[1].Value;
@@ -84,7 +84,7 @@ namespace Bratetor.Tests
         }
 
         [Fact]
-        public void Issue14_MigrateOnALiveZxy100RunsToItsEnd()
+        public void MigrateOnALiveZxy100RunsToItsEnd()
         {
             Environment.SetEnvironmentVariable("ZYSTUB_DEVICES", "ZXY100");
             string sn = Regex.Match(CommsUtils.createListOfConnectedTouchControllers(true)[0], @"\[sn=(\w+)\]").Groups[1].Value;

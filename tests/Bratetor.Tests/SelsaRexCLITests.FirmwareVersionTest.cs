@@ -4,11 +4,11 @@ using Xunit;
 
 namespace Bratetor.Tests
 {
-    // Issue 26: the file named after FIRMWARE_VERSION_TEST keeps its case on a case-sensitive file system
+    // The file named after FIRMWARE_VERSION_TEST keeps its case on a case-sensitive file system
     public partial class SelsaRexCLITests
     {
         [Fact]
-        public void Issue26_FirmwareVersionTestFindsItsFileAsNamed()
+        public void FirmwareVersionTestFindsItsFileAsNamed()
         {
             string file = Path.Combine(dir, "ZXY100_FWU_APPFW_501.36_aaaa.zyf");
             File.Move(LibraryUsbControllerTests.WriteFirmwareImage(dir), file);

@@ -7,11 +7,11 @@ using SelsaRex::WelleRel;
 
 namespace Bratetor.Tests
 {
-    // Issue 17: a command's options after a USB selection, and the end of the program when its controller is unplugged
+    // A command's options after a USB selection, and the end of the program when its controller is unplugged
     public partial class SelsaRexTests
     {
         [Fact]
-        public void Issue17_CalibrateAfterAUsbSelectionUsesItsMargins()
+        public void CalibrateAfterAUsbSelectionUsesItsMargins()
         {
             string output = Drive(() => { }, 40, "USB", "Controller=ZXY500", "Calibrate", "Margins=10,10,5,5");
             Assert.Contains("with margins (10,10,5,5)", output);
@@ -19,7 +19,7 @@ namespace Bratetor.Tests
         }
 
         [Fact]
-        public void Issue17_UnplugClosesTheWindowAndEndsItsMessageLoop()
+        public void UnplugClosesTheWindowAndEndsItsMessageLoop()
         {
             bool unplugged = false, stuck = false;
             Stopwatch time = Stopwatch.StartNew();

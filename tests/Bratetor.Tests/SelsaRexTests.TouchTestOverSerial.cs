@@ -9,11 +9,11 @@ using SelsaRex::WelleRel;
 
 namespace Bratetor.Tests
 {
-    // Issue 18.2: Touch_Test over serial
+    // Touch_Test over serial
     public partial class SelsaRexTests
     {
         [Fact]
-        public void Issue18_TouchTestOverSerialPassesModelAndPortOnce()
+        public void TouchTestOverSerialPassesModelAndPortOnce()
         {
             string cwd = Directory.GetCurrentDirectory();
             try

@@ -10,11 +10,11 @@ using SelsaRex::WelleRel.Views;
 
 namespace Bratetor.Tests
 {
-    // Issue 24: the ZXY100's wire-level view stays live, and the window's start with no controller attached
+    // The ZXY100's wire-level view stays live, and the window's start with no controller attached
     public partial class SelsaRexTests
     {
         [Fact]
-        public void Issue24_Zxy100TestSensorRepaintsItsWireLevelsOnTheWindowsThread()
+        public void Zxy100TestSensorRepaintsItsWireLevelsOnTheWindowsThread()
         {
             Environment.SetEnvironmentVariable("ZYSTUB_DEVICES", "ZXY100");
             int paints = 0;
@@ -31,7 +31,7 @@ namespace Bratetor.Tests
         }
 
         [Fact]
-        public void Issue24_NoControllerEndsOnTheNotFoundExitCode()
+        public void NoControllerEndsOnTheNotFoundExitCode()
         {
             Environment.SetEnvironmentVariable("ZYSTUB_DEVICES", "none");
             try { Run(); }

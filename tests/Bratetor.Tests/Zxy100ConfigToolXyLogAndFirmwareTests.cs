@@ -10,13 +10,13 @@ using Xunit;
 
 // The ZXY100 config tool's XY logging over USB and its console's firmware update, against the simulated ZXY100.
 [Collection("simulated controllers")]
-public class Zxy100ConfigToolIssue16Tests : IDisposable
+public class Zxy100ConfigToolXyLogAndFirmwareTests : IDisposable
 {
     readonly string dir = Path.Combine(Path.GetTempPath(), "zy100fw" + Guid.NewGuid().ToString("N"));
     // the console upper-cases its command line, file names included: the images lie below the working folder, named in upper case
     readonly string images = "ZY100FW" + Guid.NewGuid().ToString("N").ToUpper();
 
-    public Zxy100ConfigToolIssue16Tests()
+    public Zxy100ConfigToolXyLogAndFirmwareTests()
     {
         Directory.CreateDirectory(dir);
         Environment.SetEnvironmentVariable("ZYSTUB_DIR", dir);

@@ -8,9 +8,9 @@ using Xunit;
 
 namespace Bratetor.Tests
 {
-    // Issue 19: the DeviceSelector's serial dialog and its command line (same collection: they change the current directory).
+    // The DeviceSelector's serial dialog and its command line (same collection: they change the current directory).
     [Collection("DeviceSelector")]
-    public class DeviceSelectorIssue19Tests : System.IDisposable
+    public class DeviceSelectorSerialDialogTests : System.IDisposable
     {
         readonly string cwd = Directory.GetCurrentDirectory();
         readonly string dir = Path.Combine(Path.GetTempPath(), "ds19-" + Process.GetCurrentProcess().Id);

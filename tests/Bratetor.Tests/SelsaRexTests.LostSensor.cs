@@ -7,11 +7,11 @@ using SelsaRex::WelleRel.Views;
 
 namespace Bratetor.Tests
 {
-    // Issue 25: a ZXY500 that loses its sensor (status 223's fail-safe bit, status 34 = NO_SENSOR) puts the window in No Sensor mode
+    // A ZXY500 that loses its sensor (status 223's fail-safe bit, status 34 = NO_SENSOR) puts the window in No Sensor mode
     public partial class SelsaRexTests
     {
         [Fact]
-        public void Issue25_LostSensorOpensTheFailSafeForm()
+        public void LostSensorOpensTheFailSafeForm()
         {
             bool lost = false;
             string indicator = null;
