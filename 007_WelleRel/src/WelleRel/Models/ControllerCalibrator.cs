@@ -135,6 +135,20 @@ namespace WelleRel.Models
 
         }
 
+        /// <summary>
+        /// Gives the guidance label a new font and disposes the one it no longer holds
+        /// (an equal font is not taken by the label, which keeps the old one)
+        /// </summary>
+        protected void SetGuidanceFont(Font newFont)
+        {
+            Font oldFont = view.Guidance_Label.Font;
+            view.Guidance_Label.Font = newFont;
+            if (ReferenceEquals(view.Guidance_Label.Font, oldFont))
+                newFont.Dispose();
+            else
+                oldFont.Dispose();
+        }
+
         protected virtual CalibrationTargetID GetRotatedStorageTarget(CalibrationTargetID _target)
         {
             return _target;

@@ -309,14 +309,7 @@ namespace WelleRel.Models
             if (fontSize < 10.0f)
                 fontSize = 10.0f;
 
-            Font oldFont = view.Guidance_Label.Font;
-            Font newFont = new Font("Segoe UI", fontSize, FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
-            view.Guidance_Label.Font = newFont;
-            // an equal font is not taken by the label, which keeps the old one
-            if (ReferenceEquals(view.Guidance_Label.Font, oldFont))
-                newFont.Dispose();
-            else
-                oldFont.Dispose();
+            SetGuidanceFont(new Font("Segoe UI", fontSize, FontStyle.Bold, GraphicsUnit.Point, ((byte)(0))));
         }
 
         public override void OnCollectDataTick()

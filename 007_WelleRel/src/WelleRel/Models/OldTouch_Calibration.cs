@@ -180,14 +180,7 @@ namespace WelleRel.Models
             {
                 tmp_font_size = 10;
             }
-            Font oldFont = view.Guidance_Label.Font;
-            Font newFont = new Font("Segoe UI", tmp_font_size, FontStyle.Bold, GraphicsUnit.Point,((byte)(0)));
-            view.Guidance_Label.Font = newFont;
-            // an equal font is not taken by the label, which keeps the old one
-            if (ReferenceEquals(view.Guidance_Label.Font, oldFont))
-                newFont.Dispose();
-            else
-                oldFont.Dispose();
+            SetGuidanceFont(new Font("Segoe UI", tmp_font_size, FontStyle.Bold, GraphicsUnit.Point,((byte)(0))));
         }
 
         //********************************************************************************
