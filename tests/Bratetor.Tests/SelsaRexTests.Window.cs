@@ -69,9 +69,14 @@ namespace Bratetor.Tests
                 Assert.Equal("&4. Touch Test", touchTest.Text);
                 GlobalParameters.mainForm.OnKeyUp(null, new KeyEventArgs(Keys.Menu));
                 Assert.Equal("4. Touch Test", touchTest.Text);
-                // leaving shows the reason in the wait form for a while
+                // leaving shows the reason in the wait form for a while; the form opens before its label is added
                 string waitForm = null;
-                Thread watch = new Thread(() => { for (int i = 0; i < 400 && waitForm == null; i++, Thread.Sleep(50)) waitForm = Application.OpenForms.OfType<WaitFormView>().Select(f => f.Controls[0].Text).FirstOrDefault(); });
+                Thread watch = new Thread(() =>
+                {
+                    for (int i = 0; i < 400 && waitForm == null; i++, Thread.Sleep(50))
+                        try { waitForm = Application.OpenForms.OfType<WaitFormView>().Where(f => f.Controls.Count > 0).Select(f => f.Controls[0].Text).FirstOrDefault(); }
+                        catch (InvalidOperationException) { }   // the form list changed while it was read
+                });
                 watch.Start();
                 GlobalParameters.mainForm.ExitForm(ExitType.DeviceDisconnection, "ERROR: Connection to device lost");
                 watch.Join();
