@@ -145,6 +145,9 @@ namespace Bratetor.SolriTro
 	{
 		[DllImport("user32.dll", SetLastError = true)]
 		public static extern IntPtr RegisterDeviceNotification(IntPtr hRecipient, IntPtr NotificationFilter, Int32 Flags);
+
+		[DllImport("user32.dll", SetLastError = true)]
+		public static extern Boolean UnregisterDeviceNotification(IntPtr Handle);
 	}
 	#endregion User32
 

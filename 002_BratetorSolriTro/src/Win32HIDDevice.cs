@@ -718,9 +718,6 @@ namespace Bratetor.SolriTro
         private System.Windows.Forms.Timer timer;
         private IntPtr deviceNotificationHandle = IntPtr.Zero;
 
-        [DllImport("user32.dll", SetLastError = true)]
-        private static extern bool UnregisterDeviceNotification(IntPtr Handle);
-
         #endregion
 
         #region Registration
@@ -799,7 +796,7 @@ namespace Bratetor.SolriTro
             // the registration is not freed with the window: let it go here
             if (deviceNotificationHandle != IntPtr.Zero)
             {
-                UnregisterDeviceNotification(deviceNotificationHandle);
+                Win32User32.UnregisterDeviceNotification(deviceNotificationHandle);
                 deviceNotificationHandle = IntPtr.Zero;
             }
             base.OnHandleDestroyed(e);

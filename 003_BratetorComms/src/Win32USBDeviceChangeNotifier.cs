@@ -10,9 +10,6 @@ namespace Bratetor.Comms
 	{
 		private Win32HIDDevice	Device;
 		private IntPtr	DeviceNotificationHandle = IntPtr.Zero;
-
-		[DllImport("user32.dll", SetLastError = true)]
-		private static extern bool UnregisterDeviceNotification(IntPtr Handle);
 		public static Thread deviceChangeListenerThread;
 
 		private Win32USBDeviceChangeNotifier(Win32HIDDevice Sender, Guid HidGuid)
@@ -63,7 +60,7 @@ namespace Bratetor.Comms
 		{
 			if (DeviceNotificationHandle != IntPtr.Zero)
 			{
-				UnregisterDeviceNotification(DeviceNotificationHandle);
+				Win32User32.UnregisterDeviceNotification(DeviceNotificationHandle);
 				DeviceNotificationHandle = IntPtr.Zero;
 			}
 			base.OnHandleDestroyed(e);
