@@ -314,8 +314,7 @@ namespace WelleRel
 
                             found_controller = true;
                         }
-                        catch (FormatException) { ExitConsole(ExitCode.ERROR_INVALID_CONTROLLER, "The entered controller index was invalid, run 'SelsaRexCLI LIST' to see a list of connected controllers and their indexes."); }
-                        catch (OverflowException) { ExitConsole(ExitCode.ERROR_INVALID_CONTROLLER, "The entered controller index was invalid, run 'SelsaRexCLI LIST' to see a list of connected controllers and their indexes."); }
+                        catch (Exception ex) when (ex is FormatException || ex is OverflowException) { ExitConsole(ExitCode.ERROR_INVALID_CONTROLLER, "The entered controller index was invalid, run 'SelsaRexCLI LIST' to see a list of connected controllers and their indexes."); }
                     }
                     else
                         { ExitConsole(ExitCode.ERROR_BAD_SYNTAX, "No valid controller index was given."); }

@@ -133,13 +133,9 @@ namespace ZXY200_Config_Tool
                     preprocessLineFromConfigFile();
                 }
             }
-            catch (FormatException)
+            catch (Exception e) when (e is FormatException || e is OverflowException)
             {
                 parseErrorsFound = true;    // a CONFIG or Validation value that is not hex
-            }
-            catch (OverflowException)
-            {
-                parseErrorsFound = true;
             }
             finally
             {
