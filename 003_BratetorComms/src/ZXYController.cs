@@ -889,10 +889,12 @@ namespace Bratetor.Comms
         {
             ControllerBasicSettings Settings;
 
-            // This resends until a reply has set a nonzero LowerThreshold. There is no retry
-            // limit, so an unresponsive controller keeps this call in the loop.
+            // This resends until a reply has set a nonzero LowerThreshold, for up to 5 s; an
+            // unresponsive controller gives null.
+            DateTime giveUp = DateTime.Now.AddSeconds(5);
             do
             {
+                if (DateTime.Now > giveUp) return null;
                 Settings = null;        // so that its NULL if there is no answer
 
                 ProtocolPacketTX packetTx = new ProtocolPacketTX(MsgCmd.GET_BASIC_SETTINGS);
@@ -911,10 +913,12 @@ namespace Bratetor.Comms
              ControllerAdvancedSettings Settings;
 
              // This resends until Resolution.Height is nonzero, which guards against returning
-             // settings before the reply has been parsed into AdvancedSettings. There is no retry
-             // limit.
+             // settings before the reply has been parsed into AdvancedSettings, for up to 5 s; an
+             // unresponsive controller gives null.
+             DateTime giveUp = DateTime.Now.AddSeconds(5);
              do
              {
+                if (DateTime.Now > giveUp) return null;
                 Settings = null;        // so that its NULL if there is no answer
 
                 ProtocolPacketTX packetTx = new ProtocolPacketTX(MsgCmd.GET_ADVANCED_SETTINGS);
@@ -932,9 +936,11 @@ namespace Bratetor.Comms
         {
             ControllerSystemReport Report;
 
-            // This repeats until UpTime is nonzero, with no retry limit.
+            // This repeats until UpTime is nonzero, for up to 5 s; an unresponsive controller gives null.
+            DateTime giveUp = DateTime.Now.AddSeconds(5);
             do
             {
+                if (DateTime.Now > giveUp) return null;
                 Report = null;        // so that its NULL if there is no answer
 
                 ProtocolPacketTX packetTx = new ProtocolPacketTX(MsgCmd.GET_SYSTEM_REPORT);
@@ -1033,7 +1039,12 @@ namespace Bratetor.Comms
             Thread firmwareUploadThread = new System.Threading.Thread(FirmwareUploadWorker);
             Filename = filename;            // pass this as a global so the thread can read it.
             firmwareUploadThread.Name = "uploadNewFirmware";
-            firmwareUploadThread.Start();
+            // With no BootloaderProgress handler to report to, the upload runs on this thread, so
+            // that a missing or invalid file is thrown to the caller.
+            if (BootloaderProgressIsHandled())
+                firmwareUploadThread.Start();
+            else
+                FirmwareUploadWorker();
         }
 
 #endregion
@@ -1119,8 +1130,8 @@ namespace Bratetor.Comms
 #region Thread Methods
         
         /// <summary>
-        /// This runs on its own thread, started by UploadNewFirmware, so BootloaderProgress
-        /// handlers run off the UI thread. Windows Forms handlers must marshal to their own thread
+        /// UploadNewFirmware runs this on its own thread when BootloaderProgress is handled, so
+        /// the handlers run off the UI thread. Windows Forms handlers must marshal to their own thread
         /// before touching controls. The same event-args object is reused and updated for every
         /// progress report.
         /// </summary>

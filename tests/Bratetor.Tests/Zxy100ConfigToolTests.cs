@@ -1,5 +1,6 @@
 using System;
 using System.Reflection;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using Bratetor.Comms;
 using Bratetor.Widgets;
@@ -17,6 +18,18 @@ public class Zxy100ConfigToolTests
         new ZXYControllerConsole(true).zyConsole("set glass-thickness=thick", ref controller);
         Assert.Equal(ZXYController.GlassType.Thick, controller.GetBasicSettings().GlassThickness);
         controller.Disconnect();
+    }
+
+    [Fact]
+    public void Basic_settings_read_gives_up_with_null_when_the_reply_never_fills_them_in()
+    {
+        // a lower threshold of 0 is what an unfilled reply looks like: the read ends after its 5 s instead of resending forever
+        ZXYController controller = new ZXY100("USB");
+        Assert.Equal(CommunicationsPort.CommsPortMode.Application, controller.Connect());
+        var console = new ZXYControllerConsole(true);
+        console.zyConsole("set threshold=0,40", ref controller);
+        try { Assert.True(Task.Run(() => Assert.Null(controller.GetBasicSettings())).Wait(30000)); }
+        finally { console.zyConsole("set threshold=20,40", ref controller); controller.Disconnect(); }
     }
 
     [Fact]

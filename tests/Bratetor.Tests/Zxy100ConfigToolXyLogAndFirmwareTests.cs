@@ -65,4 +65,12 @@ public class Zxy100ConfigToolXyLogAndFirmwareTests : IDisposable
         }
         finally { Console.SetOut(stdout); controller.Disconnect(); }
     }
+
+    [Fact]
+    public void Upload_with_no_progress_handler_throws_a_missing_file_to_its_caller()
+    {
+        // with nothing subscribed, the error comes back here instead of ending the process on the upload's thread
+        Exception error = Assert.Throws<Exception>(() => new ZXY100("USB").UploadNewFirmware(Path.Combine(dir, "MISSING.ZYF")));
+        Assert.Equal("ZYF file not found.", error.Message);
+    }
 }

@@ -67,6 +67,11 @@ namespace ZXY100_Config_Tool
             versionInfo = TouchController.GetVersionInfo();
             basicSettings = TouchController.GetBasicSettings();
             ZXYController.ControllerAdvancedSettings advancedSettings = TouchController.GetAdvancedSettings();
+            if (basicSettings == null || advancedSettings == null)
+            {
+                Text = "ZXY100 Config Tool - not connected";
+                return;
+            }
             Text = "ZXY100 Config Tool - connected " + versionInfo.UniqueProcessorID;
 
             comboBox_PointClickOptions.Enabled = false;
