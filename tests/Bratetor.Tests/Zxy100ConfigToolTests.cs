@@ -33,6 +33,14 @@ public class Zxy100ConfigToolTests
     }
 
     [Fact]
+    public void Selector_is_counted_off_when_disposed()
+    {
+        long count = FlexiTailSelector.InstanceCount;
+        new FlexiTailSelector().Dispose();
+        Assert.Equal(count, FlexiTailSelector.InstanceCount);
+    }
+
+    [Fact]
     public void Window_connects_and_writes_the_no_scan_timer()
     {
         var form = new ZXY100_Config_Tool.ZXYConfigForm("USB");

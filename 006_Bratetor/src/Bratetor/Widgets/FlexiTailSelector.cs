@@ -1,7 +1,7 @@
 /*
  * An ImageComboBox that gives each instance a sequential id and keeps a static count of live
- * instances. Both constructors take the next id and raise the count, and the finalizer lowers the
- * count.
+ * instances. Both constructors take the next id and raise the count, and disposal (or the
+ * finalizer, for an instance never disposed) lowers the count.
  */
 using System.Windows.Forms;
 using System.ComponentModel;
@@ -25,8 +25,7 @@ namespace Bratetor.Widgets
 
         private static int NextInstanceID = 0;
         /// <summary>
-        /// The count falls only when the garbage collector finalizes an instance, not when it is
-        /// disposed, so it can include controls that are already disposed.
+        /// The count falls when an instance is disposed, or finalized without being disposed.
         /// </summary>
         private static long ClassInstanceCount = 0;         // count how many instances there are
 
@@ -54,6 +53,14 @@ namespace Bratetor.Widgets
         ~FlexiTailSelector()
         {
             Interlocked.Decrement(ref ClassInstanceCount);
+        }
+
+        // Dispose suppresses the finalizer, so a disposed instance is counted off here.
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && !IsDisposed)
+                Interlocked.Decrement(ref ClassInstanceCount);
+            base.Dispose(disposing);
         }
 
         #region Container Support Stuff
