@@ -262,8 +262,11 @@ namespace ZXY200_Config_Tool
                 sr.Dispose();
 
                 // Re-enable write access to flash memory so that all settings held in RAM
-                // get saved to FLASH.
-                TouchController.ForceFlashWrite();
+                // get saved to FLASH; an aborted load re-enables it without saving them.
+                if (bAbort)
+                    TouchController.EnableFlashWrite();
+                else
+                    TouchController.ForceFlashWrite();
 
             }
 
