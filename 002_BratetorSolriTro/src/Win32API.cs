@@ -168,7 +168,7 @@ namespace Bratetor.SolriTro
 		public struct SECURITY_ATTRIBUTES
 		{
 			public Int32 nLength;
-			public Int32 lpSecurityDescriptor;
+			public IntPtr lpSecurityDescriptor;
 			public Int32 bInheritHandle;
 		}
 

@@ -578,7 +578,7 @@ namespace Bratetor.SolriTro
 
             //initialise security 
             v_security_att = new Win32Kernel32.SECURITY_ATTRIBUTES();
-            v_security_att.lpSecurityDescriptor = 0;
+            v_security_att.lpSecurityDescriptor = IntPtr.Zero;
             v_security_att.bInheritHandle = Convert.ToInt32(true);
             v_security_att.nLength = Marshal.SizeOf(v_security_att);
 

@@ -59,7 +59,7 @@ namespace Bratetor.Comms
 		public struct SECURITY_ATTRIBUTES
 		{
 			public Int32 nLength;
-			public Int32 lpSecurityDescriptor;
+			public IntPtr lpSecurityDescriptor;
 			public Int32 bInheritHandle;
 		}
 

@@ -558,7 +558,7 @@ namespace Bratetor.Comms
             Int32 h;
 
             Win32Kernel32.SECURITY_ATTRIBUTES security_attributes = new Win32Kernel32.SECURITY_ATTRIBUTES();
-            security_attributes.lpSecurityDescriptor = 0;
+            security_attributes.lpSecurityDescriptor = IntPtr.Zero;
             security_attributes.bInheritHandle = Convert.ToInt32(true);
             security_attributes.nLength = Marshal.SizeOf(security_attributes);
 
