@@ -7,6 +7,7 @@ using Xunit;
 using SelsaRex::WelleRel;
 using SelsaRex::WelleRel.Models;
 using SelsaRex::WelleRel.Views;
+using SelsaRex::WelleRel.Presenters;
 
 namespace Bratetor.Tests
 {
@@ -50,6 +51,22 @@ namespace Bratetor.Tests
             Assert.Contains("Basic Setup Ended!", output);
         }
     
+        [Fact]
+        public void BasicSetupOfAControllerOfNoKnownTypeClosesItsWindowItself()
+        {
+            // a controller whose type is not known (as one that is lost) has no Basic Setup: the window closes on its first tick
+            BasicSetupView view = new BasicSetupView();
+            BasicSetupPresenter presenter = new BasicSetupPresenter(view, new Bratetor.SolriTro.ZXY500());
+            presenter.SetScreen(Screen.PrimaryScreen);
+            bool closedByTest = false;
+            Timer timer = new Timer { Interval = 10000 };
+            timer.Tick += (s, e) => { closedByTest = true; view.Close(); };
+            timer.Start();
+            view.ShowDialog();
+            timer.Dispose();
+            Assert.False(closedByTest);
+        }
+
         [Fact]
         public void Job07_IntegrationTestsPassOnAHealthyControllerAndSaveTheResults()
         {

@@ -63,9 +63,12 @@ namespace WelleRel.Presenters
 
         public void OnLoadForm()
         {
-            basicSetup.StartStateMachine();
-            basicSetup.InitialiseGraphics();
-            basicSetup.CentreGraphics();
+            if (basicSetup != null)
+            {
+                basicSetup.StartStateMachine();
+                basicSetup.InitialiseGraphics();
+                basicSetup.CentreGraphics();
+            }
             view.BasicSetup_Timer.Interval = 100;
             view.BasicSetup_Timer.Enabled = true;
         }
@@ -94,19 +97,22 @@ namespace WelleRel.Presenters
 
         public void CentreGraphics()
         {
-            basicSetup.CentreGraphics();
+            if (basicSetup != null)
+                basicSetup.CentreGraphics();
         }
 
         public void ExitForm()
         {
             view.ExitStateMachine_Timer.Enabled = false;
-            if (touchController != null && touchController.commsPort != null)
+            if (basicSetup != null && touchController != null && touchController.commsPort != null)
                 basicSetup.stopStateMachine();
             view.BasicSetup_Form.Close();
         }
 
         internal void SetScreen(Screen _thisScreen)
         {
+            if (basicSetup == null)
+                return;
             basicSetup.TargetScreen = _thisScreen;
             view.BasicSetupForm_Location = new Point(basicSetup.TargetScreen.Bounds.Left, basicSetup.TargetScreen.Bounds.Top);
             view.BasicSetupForm_WindowState = FormWindowState.Maximized;           
