@@ -182,6 +182,7 @@ namespace WelleRel
 					{
 						byte lowByte = e.DataBuffer[i++]; // Get the lower byte
 						ushort word = (ushort)((e.DataBuffer[i++] * 256) + lowByte); // Increment pointer
+						zysRawData.Add(word.ToString("D5")); // Push to output list
 						consoleOutput += "[" + ii.ToString("D3") + "] = " + word.ToString("D5"); // Output the position
 						consoleOutput += "'d = 0x" + word.ToString("X4"); // Output the number in hex format
 						if (word >= 0x30 && word <= 0x7A)
@@ -249,6 +250,7 @@ namespace WelleRel
 					{
 						byte lowByte = e.DataBuffer[i++]; // Get the lower byte
 						ushort word = (ushort)((e.DataBuffer[i++] * 256) + lowByte); // Get the high byte and move the pointer along
+						zysRawData.Add(word.ToString("D5")); // Push to output list
 
 						consoleOutput += "\n[" + selfTestRegister.ToString("D3") + "] = " + word.ToString("D5") + "'d = 0x" + word.ToString("X4") + hbrTab;
 
