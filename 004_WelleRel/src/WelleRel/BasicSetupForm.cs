@@ -108,7 +108,7 @@ namespace WelleRel
       {
         basicSetupTickCounter = 0;
 
-        byte result = bs.checkState();
+        int result = bs.checkState();
         if (result == 255)
         {
           // Basic Setup has finished, exit
